@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves one tile at a time and picks a new heading at each tile end.
+/// </summary>
+public class EB_MudMaw : EnemyBehavior
+{
+
+    public float turn = 0.5f;
+
+    public float homing = 0.75f;
+
+    private float pos;
+    private EnemyControl e;
+
+    public override void Init(EnemyControl E)
+    {
+        e = E;
+        e.ChooseDirection(homing, turn);
+    }
+
+    public override void Run()
+    {
+        if (pos < 0.16f)
+        {
+            e.Move(ref pos, 0.16f);
+            if (pos >= 0.16f)
+            {
+                pos = 0;
+                e.ChooseDirection(homing, turn);
+            }
+        }
+    }
+}

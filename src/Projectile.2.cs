@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ProjectDirection { Front, Horizontal, Vertical }
+
+/// <summary>
+/// None is zero, so an unset ProjectileType field reads as None.
+/// </summary>
+public enum ProjectileType { None, Sight, Move }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SED_SwitchDoor : EventData
+{
+    public SwitchType switchType;
+    public int index;
+
+    public bool reverse;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum StatusAilment {
+	/// <summary>
+	/// None is zero, so a newly created StatusAilment field starts as None.
+	/// </summary>
+	None,
+	Slow,
+	Poison,
+	Freeze
+}
