@@ -136,7 +136,7 @@ public class EnemyControl : MonoBehaviour
     private void Update()
     {
         sr.material.SetColor("_Color", sr.color);
-        if (Game.gameState != GameState.Game)
+        if (Game.gameState != GameState.Play)
         {
             return;
         }
@@ -466,7 +466,7 @@ public class EnemyControl : MonoBehaviour
     /// Hits are ignored while invincible or dead. Each accepted hit starts invincibleTime (0.5 s)
     /// of immunity, and contact damage to the player is switched off until that immunity ends.
     /// </summary>
-    public void TakeDamage(Vector2 knockDirection, int damage, Vector2 hitPos, bool projectile)
+    public void TakeDamage(Vector2 knockDirection, int damage, Vector2 hitPos, bool projectile = false)
     {
         if (currentInvicible > 0 || dead)
         {

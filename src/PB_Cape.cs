@@ -13,8 +13,8 @@ public class PB_Cape : StateMachineBehaviour
     {
         if (exit) return;
 
-        // Cape travel acts only while the game state is Load.
-        if (Game.gameState != GameState.Load) return;
+        // Cape travel acts only while the game state is Play.
+        if (Game.gameState != GameState.Play) return;
 
         Game.player.useCape = true;
         Game.player.HandleMove();

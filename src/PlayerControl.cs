@@ -404,7 +404,7 @@ public class PlayerControl : MonoBehaviour
         // useCape is cleared at the start of every call, before the state check. It stays true
         // only if something sets it again later in the same frame.
         useCape = false;
-        if (Game.gameState != GameState.Normal)
+        if (Game.gameState != GameState.Play)
         {
             return;
         }
@@ -1565,7 +1565,7 @@ public class PlayerControl : MonoBehaviour
         // Normal afterwards, the transform is not written and the facing animation is not updated.
         Game.roomManager.RoomBounds(ref myTransform, ref box);
 
-        if (Game.gameState != GameState.Normal)
+        if (Game.gameState != GameState.Play)
             return;
 
         transform.position = myTransform;
@@ -2029,7 +2029,7 @@ public class PlayerControl : MonoBehaviour
 
     public void ShockPlayer()
     {
-        if (currentInvincible > 0 || Game.gameState != GameState.Normal)
+        if (currentInvincible > 0 || Game.gameState != GameState.Play)
             return;
 
         Game.sound.PlayerLightningShock();
@@ -2058,7 +2058,7 @@ public class PlayerControl : MonoBehaviour
     {
         if (currentInvincible <= 0)
         {
-            if (Game.gameState != GameState.Normal)
+            if (Game.gameState != GameState.Play)
                 return;
 
             curHealth -= damage;

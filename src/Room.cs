@@ -308,7 +308,7 @@ public class Room : ScriptableObject {
 	/// </summary>
 	public void FillTiles ( int i, int j, int oldTileY, int oldTileX, int tileY, int tileX, int layer ) {
 		TilePos tile = GetTile ( i, j, layer );
-		if( tile.row == oldTileY && tile.col == oldTileX ) {
+		if( tile != null && tile.row == oldTileY && tile.col == oldTileX ) {
 			SetTile( i, j, tileY, tileX, layer );
 			if( j-1 >= 0 ) {
 				FillTiles( i, j-1, oldTileY, oldTileX, tileY, tileX, layer );

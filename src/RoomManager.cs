@@ -486,9 +486,9 @@ public class RoomManager : MonoBehaviour {
 								
 								// With the sprite's pivot at the bottom-left, the extra -0.16 puts
 								// the tile's top edge on its row line.
-								Vector3 pos=new Vector3(j*0.16f,i*-0.16f-0.16f,0);
-								pos.z=Game.GetFloorDepth(minLayer);
-								clone2.transform.position=animatedTiles.transform.position+pos;
+								Vector3 tilePos=new Vector3(j*0.16f,i*-0.16f-0.16f,0);
+								tilePos.z=Game.GetFloorDepth(minLayer);
+								clone2.transform.position=animatedTiles.transform.position+tilePos;
 								
 								
 								clone2.transform.parent=animatedTiles.transform;
@@ -516,12 +516,12 @@ public class RoomManager : MonoBehaviour {
 						
 						// The same bottom-left pivot applies here. The 0.08 pivotOffset samples
 						// depth at the tile's horizontal center.
-						Vector3 pos=new Vector3(specialTileData.x,specialTileData.y*-1-0.16f,0);
+						Vector3 tilePos=new Vector3(specialTileData.x,specialTileData.y*-1-0.16f,0);
 
 						Vector3 pivotOffset=new Vector3(0.08f,0);
-						pos.z=Game.GetGobalDepth((Vector2)(roomObj.transform.position+pos+pivotOffset),minLayer);
+						tilePos.z=Game.GetGobalDepth((Vector2)(roomObj.transform.position+tilePos+pivotOffset),minLayer);
 						
-						clone.transform.position=depthTiles.transform.position+pos;
+						clone.transform.position=depthTiles.transform.position+tilePos;
 						clone.transform.parent=depthTiles.transform;
 					}
 					
@@ -930,13 +930,15 @@ public class RoomManager : MonoBehaviour {
 		
 	}
 	/// <summary>
-	/// World point to grid cell by floor division, with the area's top-left at world (0,0). The
-	/// point must fall inside the grid.
+	/// World point to grid cell by floor division, with the area's top-left at world (0,0). A
+	/// point outside the grid has no room.
 	/// </summary>
 	public Room FindAdjRoom(Vector3 point){
 		
 		int x=(int)Mathf.Floor(point.x/(0.16f*Room.SizeX));
 		int y=(int)Mathf.Floor(point.y/(-0.16f*Room.SizeY));
+		if(x<0 || y<0 || y>=roomArray.GetLength(0) || x>=roomArray.GetLength(1))
+			return null;
 		return roomArray[y,x];
 	}
 	public void TryDropItem(EnemyType enemyType, Vector3 pos, int floor){

@@ -154,19 +154,19 @@ public class SwitchManager
 	
 	/// <summary>
 	/// Returns the smallest non-negative index not used by records of this type; used indices {0,
-	/// 1, 3} give 2. Tile, BombWall, Boss and Item look across all scenes, Area only at the current
+	/// 1, 3} give 2. Global, BombWall, Boss and Item look across all scenes, Area only at the current
 	/// scene, and Room only at records with the same room index. Any other type returns 0. room is
 	/// read only for Room.
 	/// </summary>
 	public int GetNextIndex(SwitchType type, Room room)
 	{
 		int index = 0;
-		if(type == SwitchType.Tile)
+		if(type == SwitchType.Global)
 		{
 			List<SwitchData> results = new List<SwitchData>();
 			for(int i = 0; i < container.data.Count; i ++)
 			{
-				if(container.data[i].switchType == (int)SwitchType.Tile )
+				if(container.data[i].switchType == (int)SwitchType.Global )
 				{
 					results.Add(container.data[i]);		
 				}

@@ -143,10 +143,10 @@ public class TileLayer : ScriptableObject {
 		for(int i = 0; i < tiles.Length; i++) {
 			newCopy.SetTile(tiles[i], i);
 		}
-		for( int i = 0; i < specialTileList.Count; i++) {
+		for( int i = 0; i < SpecialListCount; i++) {
 			newCopy.AddSpecialTile(specialTileList[i].GetCopy());
 		}
-		for( int i = 0; i < animatedTileList.Count; i++) {
+		for( int i = 0; i < AnimatedListCount; i++) {
 			newCopy.AddAnimatedTile(animatedTileList[i].GetCopy());
 		}
 		newCopy.OffsetX = offsetX;

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum BoltType { Normal, Poison, Slow }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BombItem : MonoBehaviour
+{
+    public int floor;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EventScene : MonoBehaviour
+{
+    public void Interact(Direction dir)
+    {
+    }
+}

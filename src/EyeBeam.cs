@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EyeBeam : MonoBehaviour
+{
+    public Vector2 direction;
+    public int floor;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SE_FloorChange : MonoBehaviour
+{
+    public int floor;
+    public int floorChange;
+}

@@ -1,0 +1,127 @@
+// Stand-in for the Unity engine: plays a clip for its length in unscaled time (nothing is heard).
+using System;
+
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        private float volumeValue = 1f;
+        private float position;
+        private bool playing;
+        private bool paused;
+        private int oneShots;
+
+        public AudioClip clip { get; set; }
+
+        public bool loop { get; set; }
+
+        public float volume
+        {
+            get { return volumeValue; }
+            set { volumeValue = Mathf.Clamp01(value); }
+        }
+
+        public bool isPlaying
+        {
+            get { return playing && !paused; }
+        }
+
+        // Playback position in seconds; setting it seeks.
+        public float time
+        {
+            get { return position; }
+            set { position = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length); }
+        }
+
+        // Playback position in samples of the clip (time * frequency).
+        public int timeSamples
+        {
+            get { return clip == null ? 0 : (int)Math.Round(position * clip.frequency); }
+            set { time = clip == null || clip.frequency == 0 ? 0f : (float)value / clip.frequency; }
+        }
+
+        // How many one-shot sounds this source was asked to play.
+        public int oneShotCount
+        {
+            get { return oneShots; }
+        }
+
+        // Starts playing from the current position (Stop and the clip's end rewind it to 0).
+        public void Play()
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            playing = true;
+            paused = false;
+            Host.LogSound(clip);
+        }
+
+        public void Stop()
+        {
+            playing = false;
+            paused = false;
+            position = 0f;
+        }
+
+        public void Pause()
+        {
+            if (playing)
+            {
+                paused = true;
+            }
+        }
+
+        public void UnPause()
+        {
+            paused = false;
+        }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+            PlayOneShot(clip, 1f);
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            oneShots++;
+            Host.LogSound(clip);
+        }
+
+        // Advances a playing clip by the unscaled frame time.
+        internal void Advance(float dt)
+        {
+            if (!playing || paused || clip == null)
+            {
+                return;
+            }
+            position += dt;
+            if (position >= clip.length)
+            {
+                if (loop && clip.length > 0f)
+                {
+                    position %= clip.length;
+                }
+                else
+                {
+                    playing = false;
+                    position = 0f;
+                }
+            }
+        }
+
+        internal override void CopyEngineState(Component source, Cloner cloner)
+        {
+            base.CopyEngineState(source, cloner);
+            AudioSource s = (AudioSource)source;
+            clip = s.clip;
+            loop = s.loop;
+            volumeValue = s.volumeValue;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for the Unity engine: console logging; drawing helpers do nothing.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Console.WriteLine(message == null ? "Null" : message.ToString());
+        }
+
+        public static void LogWarning(object message)
+        {
+            Console.WriteLine("Warning: " + (message == null ? "Null" : message.ToString()));
+        }
+
+        public static void LogError(object message)
+        {
+            Console.Error.WriteLine("Error: " + (message == null ? "Null" : message.ToString()));
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
+        {
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest)
+        {
+        }
+
+        public static void Break()
+        {
+        }
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for the Unity engine: an axis-aligned rectangle (x, y is the minimum corner).
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float xMin { get { return x; } }
+        public float xMax { get { return x + width; } }
+        public float yMin { get { return y; } }
+        public float yMax { get { return y + height; } }
+
+        // The maximum edges are excluded, as in the engine.
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
+        public bool Contains(Vector3 point)
+        {
+            return Contains(new Vector2(point.x, point.y));
+        }
+
+        public override string ToString()
+        {
+            return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")";
+        }
+    }
+}
