@@ -32,7 +32,7 @@ public class BubbleBomb : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		Game.sound.PlaySound(spawnSound[Random.Range(0, spawnSound.Length-1)]);
+		Game.sound.PlaySound(spawnSound[Random.Range(0, spawnSound.Length)]);
 	}
 	
 	// Update is called once per frame

@@ -160,7 +160,7 @@ public class CrabBoss : BossControl{
 	public override void TakeHit (int damage, Vector2 hitPos) {
 		// Ignored while invincible or once health is gone.
 		if (currentInvicible > 0 || health <= 0) return;
-		Game.sound.PlaySound(hitSounds[Random.Range(0, hitSounds.Length - 1)]);
+		Game.sound.PlaySound(hitSounds[Random.Range(0, hitSounds.Length)]);
 		damagePlayer.enabled = false;
 		health -= damage;
 		currentInvicible = invincibleTime;
@@ -196,7 +196,7 @@ public class CrabBoss : BossControl{
 	#region Sound Methods
 
 	public void PlayWalkSound() {
-		Game.sound.PlaySound(walkSounds[Random.Range(0, walkSounds.Length - 1)]);
+		Game.sound.PlaySound(walkSounds[Random.Range(0, walkSounds.Length)]);
 	}
 	
 	public void PlayJumpChargeSound() {
@@ -212,8 +212,8 @@ public class CrabBoss : BossControl{
 	}
 	
 	public void PlayHitSound() {
-		Game.sound.PlaySound(hitSounds[Random.Range(0, hitSounds.Length - 1)]);
-		Game.sound.PlaySound(defaultHitSound[Random.Range(0, defaultHitSound.Length - 1)]);
+		Game.sound.PlaySound(hitSounds[Random.Range(0, hitSounds.Length)]);
+		Game.sound.PlaySound(defaultHitSound[Random.Range(0, defaultHitSound.Length)]);
 	}
 	
 	public void PlayClawSwipeSound() {
@@ -221,7 +221,7 @@ public class CrabBoss : BossControl{
 	}
 	
 	public void PlayShockChargeSound() {
-		Game.sound.PlaySound(shockChargeSound[Random.Range(0, shockChargeSound.Length - 1)]);
+		Game.sound.PlaySound(shockChargeSound[Random.Range(0, shockChargeSound.Length)]);
 	}
 	
 	public void PlayShockImpactSound() {
@@ -259,7 +259,7 @@ public class CrabBoss : BossControl{
 	
 	
 	/// <summary>
-	/// Stops the shock loop, clears room switches 1 to 4 and 10, sets boss switch 1, and destroys
+	/// Stops the shock loop, clears room switches 1 to 4 and 10, sets this boss's switch, and destroys
 	/// every object tagged BossSpawn.
 	/// </summary>
 	public void HandleDeath() {
@@ -272,7 +272,7 @@ public class CrabBoss : BossControl{
 		Game.UpdateSwitch(SwitchType.Room, 2, false);
 		Game.UpdateSwitch(SwitchType.Room, 3, false);
 		Game.UpdateSwitch(SwitchType.Room, 4, false);
-		Game.UpdateSwitch(SwitchType.Boss, 1, true);
+		Game.UpdateSwitch(SwitchType.Boss, bossSwitchIndex, true);
 		Game.UpdateSwitch(SwitchType.Room, 10, false);
 		
 		Game.sound.RollOffBGM();
@@ -301,14 +301,16 @@ public class CrabBoss : BossControl{
 	}
 	
 	/// <summary>
-	/// Places the remnant at the boss and parents it to the current room's objects. Records its
-	/// position under remenantIndex and sets this boss's switch.
+	/// Places the room's BossSpawn remnant at the boss and parents it to the current room's objects.
+	/// Records its position under the remnant index RoomManager reads back, and sets this boss's
+	/// switch.
 	/// </summary>
 	public void SpawnRemenant() {
-		GameObject Rem = Instantiate(remenantPref) as GameObject;
+		BossSpawn spawn = Game.roomManager.currentRoom.bossSpawn;
+		GameObject Rem = Instantiate(spawn.remanentPref) as GameObject;
 		Rem.transform.position = transform.position;
 		Rem.transform.parent = Game.roomManager.currentRoom.roomObjects.transform;
-		Game.SetRemenantPosition(remenantIndex, transform.position);
+		Game.SetRemenantPosition(spawn.remanentIndex, transform.position);
 		Game.UpdateSwitch(SwitchType.Boss, bossSwitchIndex, true);
 	}
 	
@@ -371,8 +373,6 @@ public class CrabBoss : BossControl{
 	/// </summary>
 	float currentInvicible;
 	
-	public GameObject remenantPref;
-	public int remenantIndex;
 	
 	
 }

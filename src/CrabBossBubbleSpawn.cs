@@ -28,6 +28,7 @@ public class CrabBossBubbleSpawn : StateMachineBehaviour
 				// Later bubbles get longer timers: 15 for the first, 18 for the second.
 				temp.GetComponent<TimedLife>().time = 12 + count * 3;
 				temp.GetComponent<EnemyControl>().floor = animator.GetInteger("floor");
+				temp.GetComponent<EnemyControl>().trapSpawn = true;
 			}else{
 				animator.SetTrigger("change");
 			}

@@ -231,6 +231,14 @@ public class EnemyControl : MonoBehaviour
         if (isFrozen)
         {
             ani.speed = 0;
+            if (frozenTimer > 0)
+            {
+                frozenTimer -= Time.deltaTime;
+            }
+            else
+            {
+                isFrozen = false;
+            }
             return;
         }
         if (isSlow)
@@ -244,20 +252,9 @@ public class EnemyControl : MonoBehaviour
 
         if (isPoison)
         {
-            // Poison drains poisonDPS per second. The upper bound is the current health, so this
-            // never heals, and poison alone stops at minPoisonHealth.
-            health = Mathf.Clamp(health - Game.roomManager.poisonDPS * Time.deltaTime, Game.roomManager.minPoisonHealth, health);
-        }
-        if (isFrozen)
-        {
-            if (frozenTimer > 0)
-            {
-                frozenTimer -= Time.deltaTime;
-            }
-            else
-            {
-                isFrozen = false;
-            }
+            // Poison drains poisonDPS per second. Both bounds are at most the current health, so
+            // this never heals, and poison alone stops at minPoisonHealth.
+            health = Mathf.Clamp(health - Game.roomManager.poisonDPS * Time.deltaTime, Mathf.Min(Game.roomManager.minPoisonHealth, health), health);
         }
         if (isSlow)
         {
@@ -446,7 +443,10 @@ public class EnemyControl : MonoBehaviour
             ani.SetTrigger("water");
             dead = true;
             fall = true;
-            Game.roomManager.enemyDeadList[Game.roomManager.currentRoom][index] = true;
+            if (!trapSpawn)
+            {
+                Game.roomManager.enemyDeadList[Game.roomManager.currentRoom][index] = true;
+            }
         }
     }
 
@@ -458,7 +458,10 @@ public class EnemyControl : MonoBehaviour
             ani.SetTrigger("pit");
             dead = true;
             fall = true;
-            Game.roomManager.enemyDeadList[Game.roomManager.currentRoom][index] = true;
+            if (!trapSpawn)
+            {
+                Game.roomManager.enemyDeadList[Game.roomManager.currentRoom][index] = true;
+            }
         }
     }
 

@@ -102,6 +102,11 @@ public class MenuControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		// "Submit" on the game-over screen removes it and restarts at the start room.
+		if (gameOver != null && Input.GetButtonDown ("Submit")) {
+			Destroy (gameOver.gameObject);
+			Game.roomManager.Restart ();
+		}
 		// While a slide or close is animating, neither page logic nor input runs.
 		if (transit) {
 			return;

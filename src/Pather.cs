@@ -48,6 +48,8 @@ public class Pather : MonoBehaviour {
         if (reverseSpeed == 0) {
             reverseSpeed = forwardSpeed;
         }
+        // A path without a switch runs from the start; a switched path waits for its switch.
+        run = !useSwitch;
     }
 
     private void OnDestroy() {
@@ -115,14 +117,14 @@ public class Pather : MonoBehaviour {
             Game.sound.PlaySound(passSound);
             if (forward) {
                 index++;
-                if (index >= pathArray.Length - 1) {
+                if (index > pathArray.Length - 1) {
                     if (useSwitch && !loop) {
                         index = pathArray.Length - 1;
                         run = false;
                     } else if (loop) {
                         index = 0;
                     } else {
-                        index--;
+                        index = pathArray.Length - 2;
                         forward = false;
                     }
                 }

@@ -1234,6 +1234,10 @@ public class PlayerControl : MonoBehaviour
     /// </summary>
     public void HandleShield()
     {
+        // The shield state calls this every frame; letting go of "Shield" lowers the shield.
+        if (!Input.GetButton("Shield"))
+            ani.SetBool("shield", false);
+
         float z_smallest = myTransform.z - 1;
         float z_biggest = myTransform.z + 1;
 
@@ -1715,7 +1719,7 @@ public class PlayerControl : MonoBehaviour
             {
                 float angle = (90 + i * 9) * Mathf.Deg2Rad;
                 Vector2 pos = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
-                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask);
+                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
                 Debug.DrawRay(new Vector3(x, y, 0), pos * daggerLength, Color.red, 2);
                 for (int j = 0; j < rays.Length; j++)
                 {
@@ -1756,7 +1760,7 @@ public class PlayerControl : MonoBehaviour
             {
                 float angle = ((float)Mathf.Deg2Rad) * i * 9;
                 Vector2 pos = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
-                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask);
+                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
                 Debug.DrawRay(new Vector3(x, y, 0), pos * daggerLength, Color.red, 2);
                 for (int j = 0; j < rays.Length; j++)
                 {
@@ -1797,7 +1801,7 @@ public class PlayerControl : MonoBehaviour
                 float angle = i * 9 * Mathf.Deg2Rad;
                 // The sine is negated so the same 0..171° sweep mirrors to the lower half.
                 Vector2 pos = new Vector2(Mathf.Cos(angle), -Mathf.Sin(angle));
-                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask);
+                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
                 Debug.DrawRay(new Vector3(x, y, 0), pos * daggerLength, Color.red, 2);
                 for (int j = 0; j < rays.Length; j++)
                 {

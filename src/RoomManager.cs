@@ -624,7 +624,7 @@ public class RoomManager : MonoBehaviour {
 					bossObject.transform.position=new Vector3(bossSpawnObj.spawnPosition.x*0.16f,bossSpawnObj.spawnPosition.y*-0.16f,0)+enemyListO.transform.position;
 					
 					//set the depth
-					bossObject.transform.position+=new Vector3(0,0, Game.GetGobalDepth(transform.position,bossSpawnObj.floor));
+					bossObject.transform.position+=new Vector3(0,0, Game.GetGobalDepth(bossObject.transform.position,bossSpawnObj.floor));
 					
 					//Assign the parent object
 					
@@ -635,6 +635,8 @@ public class RoomManager : MonoBehaviour {
 					
 					bossControl.floor=room.bossSpawn.floor;
 					bossControl.bossSwitchIndex=room.bossSpawn.bossIndex;
+					// The fight starts with the boss: its song replaces the dungeon's.
+					Game.sound.PlayBossSong();
 				}
 				
 			}
@@ -917,10 +919,11 @@ public class RoomManager : MonoBehaviour {
 			return roomArray[j-1,i];
 		}
 		else if(dir==Direction.Right){
-			return roomArray[j,i+1];
+			// A room spans Width/SizeX cells across and Height/SizeY down from its top-left cell.
+			return roomArray[j,i+currentRoom.Width/Room.SizeX];
 		}
 		else if(dir==Direction.Down){
-			return roomArray[j+1,i];
+			return roomArray[j+currentRoom.Height/Room.SizeY,i];
 		}
 		else if(dir==Direction.Left){
 			return roomArray[j,i-1];

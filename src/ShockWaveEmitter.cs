@@ -61,13 +61,11 @@ public class ShockWaveEmitter : MonoBehaviour
     void Start()
     {
         float angle = minAngle;
-        // The angle is advanced before first use, so emitters sit at minAngle+increment up to
-        // maxAngle+increment. For example, 0 to 180 with 5 emitters gives 45, 90, 135, 180 and 225
-        // degrees. A count of 1 divides by zero and gives an infinite or NaN angle.
+        // Emitters sit at minAngle up to maxAngle. For example, 0 to 180 with 5 emitters gives 0,
+        // 45, 90, 135 and 180 degrees. A count of 1 gives one emitter at minAngle.
         float increment = (maxAngle - minAngle) / (spawnCount - 1);
         for (int i = 0; i < spawnCount; i++)
         {
-            angle += increment;
             // Degrees are converted to radians for a unit direction vector.
             float theta = (angle) * Mathf.PI / 180;
             SpikeEmitter em = GameObject.Instantiate(spikeEmitter).GetComponent<SpikeEmitter>();
@@ -75,17 +73,18 @@ public class ShockWaveEmitter : MonoBehaviour
             // Init must run before the emitter's first Update, which has not happened yet at this
             // point.
             em.Init(new Vector2(Mathf.Cos(theta), Mathf.Sin(theta)), speed, spawnTime, distance, minSpikeRange, maxSpikeRange, killBlocks, floor);
+            angle += increment;
         }
         angle = minAngle;
         // Clouds use the same spacing rule with cloudCount.
         increment = (maxAngle - minAngle) / (cloudCount - 1);
         for (int i = 0; i < cloudCount; i++)
         {
-            angle += increment;
             float theta = (angle) * Mathf.PI / 180;
             Cloud em = GameObject.Instantiate(cloudPref).GetComponent<Cloud>();
             em.transform.position = transform.position;
             em.Init(new Vector2(Mathf.Cos(theta), Mathf.Sin(theta)), cloudSpeed, cloudDistance, killBlocks, floor); ;
+            angle += increment;
         }
         // This is a one-shot spawner: everything is created in Start and the object then removes
         // itself.

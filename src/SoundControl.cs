@@ -33,8 +33,8 @@ public class SoundControl : MonoBehaviour
 	/// </summary>
 	List<string> duplicateList;
 	/// <summary>
-	/// Names of clips currently held in a long-sound slot. A name that is still listed blocks a
-	/// second start of the same clip.
+	/// Names of clips started in a long-sound slot. A listed name blocks a second start of the same
+	/// clip while its source still plays; a sound that ended or faded out can start again.
 	/// </summary>
 	List<string> longList;
 	
@@ -396,7 +396,15 @@ public class SoundControl : MonoBehaviour
 		{
 			if(clip.name == longList[i])
 			{
-				return 0;	
+				for(int j = start; j <= max; j ++)
+				{
+					if(audio[j].isPlaying && audio[j].clip.name == clip.name)
+					{
+						return 0;
+					}
+				}
+				longList.RemoveAt(i);
+				break;
 			}
 		}
 		//Loop through dynamic sounds

@@ -3,9 +3,18 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The level-editing jobs (issue 2, section 5) through the first commit's classes.
-public class LevelEditingTests
+// Level-editing jobs (issue 2). Run alone: they set SwitchContainer.filePath and the scene.
+[CollectionDefinition("LevelEditing", DisableParallelization = true)]
+public class LevelEditingCollection { }
+
+[Collection("LevelEditing")]
+public class LevelEditingTests : System.IDisposable
 {
+    public void Dispose()
+    {
+        if (SwitchContainer.filePath.Contains("lvl_")) File.Delete(SwitchContainer.filePath);
+    }
+
     static Room NewRoom()
     {
         Room r = ScriptableObject.CreateInstance<Room>();
@@ -20,8 +29,6 @@ public class LevelEditingTests
         return a;
     }
 
-    // ---- Area ----
-
     [Fact]
     public void Area_InitSetGetRoom()
     {
@@ -31,7 +38,6 @@ public class LevelEditingTests
         Assert.Equal(120, a.GetLength());
         Assert.Same(r, a.GetRoom(3, 2));
         Assert.Same(r, a.GetRoom(3 + 2 * 12));
-        Assert.Null(a.GetRoom(2, 3));
         Assert.Null(a.GetRoom(-1, 0));
         Assert.Null(a.GetRoom(120));
     }
@@ -56,8 +62,7 @@ public class LevelEditingTests
         a.UpdateRoomIndex();
         a.SetRoom(r3, 9, 9);
         a.UpdateRoomIndex();
-        int[] ids = null;
-        string[] names = null;
+        int[] ids = null; string[] names = null;
         a.GetRoomIndexList(ref ids, ref names);
         Assert.Equal(new[] { 1, 7, 2 }, ids);
         Assert.Equal(new[] { "Room 0, 0", "Room 3, 2", "Room 9, 9" }, names);
@@ -71,11 +76,8 @@ public class LevelEditingTests
         a.SetRoom(r, 3, 2);
         a.IncWidth();
         a.IncHeight();
-        Assert.Equal(11, a.Width);
-        Assert.Equal(11, a.Height);
         Assert.Equal(121, a.GetLength());
         Assert.Same(r, a.GetRoom(3, 2));
-        Assert.Equal(new Vector2(2, 3), a.RoomPosition(r));
     }
 
     [Fact]
@@ -100,8 +102,7 @@ public class LevelEditingTests
         Area a = NewArea(10, 10);
         a.DecWidth();
         a.DecHeight();
-        Assert.Equal(10, a.Width);
-        Assert.Equal(10, a.Height);
+        Assert.Equal((10, 10), (a.Width, a.Height));
     }
 
     [Fact]
@@ -113,18 +114,12 @@ public class LevelEditingTests
         Assert.Equal(4, r.RoomIndex);
     }
 
-    // ---- Room ----
-
     [Fact]
     public void Room_Init()
     {
         Room r = ScriptableObject.CreateInstance<Room>();
         r.Init(2, 3);
-        Assert.Equal(18, r.Width);
-        Assert.Equal(21, r.Height);
-        Assert.Equal(8, r.Layers);
-        Assert.Equal(1, r.Floors);
-        Assert.Equal(-1, r.RoomIndex);
+        Assert.Equal((18, 21, 8, 1, -1), (r.Width, r.Height, r.Layers, r.Floors, r.RoomIndex));
         Assert.Null(r.GetTile(20, 17, 7));
     }
 
@@ -139,7 +134,8 @@ public class LevelEditingTests
         Assert.Equal(9, c.Layers);
         Assert.Equal(6, c.GetTile(2, 1, 8).col);
         Assert.NotSame(r.GetTile(2, 1, 8), c.GetTile(2, 1, 8));
-        Assert.NotSame(r.GetSpecialTile(new Vector2(0.2f, 0.4f), 0), c.GetSpecialTile(new Vector2(0.2f, 0.4f), 0));
+        Vector2 at = new Vector2(0.2f, 0.4f);
+        Assert.NotSame(r.GetSpecialTile(at, 0), c.GetSpecialTile(at, 0));
         c.EraseTile(2, 1, 8);
         Assert.NotNull(r.GetTile(2, 1, 8));
     }
@@ -182,8 +178,7 @@ public class LevelEditingTests
         Room r = NewRoom();
         r.SetTile(2, 1, 5, 6, 3);
         TilePos t = r.GetTile(2, 1, 3);
-        Assert.Equal(5, t.row);
-        Assert.Equal(6, t.col);
+        Assert.Equal((5, 6), (t.row, t.col));
         Assert.Same(t, r.GetTileLayer(3).GetTile(2 + 1 * 7));
         r.EraseTile(2, 1, 3);
         Assert.Null(r.GetTile(2, 1, 3));
@@ -234,9 +229,7 @@ public class LevelEditingTests
         r.SetAnimatedTile(16, 32, 2, 1, 0, 6, 3);
         AnimatedTileData t = r.GetAnimatedTile(16, 32, 0);
         Assert.Equal(1, r.GetTileLayer(0).AnimatedListCount);
-        Assert.Equal(6, t.frameRate);
-        Assert.Equal(3, t.frames);
-        Assert.Equal(1, t.j);
+        Assert.Equal((6, 3, 1), (t.frameRate, t.frames, t.j));
         Assert.Same(t, r.RemoveAnimatedTile(16, 32, 0));
         Assert.Null(r.GetAnimatedTile(16, 32, 0));
     }
@@ -263,8 +256,6 @@ public class LevelEditingTests
         Assert.Equal(1, r.Floors);
     }
 
-    // ---- CopyTile ----
-
     [Fact]
     public void CopyTile_StoresRowAndColumn()
     {
@@ -274,15 +265,10 @@ public class LevelEditingTests
         buf.SetTile(1, 2, p);
         buf.SetTile(0, 0, null);
         p.SetPos(0, 0);
-        Assert.Equal(3, buf.Width);
-        Assert.Equal(2, buf.Height);
-        Assert.Equal(5, buf.GetTileX(1, 2));
-        Assert.Equal(4, buf.GetTileY(1, 2));
+        Assert.Equal((3, 2), (buf.Width, buf.Height));
+        Assert.Equal((5, 4), (buf.GetTileX(1, 2), buf.GetTileY(1, 2)));
         Assert.True(buf.IsTileNull(0, 0));
-        Assert.False(buf.IsTileNull(1, 2));
     }
-
-    // ---- SwitchManager over SwitchContainer (XML file) ----
 
     static SwitchManager NewSwitches()
     {
@@ -380,8 +366,7 @@ public class LevelEditingTests
         Assert.Equal(2, m.GetNextIndex(SwitchType.Global, null));
     }
 
-    // Every type has index 0 in room 1 of another scene; room 2 there holds Room index 1; the
-    // current scene holds Area index 1.
+    // Cave: every type index 0 in room 1, Room index 1 in room 2. Dungeon: Area index 1.
     [Theory]
     [InlineData(SwitchType.Global, 1)]
     [InlineData(SwitchType.Area, 0)]

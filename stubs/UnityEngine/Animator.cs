@@ -48,6 +48,9 @@ namespace UnityEngine
             }
         }
 
+        // UnscaledTime runs on Time.unscaledDeltaTime, so the animator goes on while timeScale is 0.
+        public AnimatorUpdateMode updateMode;
+
         // Multiplies the state time; 0 stops it.
         public float speed
         {
@@ -108,7 +111,8 @@ namespace UnityEngine
             parameters[name] = p;
         }
 
-        // Switches to the state on the next animator update, in every layer that has it.
+        // Switches to the state on the next animator update, in every layer that has it
+        // (a state that is already playing goes on, as in the engine).
         public void Play(string stateName)
         {
             EnsureLayers();
@@ -132,6 +136,7 @@ namespace UnityEngine
             Animator a = (Animator)source;
             controller = a.controller;
             speedValue = a.speedValue;
+            updateMode = a.updateMode;
         }
 
         private void EnsureLayers()
@@ -141,6 +146,25 @@ namespace UnityEngine
                 return;
             }
             layers = new List<LayerState>();
+            foreach (KeyValuePair<string, object> d in controller.parameters)
+            {
+                if (parameters.ContainsKey(d.Key))
+                {
+                    continue;
+                }
+                if (d.Value is bool)
+                {
+                    SetBool(d.Key, (bool)d.Value);
+                }
+                else if (d.Value is int)
+                {
+                    SetInteger(d.Key, (int)d.Value);
+                }
+                else
+                {
+                    SetFloat(d.Key, System.Convert.ToSingle(d.Value));
+                }
+            }
             foreach (AnimatorControllerLayer layer in controller.layers)
             {
                 LayerState ls = new LayerState();
@@ -179,7 +203,10 @@ namespace UnityEngine
             {
                 AnimatorState next = ls.pending;
                 ls.pending = null;
-                Switch(ls, next, index);
+                if (next != ls.current)
+                {
+                    Switch(ls, next, index);
+                }
             }
             float previous = ls.time;
             ls.time += deltaTime * speedValue;

@@ -18,9 +18,8 @@ namespace UnityEngine
         }
 
         // The world-space box: position plus offset, turned by the nearest multiple of 90 degrees.
-        internal void GetWorldBox(out float minX, out float minY, out float maxX, out float maxY)
+        internal void GetWorldBox(Vector3 p, out float minX, out float minY, out float maxX, out float maxY)
         {
-            Vector3 p = transform.position;
             float angle = transform.WorldAngleZ;
             int quarter = (int)(((long)System.Math.Round(angle / 90.0) % 4 + 4) % 4);
             Vector2 off = Transform.RotateZ(offset, quarter * 90f);

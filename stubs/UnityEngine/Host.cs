@@ -37,6 +37,18 @@
 //                                events). As in Unity they are logged to stderr and the frame goes on,
 //                                unless rethrowExceptions is true.
 //
+// MESSAGES: Awake when a MonoBehaviour is added to a live (scene, active) object, cloned by Instantiate, or
+// its object becomes active; Start once before its first Update (objects made during a frame start next
+// frame); Update, LateUpdate; OnDestroy when destroyed (if it had Awake). Private methods are found too.
+// Disabled behaviours get no Start/Update/LateUpdate; inactive or prefab objects get nothing. Destroy takes
+// effect at the end of the frame, DestroyImmediate at once. Coroutines are resumed after Update: null,
+// WaitForSeconds (scaled time), AsyncOperation, a nested IEnumerator or Coroutine; they stop when the
+// owner is destroyed or its object goes inactive. ScriptableObject.CreateInstance sends Awake and
+// destroying a ScriptableObject sends OnDestroy, as in the engine.
+// INSTANTIATE copies like the engine's serialisation: public fields (not [NonSerialized]) and
+// [SerializeField] ones of script classes, lists/arrays as new containers, [Serializable] classes deep;
+// references into the cloned hierarchy point at the clones; assets and outside objects are shared.
+//
 // ANIMATOR CONTROLLER BUILDER (data classes, built in C# by assets/)
 //   var c = new RuntimeAnimatorController("Player");          // has one layer, "Base Layer"
 //   AnimatorState idle = c.AddState("Idle", 0.5f, true, new PB_Move());   // name, length (s), loop, behaviours
@@ -50,6 +62,8 @@
 //   A transition without exit time needs at least one condition. Triggers are used up by the transition
 //   that tests them. Any-state transitions have canTransitionToSelf (default true, as in Unity).
 //   animator.runtimeAnimatorController = c;
+//   c.AddParameter("enable", true);    // a parameter's default (bool, int or float), set on the first update
+//   animator.updateMode = AnimatorUpdateMode.UnscaledTime;   // runs while Time.timeScale is 0 (menus)
 // Each frame, on enabled Animators of active scene objects, per layer: (first update: OnStateEnter of the
 // default state; a pending Play(name) switches state here) -> time += deltaTime * speed -> events of the
 // current state passed this frame -> one transition (any-state first) -> OnStateExit (old) / OnStateEnter
@@ -176,7 +190,7 @@ namespace UnityEngine
             {
                 if (!a.destroyed && a.enabled && a.gameObject.IsLive)
                 {
-                    a.Tick(Time.deltaTime);
+                    a.Tick(a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
                 }
             }
             foreach (AudioSource s in audioSources.ToArray())
@@ -400,6 +414,10 @@ namespace UnityEngine
                 }
                 listsDirty = true;
                 return;
+            }
+            if (obj is ScriptableObject)
+            {
+                Messages.Send(obj, "OnDestroy");
             }
             obj.destroyed = true;
         }

@@ -12,7 +12,7 @@ namespace UnityEngine
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> noArgs = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> anyArgs = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-        // The most derived parameterless method of that name, public or not, below MonoBehaviour.
+        // The most derived parameterless method of that name, public or not, declared by a script class.
         internal static MethodInfo Find(Type type, string name)
         {
             Dictionary<string, MethodInfo> table;
@@ -24,7 +24,7 @@ namespace UnityEngine
             MethodInfo m;
             if (!table.TryGetValue(name, out m))
             {
-                for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 {
                     m = t.GetMethod(name, Flags, null, Type.EmptyTypes, null);
                     if (m != null)
@@ -49,7 +49,7 @@ namespace UnityEngine
             MethodInfo found;
             if (!table.TryGetValue(name, out found))
             {
-                for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+                for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && found == null; t = t.BaseType)
                 {
                     foreach (MethodInfo m in t.GetMethods(Flags))
                     {
@@ -66,7 +66,7 @@ namespace UnityEngine
         }
 
         // Calls the message if the behaviour has it; a Start that returns IEnumerator becomes a coroutine.
-        internal static void Send(MonoBehaviour target, string name)
+        internal static void Send(Object target, string name)
         {
             MethodInfo m = Find(target.GetType(), name);
             if (m == null)
@@ -75,9 +75,10 @@ namespace UnityEngine
             }
             object result = Invoke(m, target, null);
             IEnumerator routine = result as IEnumerator;
-            if (routine != null && !target.destroyed)
+            MonoBehaviour mb = target as MonoBehaviour;
+            if (routine != null && mb != null && !mb.destroyed)
             {
-                target.StartCoroutine(routine);
+                mb.StartCoroutine(routine);
             }
         }
 

@@ -86,14 +86,14 @@ namespace UnityEngine
             return !ReferenceEquals(obj, null) && !obj.destroyed;
         }
 
+        // Identity; a destroyed object also equals null.
         public override bool Equals(object other)
         {
-            Object o = other as Object;
-            if (o == null && other != null)
+            if (other == null)
             {
-                return false;
+                return destroyed;
             }
-            return this == o;
+            return ReferenceEquals(this, other);
         }
 
         public override int GetHashCode()

@@ -50,24 +50,42 @@ namespace UnityEngine
                     continue;
                 }
                 GameObject go = box.gameObject;
-                if ((layerMask & (1 << go.layer)) == 0 || !go.IsLive)
+                if ((layerMask & (1 << go.layer)) == 0)
                 {
                     continue;
                 }
-                float z = box.transform.position.z;
-                if (z < minDepth || z > maxDepth)
+                Vector3 position = box.transform.position;
+                if (position.z < minDepth || position.z > maxDepth)
                 {
                     continue;
                 }
                 float minX, minY, maxX, maxY;
-                box.GetWorldBox(out minX, out minY, out maxX, out maxY);
-                if (origin.x >= minX && origin.x <= maxX && origin.y >= minY && origin.y <= maxY)
+                box.GetWorldBox(position, out minX, out minY, out maxX, out maxY);
+                bool inside = origin.x >= minX && origin.x <= maxX && origin.y >= minY && origin.y <= maxY;
+                if (!inside)
                 {
-                    hits.Add(new RaycastHit2D(box, origin, -dir, 0f));
+                    if (pointTest)
+                    {
+                        continue;
+                    }
+                    // Cheap rejection: the segment's bounding box must overlap the box.
+                    if (!float.IsInfinity(distance))
+                    {
+                        Vector2 end = origin + dir * distance;
+                        if (Math.Max(origin.x, end.x) < minX || Math.Min(origin.x, end.x) > maxX
+                            || Math.Max(origin.y, end.y) < minY || Math.Min(origin.y, end.y) > maxY)
+                        {
+                            continue;
+                        }
+                    }
+                }
+                if (!go.IsLive)
+                {
                     continue;
                 }
-                if (pointTest)
+                if (inside)
                 {
+                    hits.Add(new RaycastHit2D(box, origin, -dir, 0f));
                     continue;
                 }
                 float enter;

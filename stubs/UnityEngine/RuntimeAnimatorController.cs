@@ -6,6 +6,8 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public List<AnimatorControllerLayer> layers = new List<AnimatorControllerLayer>();
+        // Parameter defaults (bool, int or float); an undeclared parameter starts false / 0.
+        public Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         // Starts with one layer, "Base Layer"; the state helpers below work on it.
         public RuntimeAnimatorController(string name)
@@ -17,6 +19,11 @@ namespace UnityEngine
         public AnimatorControllerLayer baseLayer
         {
             get { return layers[0]; }
+        }
+
+        public void AddParameter(string parameterName, object defaultValue)
+        {
+            parameters[parameterName] = defaultValue;
         }
 
         public AnimatorControllerLayer AddLayer(string layerName)

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        // Needs a parameterless constructor (it may be non-public).
+        // Needs a parameterless constructor (it may be non-public); sends Awake as the engine does.
         public static T CreateInstance<T>() where T : ScriptableObject
         {
             return (T)CreateInstance(typeof(T));
@@ -15,6 +15,7 @@ namespace UnityEngine
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
+            Messages.Send(so, "Awake");
             return so;
         }
     }

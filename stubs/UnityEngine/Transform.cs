@@ -10,6 +10,9 @@ namespace UnityEngine
         private Vector3 localEuler;
         private Transform parentTransform;
         private readonly List<Transform> children = new List<Transform>();
+        private Vector3 worldPosition;
+        private float worldAngle;
+        private bool dirty = true;
 
         internal Transform()
         {
@@ -18,7 +21,11 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return local; }
-            set { local = value; }
+            set
+            {
+                local = value;
+                Invalidate();
+            }
         }
 
         // World position: the parent's position plus the local position turned by the parent's z angle.
@@ -26,31 +33,33 @@ namespace UnityEngine
         {
             get
             {
-                if (parentTransform == null)
-                {
-                    return local;
-                }
-                Vector3 p = parentTransform.position;
-                Vector2 r = RotateZ(new Vector2(local.x, local.y), parentTransform.WorldAngleZ);
-                return new Vector3(p.x + r.x, p.y + r.y, p.z + local.z);
+                Refresh();
+                return worldPosition;
             }
             set
             {
                 if (parentTransform == null)
                 {
                     local = value;
-                    return;
                 }
-                Vector3 p = parentTransform.position;
-                Vector2 r = RotateZ(new Vector2(value.x - p.x, value.y - p.y), -parentTransform.WorldAngleZ);
-                local = new Vector3(r.x, r.y, value.z - p.z);
+                else
+                {
+                    Vector3 p = parentTransform.position;
+                    Vector2 r = RotateZ(new Vector2(value.x - p.x, value.y - p.y), -parentTransform.WorldAngleZ);
+                    local = new Vector3(r.x, r.y, value.z - p.z);
+                }
+                Invalidate();
             }
         }
 
         public Vector3 localEulerAngles
         {
             get { return localEuler; }
-            set { localEuler = value; }
+            set
+            {
+                localEuler = value;
+                Invalidate();
+            }
         }
 
         // Only the z angle is composed through the parents.
@@ -60,20 +69,54 @@ namespace UnityEngine
             set
             {
                 float parentZ = parentTransform == null ? 0f : parentTransform.WorldAngleZ;
-                localEuler = new Vector3(value.x, value.y, value.z - parentZ);
+                localEulerAngles = new Vector3(value.x, value.y, value.z - parentZ);
             }
         }
 
+        // Sum of the z angles of this transform and its parents.
         internal float WorldAngleZ
         {
             get
             {
-                float z = 0f;
-                for (Transform t = this; t != null; t = t.parentTransform)
-                {
-                    z += t.localEuler.z;
-                }
-                return z;
+                Refresh();
+                return worldAngle;
+            }
+        }
+
+        // Recomputes the cached world values if this transform or a parent changed.
+        private void Refresh()
+        {
+            if (!dirty)
+            {
+                return;
+            }
+            if (parentTransform == null)
+            {
+                worldPosition = local;
+                worldAngle = localEuler.z;
+            }
+            else
+            {
+                parentTransform.Refresh();
+                Vector3 p = parentTransform.worldPosition;
+                Vector2 r = RotateZ(new Vector2(local.x, local.y), parentTransform.worldAngle);
+                worldPosition = new Vector3(p.x + r.x, p.y + r.y, p.z + local.z);
+                worldAngle = parentTransform.worldAngle + localEuler.z;
+            }
+            dirty = false;
+        }
+
+        // Marks this transform and its descendants for recomputation (a dirty transform's children are dirty).
+        private void Invalidate()
+        {
+            if (dirty)
+            {
+                return;
+            }
+            dirty = true;
+            foreach (Transform child in children)
+            {
+                child.Invalidate();
             }
         }
 
@@ -136,11 +179,13 @@ namespace UnityEngine
             {
                 newParent.children.Add(this);
             }
+            dirty = false;
+            Invalidate();
             if (worldPositionStays)
             {
                 position = world;
                 float parentZ = newParent == null ? 0f : newParent.WorldAngleZ;
-                localEuler = new Vector3(localEuler.x, localEuler.y, worldZ - parentZ);
+                localEulerAngles = new Vector3(localEuler.x, localEuler.y, worldZ - parentZ);
             }
         }
 
@@ -151,6 +196,8 @@ namespace UnityEngine
             {
                 parentTransform.children.Remove(this);
                 parentTransform = null;
+                dirty = false;
+                Invalidate();
             }
         }
 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class ActionRooms
+{
+    public static void Add(DungeonKit kit)
+    {
+    }
+}

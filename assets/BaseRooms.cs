@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Room row 0. (0,0) the start room, open to the area's edge on the left, with a pillar, an
+/// animated and a special tile; (0,1) deep water and pits, door and enemy blocks; (0,2) two floors,
+/// floor 1 turned off by Global switch 0, which also drains the deep water.
+/// </summary>
+public static class BaseRooms
+{
+    public static void Add(DungeonKit kit)
+    {
+        Room start = kit.Room(0, 0);
+        kit.Door(start, Direction.Left);
+        kit.Door(start, Direction.Right);
+        kit.Fill(start, 0, 3, 8, 4, 9, DungeonKit.Code(0));
+        start.SetAnimatedTile(10, 3, 0, 0, 1, 4, 4);
+        start.AddSpecialTile(0.48f, 0.32f, 0, 1, 2);
+
+        Room water = kit.Room(0, 1);
+        kit.Door(water, Direction.Left);
+        kit.Door(water, Direction.Right);
+        kit.Fill(water, 0, 2, 3, 4, 6, DungeonKit.Code(2));
+        kit.Fill(water, 0, 9, 11, 10, 12, DungeonKit.Code(3));
+        kit.Fill(water, 0, 12, 2, 12, 3, DungeonKit.DoorBlock);
+        kit.Fill(water, 0, 12, 14, 12, 15, DungeonKit.EnemyBlock);
+
+        Room floors = kit.Room(0, 2);
+        kit.Door(floors, Direction.Left);
+        floors.useSwitch = true;
+        floors.switchIndex = 0;
+        floors.disableDeepWater = true;
+        kit.Fill(floors, 0, 10, 2, 11, 4, DungeonKit.Code(2));
+        CollisionLayer upper = kit.AddFloor(floors, 1, 8);
+        upper.floorToggle = true;
+        kit.Fill(floors, 1, 2, 10, 6, 15, DungeonKit.Code(0));
+        kit.Fill(floors, 1, 3, 11, 5, 14, 0);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class EnemyPrefabs
+{
+    public static void Attach(EnemyList list)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class EnemyRooms
+{
+    public static void Add(DungeonKit kit)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class EventRooms
+{
+    public static void Add(DungeonKit kit)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class NewEventPrefabs
+{
+    public static void Attach(EventList list)
+    {
+    }
+}

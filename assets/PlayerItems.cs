@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class PlayerItems
+{
+    public static void Attach(PlayerControl player)
+    {
+    }
+}

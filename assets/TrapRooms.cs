@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class TrapRooms
+{
+    public static void Add(DungeonKit kit)
+    {
+    }
+}
