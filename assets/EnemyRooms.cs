@@ -1,8 +1,64 @@
 using UnityEngine;
 
+/// <summary>
+/// Room row 1, joined left to right: (1,0) two MudMaws by a pool of deep water and a pit; (1,1) a
+/// Trail and a Mushroom; (1,2) a Pistil and a Monova; (1,3) two Bubbles; (1,4) empty; (1,5) the
+/// crab boss (Boss switch 2, remnant 2); (1,6) the jelly boss (Boss switch 3).
+/// </summary>
 public static class EnemyRooms
 {
     public static void Add(DungeonKit kit)
     {
+        Room maws = Joined(kit, 0, true);
+        kit.Spawn(maws, EnemyType.MudMaw, new Rect(3, 3, 4, 3), 0);
+        kit.Spawn(maws, EnemyType.MudMaw, new Rect(11, 3, 4, 3), 0);
+        kit.Fill(maws, 0, 9, 3, 10, 5, DungeonKit.Code(2));
+        kit.Fill(maws, 0, 9, 12, 10, 13, DungeonKit.Code(3));
+
+        Room trail = Joined(kit, 1, true);
+        kit.Spawn(trail, EnemyType.Trail, new Rect(4, 4, 3, 3), 0);
+        kit.Spawn(trail, EnemyType.Mushroom, new Rect(12, 4, 2, 2), 0);
+
+        Room shooters = Joined(kit, 2, true);
+        kit.Spawn(shooters, EnemyType.Pistil, new Rect(4, 8, 3, 2), 0);
+        kit.Spawn(shooters, EnemyType.Monova, new Rect(12, 3, 2, 2), 0);
+
+        Room bubbles = Joined(kit, 3, true);
+        kit.Spawn(bubbles, EnemyType.Bubble, new Rect(6, 2, 6, 2), 0);
+        kit.Spawn(bubbles, EnemyType.Bubble, new Rect(6, 2, 6, 2), 0);
+
+        Joined(kit, 4, true);
+
+        Room crab = Joined(kit, 5, true);
+        crab.bossSpawn = Boss(CrabPrefabs.Crab(), new Vector2(7, 3), 2);
+        crab.bossSpawn.remanentPref = CrabPrefabs.Remnant();
+        crab.bossSpawn.remanentIndex = 2;
+
+        Room jelly = Joined(kit, 6, false);
+        jelly.bossSpawn = Boss(JellyPrefabs.Medusa(), new Vector2(9, 5), 3);
+    }
+
+    /// <summary>
+    /// A room of row 1 with a door to its left neighbour (none for column 0) and, with right, to
+    /// its right one.
+    /// </summary>
+    private static Room Joined(DungeonKit kit, int col, bool right)
+    {
+        Room room = kit.Room(1, col);
+        if (col > 0)
+            kit.Door(room, Direction.Left);
+        if (right)
+            kit.Door(room, Direction.Right);
+        return room;
+    }
+
+    private static BossSpawn Boss(GameObject prefab, Vector2 tile, int index)
+    {
+        BossSpawn spawn = ScriptableObject.CreateInstance<BossSpawn>();
+        spawn.BossPref = prefab;
+        spawn.spawnPosition = tile;
+        spawn.bossIndex = index;
+        spawn.floor = 0;
+        return spawn;
     }
 }

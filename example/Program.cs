@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The start: plays the host's part. Loads the dungeon scene, then runs frames from an input
 /// script and prints a status block after each line.
-/// Usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue]
+/// Usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue] [--title]
 /// Script lines: "FRAMES" or "FRAMES: Name, Name=value, ..." — the buttons named are held and the
 /// axes set for those frames; everything else is released. '#' starts a comment.
 /// </summary>
@@ -18,11 +18,13 @@ public static class Program
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue]");
+            Console.Error.WriteLine("usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue] [--title]");
             return 2;
         }
+        bool title = false;
         for (int i = 1; i < args.Length; i++)
         {
+            title |= args[i] == "--title";
             if (args[i] == "--continue")
             {
                 Game.loadGame = true;
@@ -37,7 +39,7 @@ public static class Program
                 GameScene.startFloor = s.Length > 4 ? s[4] : 0;
             }
         }
-        Start();
+        Start(title);
         Console.WriteLine(Status());
         foreach (string raw in File.ReadAllLines(args[0]))
         {
@@ -58,12 +60,14 @@ public static class Program
     }
 
     /// <summary>
-    /// Fills the host's scene table and loads the dungeon scene.
+    /// Fills the host's scene table and loads the dungeon scene, or with title the title screen,
+    /// whose fader loads the dungeon scene by name and then unloads "TitleScreen".
     /// </summary>
-    public static void Start()
+    public static void Start(bool title = false)
     {
         Host.scenes[GameScene.Name] = GameScene.Build;
-        Host.LoadScene(GameScene.Name);
+        Host.scenes["TitleScreen"] = () => UnityEngine.Object.Instantiate(ScreenPrefabs.SceneFade()).GetComponent<SceneFadeControl>().loadScene = GameScene.Name;
+        Host.LoadScene(title ? "TitleScreen" : GameScene.Name);
     }
 
     /// <summary>

@@ -1566,7 +1566,7 @@ public class PlayerControl : MonoBehaviour
         }
 
         // RoomBounds may adjust the position or the collider. If the game state is no longer
-        // Normal afterwards, the transform is not written and the facing animation is not updated.
+        // Play afterwards, the transform is not written and the facing animation is not updated.
         Game.roomManager.RoomBounds(ref myTransform, ref box);
 
         if (Game.gameState != GameState.Play)

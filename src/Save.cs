@@ -181,6 +181,11 @@ public class RoomSaveData
     public bool visited;
     public bool openChest;
 
+    /// <summary>
+    /// XmlSerializer needs a parameterless constructor.
+    /// </summary>
+    public RoomSaveData(){}
+
     public RoomSaveData(int Index, bool Visted, bool OpenChest)
     {
         roomIndex = Index;

@@ -13,7 +13,10 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(Type type)
         {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            // Like Unity, a class without a parameterless constructor is still created (fields unset).
+            ScriptableObject so = type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? (ScriptableObject)Activator.CreateInstance(type, true)
+                : (ScriptableObject)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             so.name = "";
             Messages.Send(so, "Awake");
             return so;
