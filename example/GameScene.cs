@@ -32,12 +32,13 @@ public static class GameScene
         rm.eventList = BasePrefabs.EventListObject();
         rm.menuPref = ScreenPrefabs.Menu();
         rm.pausePref = ScreenPrefabs.Pause();
+        // Songs run a little past their loop points: the next pass starts while this one plays out its tail.
         rm.dungeonIntro = Blank.Clip("Dungeon Intro", 4f);
-        rm.dungeonLoop = Blank.Clip("Dungeon Loop", 16f);
+        rm.dungeonLoop = Blank.Clip("Dungeon Loop", 17f);
         rm.dungeonIntroTime = 4 * 44100;
         rm.dungeonLoopTime = 16 * 44100;
-        rm.bossIntro = Blank.Clip("Boss Intro", 2f);
-        rm.bossLoop = Blank.Clip("Boss Loop", 8f);
+        rm.bossIntro = Blank.Clip("Boss Intro", 2.5f);
+        rm.bossLoop = Blank.Clip("Boss Loop", 9f);
         rm.bossIntroTime = 2 * 44100;
         rm.bossLoopTime = 8 * 44100;
         rm.slowTime = 3f;

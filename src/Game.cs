@@ -190,11 +190,11 @@ public static class Game
     }
 
     /// <summary>
-    /// The player's spot, against the player's walls.
+    /// The player's spot, against the walls that stop a player without the cape.
     /// </summary>
     public static bool IsLocationFree(Vector3 pos)
     {
-        return IsLocationFree(pos, player.collisionMask);
+        return IsLocationFree(pos, player.collisionMask | player.hiddenMask);
     }
 
     /// <summary>

@@ -10,8 +10,22 @@ namespace UnityEngine
         private bool playing;
         private bool paused;
         private int oneShots;
+        private bool seeked;
+        private AudioClip clipValue;
 
-        public AudioClip clip { get; set; }
+        // A new clip stops the source.
+        public AudioClip clip
+        {
+            get { return clipValue; }
+            set
+            {
+                if (value != clipValue)
+                {
+                    Stop();
+                }
+                clipValue = value;
+            }
+        }
 
         public bool loop { get; set; }
 
@@ -30,7 +44,11 @@ namespace UnityEngine
         public float time
         {
             get { return position; }
-            set { position = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length); }
+            set
+            {
+                position = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length);
+                seeked = true;
+            }
         }
 
         // Playback position in samples of the clip (time * frequency).
@@ -46,13 +64,18 @@ namespace UnityEngine
             get { return oneShots; }
         }
 
-        // Starts playing from the current position (Stop and the clip's end rewind it to 0).
+        // Starts playing from the start, or from the position last set through time/timeSamples.
         public void Play()
         {
             if (clip == null)
             {
                 return;
             }
+            if (!seeked)
+            {
+                position = 0f;
+            }
+            seeked = false;
             playing = true;
             paused = false;
             Host.LogSound(clip);
@@ -119,7 +142,7 @@ namespace UnityEngine
         {
             base.CopyEngineState(source, cloner);
             AudioSource s = (AudioSource)source;
-            clip = s.clip;
+            clipValue = s.clipValue;
             loop = s.loop;
             volumeValue = s.volumeValue;
         }
