@@ -12,7 +12,10 @@ public static class ActionRooms
     {
         Room melee = kit.Room(4, 0);
         kit.Door(melee, Direction.Right);
-        Centre(kit.Event<SED_Switch>(melee, "Action Switch", 7, 5, 0));
+        SED_Switch sw = kit.Event<SED_Switch>(melee, "Action Switch", 7, 5, 0);
+        sw.switchType = SwitchType.Room;
+        sw.index = 1;
+        Centre(sw);
         SED_Chest chest = kit.Event<SED_Chest>(melee, "Action Chest", 6, 4, 0);
         chest.itemType = ItemType.Bomb;
         chest.index = 40;

@@ -33,7 +33,6 @@ public static class EnemyPrefabs
         GameObject enemy = Enemy("Trail", 3, 0.3f, Controller("Trail"));
         enemy.GetComponent<EnemyControl>().armorType = ArmorType.Shock;
         EB_Trail trail = enemy.AddComponent<EB_Trail>();
-        trail.halfTile = true;
         trail.debuffObj = Patch();
         return enemy;
     }
@@ -120,11 +119,11 @@ public static class EnemyPrefabs
 
     /// <summary>
     /// The Trail's patch: a mushroom that does not walk, left where the Trail passed, gone after
-    /// 4 s. Not a room enemy (trapSpawn), tagged Clear so a room change removes it.
+    /// 3 s. Not a room enemy (trapSpawn), tagged Clear so a room change removes it.
     /// </summary>
     public static GameObject Patch()
     {
-        GameObject patch = TimedLifeEnemy("Trail Patch", 0f, 4f, 0.5f);
+        GameObject patch = TimedLifeEnemy("Trail Patch", 0f, 3f, 0.5f);
         EnemyControl control = patch.GetComponent<EnemyControl>();
         control.enemyType = EnemyType.Mushroom;
         control.trapSpawn = true;

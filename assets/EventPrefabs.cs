@@ -146,8 +146,8 @@ public static class EventPrefabs
     }
 
     /// <summary>
-    /// A two-tile door, across a doorway when unrotated (facing Down). Closing plays
-    /// PlayCloseDoor and switches child 0's collider on; opening plays PlayOpenDoor, and the open
+    /// A two-tile door, across a doorway when unrotated (facing Down). Closing plays PlayCloseDoor
+    /// and the closed door switches child 0's collider on; opening plays PlayOpenDoor and the open
     /// door switches it off.
     /// </summary>
     static GameObject Door(string name, System.Type type)
@@ -157,8 +157,8 @@ public static class EventPrefabs
         RuntimeAnimatorController c = new RuntimeAnimatorController(name);
         c.AddParameter("open", false);
         c.AddState("Open", 0.5f, true, new EventColliderKey { enable = false }).AddTransition("Closing", AnimatorCondition.IfNot("open"));
-        c.AddState("Closing", 0.25f, false, new EventColliderKey { enable = true }).AddEvent(0f, "PlayCloseDoor").AddTransition("Closed", true, 1f);
-        c.AddState("Closed", 0.5f, true).AddTransition("Opening", AnimatorCondition.If("open"));
+        c.AddState("Closing", 0.25f, false).AddEvent(0f, "PlayCloseDoor").AddTransition("Closed", true, 1f);
+        c.AddState("Closed", 0.5f, true, new EventColliderKey { enable = true }).AddTransition("Opening", AnimatorCondition.If("open"));
         c.AddState("Opening", 0.25f, false).AddEvent(0f, "PlayOpenDoor").AddTransition("Open", true, 1f);
         Animate(obj, c);
         Component door = obj.AddComponent(type);

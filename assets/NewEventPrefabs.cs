@@ -33,7 +33,8 @@ public static class NewEventPrefabs
         list.LightningRodPref.tag = "LightningRod";
         list.SoundPref = Host.Prefab("Sound");
         list.SoundPref.AddComponent<SE_Sound>();
-        list.HomingShotPref = Solid("HomingShot");
+        list.HomingShotPref = Host.Prefab("HomingShot");
+        list.HomingShotPref.AddComponent<SpriteRenderer>().sprite = Blank.Sprite("Turret");
         list.HomingShotPref.AddComponent<SE_HomingShot>().shotPref = HomingShotBall();
         GameObject eye = Beam("Eye Beam", BeamType.Eye, SwitchEvent.SmallBeam);
         GameObject red = Beam("Red Beam", BeamType.Red, SwitchEvent.LargeBeam);

@@ -4,9 +4,11 @@ using UnityEngine;
 /// <summary>
 /// Room row 3, joined left to right. (3,0) items and a key door (Area 40) that reveals a heart;
 /// (3,1) a room change at the right doorway; (3,2) its room enter, and stairs to floor 1; (3,3) fire,
-/// steam and lightning; (3,4) a laser turned down by a receptor; (3,5) an ambush: taking the heart
-/// (Item 45) spawns a wave, whose Room switch 1 raises spikes and arms a homing turret, and whose
-/// end (Room 2) plays a sound and shows a fruit. Events sit at tile centres (row + 0.5).
+/// steam, and lightning powered by a toggle switch (Room 4) that strikes a switch (Room 3), which
+/// plays a sound; (3,4) a laser turned down by a receptor onto a beam switch (Room 3); (3,5) an
+/// ambush: taking the heart (Item 45) spawns a wave, whose Room switch 1 raises spikes and arms a
+/// homing turret, and whose end (Room 2) plays a sound and shows a fruit. Events sit at tile
+/// centres (row + 0.5).
 /// </summary>
 public static class TrapRooms
 {
@@ -33,7 +35,7 @@ public static class TrapRooms
         kit.Door(passage, Direction.Right);
         SED_RoomChange change = Place<SED_RoomChange>(kit, passage, "Exit Right", 6, 16, 0);
         change.roomDirection = Direction.Right;
-        change.tiles = 1;
+        change.tiles = 2;
 
         Room stairs = kit.Room(3, 2);
         kit.Door(stairs, Direction.Left);
@@ -43,7 +45,7 @@ public static class TrapRooms
         enter.tilesToMove = 2;
         kit.AddFloor(stairs, 1, 8);
         kit.Fill(stairs, 1, 0, 0, stairs.Height - 1, stairs.Width - 1, DungeonKit.Code(0));
-        kit.Fill(stairs, 1, 1, 8, stairs.Height - 2, stairs.Width - 2, 0);
+        kit.Fill(stairs, 1, 1, 7, stairs.Height - 2, stairs.Width - 2, 0);
         Place<SED_FloorChange>(kit, stairs, "Stairs Up", 6, 8, 0).newFloor = 1;
 
         Room traps = kit.Room(3, 3);
@@ -55,8 +57,14 @@ public static class TrapRooms
         fire.runTime = 1f;
         fire.offTime = 1.5f;
         Place<SED_SteamTrap>(kit, traps, "Steam", 9, 3, 0).direction = Direction.Right;
-        Place<SED_LightningNode>(kit, traps, "Node", 3, 12, 0);
+        SED_LightningNode node = Place<SED_LightningNode>(kit, traps, "Node", 3, 12, 0);
+        node.useSwitch = true;
+        node.switchType = SwitchType.Room;
+        node.index = 4;
+        Switch(kit, traps, "Power Switch", 6, 14, SwitchEvent.Damage, 4).toggle = true;
+        Switch(kit, traps, "Lightning Switch", 7, 12, SwitchEvent.Lightning, 3);
         Place<SED_LightningRod>(kit, traps, "Rod", 10, 12, 0);
+        Sound(kit, traps, "Power On", 3);
 
         Room lasers = kit.Room(3, 4);
         kit.Door(lasers, Direction.Left);
@@ -65,6 +73,7 @@ public static class TrapRooms
         laser.direction = Direction.Left;
         laser.beamType = BeamType.Red;
         Place<SED_Receptor>(kit, lasers, "Receptor", 3, 4, 0);
+        Switch(kit, lasers, "Beam Switch", 10, 4, SwitchEvent.LargeBeam, 3);
 
         Room ambush = kit.Room(3, 5);
         kit.Door(ambush, Direction.Left);
@@ -75,7 +84,7 @@ public static class TrapRooms
         wave.index = 45;
         wave.tempSwitchIndex = 1;
         wave.finishedSwitchIndex = 2;
-        wave.spawnList = new List<EnemyType> { EnemyType.MudMaw, EnemyType.Trail };
+        wave.spawnList = new List<EnemyType> { EnemyType.MudMaw };
         SED_SpikeTrap spikes = Place<SED_SpikeTrap>(kit, ambush, "Door Spikes", 6, 1, 0);
         spikes.switchType = SwitchType.Room;
         spikes.index = 1;
@@ -85,11 +94,7 @@ public static class TrapRooms
         turret.useTimer = true;
         turret.delay = 1f;
         turret.timer = 2f;
-        SED_Sound solved = Place<SED_Sound>(kit, ambush, "Solved", 1, 2, 0);
-        solved.switchType = SwitchType.Room;
-        solved.index = 2;
-        solved.audioClip = Blank.Clip("Solved", 1f);
-        solved.delay = 0.5f;
+        Sound(kit, ambush, "Solved", 2);
         SED_Item prize = Item(kit, ambush, 9, 12, ItemType.Fruit, 47, 1);
         prize.useListener = true;
         prize.listenSwitch = SwitchType.Room;
@@ -104,6 +109,27 @@ public static class TrapRooms
         T data = kit.Event<T>(room, name, 0, 0, floor);
         data.position = new Vector2(col + 0.5f, row + 0.5f);
         return data;
+    }
+
+    static SED_Switch Switch(DungeonKit kit, Room room, string name, int row, int col, SwitchEvent hit, int index)
+    {
+        SED_Switch sw = Place<SED_Switch>(kit, room, name, row, col, 0);
+        sw.switchHitType = hit;
+        sw.switchType = SwitchType.Room;
+        sw.index = index;
+        return sw;
+    }
+
+    /// <summary>
+    /// A clip of the sound's name, played half a second after Room switch index turns on.
+    /// </summary>
+    static void Sound(DungeonKit kit, Room room, string name, int index)
+    {
+        SED_Sound sound = Place<SED_Sound>(kit, room, name, 1, 2, 0);
+        sound.switchType = SwitchType.Room;
+        sound.index = index;
+        sound.audioClip = Blank.Clip(name, 1f);
+        sound.delay = 0.5f;
     }
 
     static SED_Item Item(DungeonKit kit, Room room, int row, int col, ItemType type, int index, int count)
