@@ -1,22 +1,24 @@
 using UnityEngine;
 
 /// <summary>
-/// Room row 0. (0,0) the start room, open to the area's edge on the left, with a pillar, an
-/// animated and a special tile; (0,1) deep water and pits, door and enemy blocks; (0,2) two floors,
-/// floor 1 turned off by Global switch 0, which also drains the deep water.
+/// Room row 0 (slot (0,0) is the crab boss's arena). (0,1) the start room, open to the arena and
+/// to the area's top edge, with a pillar, an animated and a special tile; (0,2) deep water and
+/// pits, door and enemy blocks; (0,3) two floors, floor 1 turned off by Global switch 0, which
+/// also drains the deep water.
 /// </summary>
 public static class BaseRooms
 {
     public static void Add(DungeonKit kit)
     {
-        Room start = kit.Room(0, 0);
+        Room start = kit.Room(0, 1);
+        kit.Door(start, Direction.Up);
         kit.Door(start, Direction.Left);
         kit.Door(start, Direction.Right);
-        kit.Fill(start, 0, 3, 8, 4, 9, DungeonKit.Code(0));
+        kit.Fill(start, 0, 3, 12, 4, 13, DungeonKit.Code(0));
         start.SetAnimatedTile(10, 3, 0, 0, 1, 4, 4);
         start.AddSpecialTile(0.48f, 0.32f, 0, 1, 2);
 
-        Room water = kit.Room(0, 1);
+        Room water = kit.Room(0, 2);
         kit.Door(water, Direction.Left);
         kit.Door(water, Direction.Right);
         kit.Fill(water, 0, 2, 3, 4, 6, DungeonKit.Code(2));
@@ -24,7 +26,7 @@ public static class BaseRooms
         kit.Fill(water, 0, 12, 2, 12, 3, DungeonKit.DoorBlock);
         kit.Fill(water, 0, 12, 14, 12, 15, DungeonKit.EnemyBlock);
 
-        Room floors = kit.Room(0, 2);
+        Room floors = kit.Room(0, 3);
         kit.Door(floors, Direction.Left);
         floors.useSwitch = true;
         floors.switchIndex = 0;

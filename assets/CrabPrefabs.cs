@@ -61,9 +61,9 @@ public static class CrabPrefabs
     /// Idle, then Detect picks "attack": 0 Roam, 1 Jump (landing sends a shock wave all round;
     /// a minion falls in phase 1), 2 Bubble Bomb (then Bubble Spawn in phase 2), 3 and 4 the
     /// left and right claw slams, 5 Swipe, 6 Step (a tile forward, then Roam back), 7 both claws.
-    /// From any state: "cutscene" to Wake (phase 2: invincible, nodes on), "shock" to Shocked
-    /// then Stunned, "death" to Death (death switch, remnant), then Dead removes the crab.
-    /// CrabBossCenter is left out: it walks to a fixed world point, which lies in room slot (0,0).
+    /// From any state: "cutscene" to Center (back to the arena's centre), then Wake (phase 2:
+    /// invincible, nodes on), "shock" to Shocked then Stunned, "death" to Death (death switch,
+    /// remnant), then Dead removes the crab.
     /// </summary>
     public static RuntimeAnimatorController Controller()
     {
@@ -118,6 +118,9 @@ public static class CrabPrefabs
         step.moveSpeed = 0.4f;
         c.AddState("Step", 1f, true, step).AddEvent(0f, "PlayWalkSound").AddTransition("Roam", AnimatorCondition.If("change"));
 
+        CrabBossCenter center = new CrabBossCenter();
+        center.moveSpeed = 0.5f;
+        c.AddState("Center", 1f, true, center).AddEvent(0f, "PlayWalkSound").AddTransition("Wake", AnimatorCondition.If("change"));
         c.AddState("Wake", 2f, false).AddEvent(0f, "StartInvincible").AddEvent(0f, "PlayWakeSound", 0)
             .AddEvent(0.5f, "ShakeCamera").AddEvent(1f, "PlayWakeSound", 1).AddEvent(1.5f, "StartNodes")
             .AddEvent(2f, "StopInvincible").AddTransition("Idle", true, 1f);
@@ -128,7 +131,7 @@ public static class CrabPrefabs
             .AddTransition("Dead", true, 1f);
         c.AddState("Dead", 0f, false, new B_Destroy());
         c.AddAnyStateTransition("Death", AnimatorCondition.If("death")).canTransitionToSelf = false;
-        c.AddAnyStateTransition("Wake", AnimatorCondition.If("cutscene"), AnimatorCondition.IfNot("death"));
+        c.AddAnyStateTransition("Center", AnimatorCondition.If("cutscene"), AnimatorCondition.IfNot("death"));
         c.AddAnyStateTransition("Shocked", AnimatorCondition.If("shock"), AnimatorCondition.IfNot("death")).canTransitionToSelf = false;
         return c;
     }

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Room row 1, joined left to right: (1,0) two MudMaws by a pool of deep water and a pit; (1,1) a
 /// Trail and a Mushroom; (1,2) a Pistil and a Monova; (1,3) two Bubbles; (1,4) empty; (1,5) the
-/// crab boss (Boss switch 2, remnant 2); (1,6) the jelly boss (Boss switch 3).
+/// jelly boss (Boss switch 3). The crab boss (Boss switch 2, remnant 2) has the arena at room slot
+/// (0,0), since CrabBossCenter walks back to a fixed point of it.
 /// </summary>
 public static class EnemyRooms
 {
@@ -29,12 +30,13 @@ public static class EnemyRooms
 
         Joined(kit, 4, true);
 
-        Room crab = Joined(kit, 5, true);
+        Room crab = kit.Room(0, 0);
+        kit.Door(crab, Direction.Right);
         crab.bossSpawn = Boss(CrabPrefabs.Crab(), new Vector2(7, 3), 2);
         crab.bossSpawn.remanentPref = CrabPrefabs.Remnant();
         crab.bossSpawn.remanentIndex = 2;
 
-        Room jelly = Joined(kit, 6, false);
+        Room jelly = Joined(kit, 5, false);
         jelly.bossSpawn = Boss(JellyPrefabs.Medusa(), new Vector2(9, 5), 3);
     }
 

@@ -48,7 +48,7 @@ public static class GameScene
         rm.specialTileTexture = Blank.Texture(256, 256);
         rm.animatedTileTexture = Blank.Texture(512, 512);
         rm.roomStartRow = 0;
-        rm.roomStartCol = 0;
+        rm.roomStartCol = 2;
         rm.playerStartRow = 7;
         rm.playerStartCol = 4;
         rm.startFloor = 0;

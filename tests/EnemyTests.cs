@@ -298,11 +298,11 @@ public class EnemyTests
     [Fact]
     public void CrabBossFight()
     {
-        TestGame.Boot(1, 5, 7, 8);
+        TestGame.Boot(0, 0, 7, 8);
         Game.player.maxHealth = Game.player.curHealth = 999;
         CrabBoss crab = One<CrabBoss>();
         Animator ani = crab.GetComponent<Animator>();
-        Assert.Equal(-2.72f, crab.transform.position.y, 3);
+        Assert.Equal(-0.48f, crab.transform.position.y, 3);
         for (int f = 0; f < 200 && ani.GetInteger("attack") < 5; f++)
         {
             TestGame.Run(1);
@@ -333,6 +333,8 @@ public class EnemyTests
         Assert.Equal(28, crab.health);
         crab.health = 15;
         TestGame.Run(60);
+        Assert.Equal(1.44f, crab.transform.position.x, 2);
+        Assert.Equal(-0.76f, crab.transform.position.y, 2);
         crab.TakeHit(2, crab.transform.position);
         Assert.Equal(15, crab.health);
         TestGame.Run(90);
@@ -356,8 +358,9 @@ public class EnemyTests
         Assert.Equal(0, Count("Crab Bubble"));
         Vector3 shell = Host.SceneObjects.First(o => o.name.StartsWith("Crab Shell")).transform.position;
         Assert.Equal(shell, Game.GetRemenantPosition(2));
-        WalkTo(4);
-        WalkTo(5);
+        Game.player.MyTransform = new Vector3(2.6f, -1.04f, 0);
+        WalkTo(1);
+        WalkTo(0);
         Assert.Equal(0, Host.SceneObjects.Count(o => o.GetComponent<CrabBoss>() != null));
         Assert.Equal(shell, Host.SceneObjects.First(o => o.name.StartsWith("Crab Shell")).transform.position);
     }
@@ -365,7 +368,7 @@ public class EnemyTests
     [Fact]
     public void JellyBossOpensChargesBreaksAndDies()
     {
-        TestGame.Boot(1, 6, 7, 8);
+        TestGame.Boot(1, 5, 7, 8);
         MedusaBoss boss = One<MedusaBoss>();
         JellyNode[] nodes = Host.SceneObjects.Select(o => o.GetComponent<JellyNode>()).Where(n => n != null).ToArray();
         Assert.Equal(4, nodes.Length);

@@ -122,7 +122,7 @@ public class MenuSoundTests
         TestGame.Boot();
         TestGame.Run(170, "X Axis=1");
         TestGame.Run(60);
-        Assert.Equal("Room 0,1", Game.roomManager.currentRoom.name);
+        Assert.Equal("Room 0,2", Game.roomManager.currentRoom.name);
         Game.player.curHealth = 0;
         TestGame.Run(1);
         Assert.Equal(GameState.GameOver, Game.gameState);
@@ -133,7 +133,7 @@ public class MenuSoundTests
         TestGame.Run(1, "Submit");
         Assert.Equal(GameState.Play, Game.gameState);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal("Room 0,0", Game.roomManager.currentRoom.name);
+        Assert.Equal("Room 0,1", Game.roomManager.currentRoom.name);
         Assert.Equal(Game.player.maxHealth, Game.player.curHealth);
         Assert.Null(Live("Game Over(Clone)"));
         Assert.True(Audio()[1].isPlaying);
@@ -153,7 +153,7 @@ public class MenuSoundTests
         Assert.NotNull(Live("Scene Fade(Clone)"));
         TestGame.Run(60);
         Assert.Equal("Dungeon", Application.loadedLevelName);
-        Assert.Equal("Room 0,0", Game.roomManager.currentRoom.name);
+        Assert.Equal("Room 0,1", Game.roomManager.currentRoom.name);
         TestGame.Run(60);
         Assert.Null(Live("Scene Fade(Clone)"));
         Assert.NotNull(Game.player);

@@ -19,10 +19,10 @@ public class StartGameTests
         Assert.NotNull(Camera.main);
         Assert.NotNull(Game.sound);
         Assert.NotNull(rm.menu);
-        Assert.Same(rm.area.GetRoom(0, 0), rm.currentRoom);
+        Assert.Same(rm.area.GetRoom(0, 2), rm.currentRoom);
         Assert.True(rm.currentRoom.visited);
-        Assert.Same(rm.currentRoom, rm.roomArray[1, 1]);
-        Assert.Equal(0.72f, Game.player.transform.position.x, 2);
+        Assert.Same(rm.currentRoom, rm.roomArray[1, 3]);
+        Assert.Equal(3.60f, Game.player.transform.position.x, 2);
         Assert.Equal(-1.20f, Game.player.transform.position.y, 2);
         Assert.Equal(rm.startBoltCount, Inventory.boltCount);
         Assert.Equal(rm.startBombCount, Inventory.bombCount);
@@ -54,8 +54,8 @@ public class StartGameTests
         Assert.Equal(2, Game.dungeon0Keys);
         Assert.Equal(7, Inventory.boltCount);
         Assert.Equal(Equipment.Block, Inventory.item1);
-        Assert.True(Game.roomManager.area.GetRoom(0, 2).visited);
-        Assert.False(Game.roomManager.area.GetRoom(0, 4).visited);
+        Assert.True(Game.roomManager.area.GetRoom(0, 4).visited);
+        Assert.False(Game.roomManager.area.GetRoom(0, 6).visited);
     }
 
     [Fact]
@@ -67,7 +67,7 @@ public class StartGameTests
         Assert.Equal(GameState.Pause, Game.gameState);
         Assert.Equal(0f, Time.timeScale);
         TestGame.Run(30, "X Axis=1");
-        Assert.Equal(0.72f, Game.player.transform.position.x, 2);
+        Assert.Equal(3.60f, Game.player.transform.position.x, 2);
         TestGame.Run(1, "Submit");
         Assert.Equal(GameState.Play, Game.gameState);
         Assert.Equal(1f, Time.timeScale);
@@ -87,7 +87,7 @@ public class StartGameTests
         PlayerControl p = Game.player;
         p.curMagic = 50;
         TestGame.Run(30, "X Axis=1");
-        Assert.True(p.transform.position.x > 0.72f + 0.35f);
+        Assert.True(p.transform.position.x > 3.60f + 0.35f);
         Assert.True(p.curMagic > 50);
         TestGame.Run(20, "Y Dpad=-1");
         Assert.True(p.transform.position.y < -1.3f);
@@ -111,31 +111,31 @@ public class StartGameTests
     {
         RoomManager rm = TestGame.Boot();
         TestGame.Run(200, "X Axis=1");
-        Assert.Same(rm.area.GetRoom(0, 2), rm.currentRoom);
+        Assert.Same(rm.area.GetRoom(0, 4), rm.currentRoom);
         TestGame.Run(60);
         Assert.Equal(GameState.Play, Game.gameState);
-        Assert.Equal(2.88f + CameraControl.ScreenWidth / 2, Game.camera.transform.position.x, 2);
+        Assert.Equal(5.76f + CameraControl.ScreenWidth / 2, Game.camera.transform.position.x, 2);
 
-        TestGame.Boot();
-        TestGame.Run(100, "X Axis=-1");
-        Assert.Same(Game.roomManager.area.GetRoom(0, 0), Game.roomManager.currentRoom);
-        Assert.Equal(0.06f, Game.player.transform.position.x, 2);
+        TestGame.Boot(0, 1, 5, 8);
+        TestGame.Run(100, "Y Axis=1");
+        Assert.Same(Game.roomManager.area.GetRoom(0, 2), Game.roomManager.currentRoom);
+        Assert.Equal(-0.10f, Game.player.transform.position.y, 2);
     }
 
     [Fact]
     public void RoomBuildMakesCollidersFloorsAndTiles()
     {
-        TestGame.Boot(0, 1, 7, 8);
+        TestGame.Boot(0, 2, 7, 8);
         Assert.Equal(12, CountLayer(Layers.DeepWater));
         Assert.Equal(4, CountLayer(Layers.Pit));
         Assert.Equal(2, CountLayer(Layers.DoorBlock));
         Assert.Equal(2, CountLayer(Layers.EnemyBlock));
 
-        TestGame.Boot(0, 0, 7, 8);
+        TestGame.Boot(0, 1, 7, 8);
         Assert.Single(Host.SceneObjects, o => o.GetComponent<AnimatedTileObject>() != null);
         Assert.Contains(Host.SceneObjects, o => o.transform.parent != null && o.transform.parent.gameObject.name == "Depth Tiles");
 
-        TestGame.Boot(0, 2, 7, 4);
+        TestGame.Boot(0, 3, 7, 4);
         int both = CountLayer(Layers.Wall);
         Assert.Equal(6, CountLayer(Layers.DeepWater));
         Game.UpdateSwitch(SwitchType.Global, 0, true);
