@@ -6,9 +6,9 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The start: plays the host's part. Loads the dungeon scene, then runs frames from an input
-/// script and prints a status block after each line.
-/// Usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue] [--title]
+/// The start: plays the host's part. Loads the title screen, whose fader loads the dungeon scene,
+/// then runs frames from an input script and prints a status block after each line.
+/// Usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue]
 /// Script lines: "FRAMES" or "FRAMES: Name, Name=value, ..." — the buttons named are held and the
 /// axes set for those frames; everything else is released. '#' starts a comment.
 /// </summary>
@@ -18,13 +18,11 @@ public static class Program
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue] [--title]");
+            Console.Error.WriteLine("usage: SCRIPT [--start ROW,COL,TILEROW,TILECOL[,FLOOR]] [--continue]");
             return 2;
         }
-        bool title = false;
         for (int i = 1; i < args.Length; i++)
         {
-            title |= args[i] == "--title";
             if (args[i] == "--continue")
             {
                 Game.loadGame = true;
@@ -39,7 +37,7 @@ public static class Program
                 GameScene.startFloor = s.Length > 4 ? s[4] : 0;
             }
         }
-        Start(title);
+        Start(true);
         Console.WriteLine(Status());
         foreach (string raw in File.ReadAllLines(args[0]))
         {
@@ -60,8 +58,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Fills the host's scene table and loads the dungeon scene, or with title the title screen,
-    /// whose fader loads the dungeon scene by name and then unloads "TitleScreen".
+    /// Fills the host's scene table and loads the title screen, whose fader loads the dungeon scene
+    /// by name and then unloads "TitleScreen"; without title, the dungeon scene at once.
     /// </summary>
     public static void Start(bool title = false)
     {
