@@ -373,6 +373,8 @@ public class CrabBoss : BossControl{
 	/// </summary>
 	float currentInvicible;
 	
+	public GameObject remenantPref;
+	public int remenantIndex;
 	
 	
 }
