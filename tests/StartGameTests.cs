@@ -85,6 +85,10 @@ public class StartGameTests
     {
         TestGame.Boot();
         PlayerControl p = Game.player;
+        TestGame.Run(1, "X Dpad=-1");
+        Assert.Equal(3.60f, p.transform.position.x, 3);
+        TestGame.Run(2, "X Dpad=-1");
+        Assert.True(p.transform.position.x < 3.60f);
         p.curMagic = 50;
         TestGame.Run(30, "X Axis=1");
         Assert.True(p.transform.position.x > 3.60f + 0.35f);
