@@ -37,6 +37,11 @@ public static class Program
                 GameScene.startFloor = s.Length > 4 ? s[4] : 0;
             }
         }
+        if (Game.loadGame && !File.Exists(Game.savePath))
+        {
+            Console.Error.WriteLine("no saved game: " + Game.savePath);
+            return 2;
+        }
         Start(true);
         Console.WriteLine(Status());
         foreach (string raw in File.ReadAllLines(args[0]))

@@ -17,6 +17,9 @@ public class CameraControl : MonoBehaviour
     [HideInInspector]
     public float fade;
     public float fadeSpeed = 2f;
+    // A black screen over the camera; its alpha follows fade.
+    [HideInInspector]
+    public SpriteRenderer fadeOverlay;
 
     public static float ScreenWidth
     {
@@ -25,6 +28,15 @@ public class CameraControl : MonoBehaviour
     public static float ScreenHeight
     {
         get { return 14 * 0.16f; }
+    }
+
+    private void Awake()
+    {
+        fadeOverlay = new GameObject("_Fade").AddComponent<SpriteRenderer>();
+        fadeOverlay.sprite = Sprite.Create(new Texture2D(288, 224), new Rect(0, 0, 288, 224), new Vector2(0.5f, 0.5f));
+        fadeOverlay.color = Color.clear;
+        fadeOverlay.transform.parent = Camera.main.transform;
+        fadeOverlay.transform.localPosition = new Vector3(0, 0, 1);
     }
 
     public void LockCamera()
@@ -102,6 +114,7 @@ public class CameraControl : MonoBehaviour
             Camera.main.transform.position = transform.position + shake;
         }
 
+        fadeOverlay.color = new Color(0, 0, 0, fade);
         if (fade > 0)
         {
             fade = Mathf.Clamp(fade - Time.unscaledDeltaTime * fadeSpeed, 0, 1);

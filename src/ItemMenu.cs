@@ -14,7 +14,6 @@ public class ItemMenu : MonoBehaviour
     private static readonly Equipment[] slotEquipment = { Equipment.Block, Equipment.Bomb, Equipment.Crossbow };
     private const int firstEquipSlot = 2;
     private const int manifestorSlot = 2;
-    private const int bombSlot = 3;
 
     public PlateControl plate;
     public Image cursor;
@@ -99,18 +98,11 @@ public class ItemMenu : MonoBehaviour
     /// </summary>
     public void OpenItemPlate(ItemType type)
     {
-        if (type == ItemType.ManifestorItem)
-        {
-            MoveCursor(manifestorSlot);
-        }
-        else if (type == ItemType.Bomb)
-        {
-            MoveCursor(bombSlot);
-        }
-        else
+        if (type != ItemType.ManifestorItem)
         {
             return;
         }
+        MoveCursor(manifestorSlot);
         OpenPlate();
     }
 

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Enemies and bosses in room row 1: (1,0) MudMaws, water, pit; (1,1) Trail, Mushroom; (1,2)
-/// Pistil, Monova; (1,3) Bubbles; (1,5) crab; (1,6) jelly.
+/// Enemies and bosses: in room row 1, (1,0) MudMaws, water, pit; (1,1) Trail, Mushroom; (1,2)
+/// Pistil, Monova; (1,3) Bubbles; (1,5) jelly; the crab in (0,0).
 /// </summary>
 [Collection("Game")]
 public class EnemyTests

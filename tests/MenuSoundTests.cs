@@ -137,6 +137,12 @@ public class MenuSoundTests
         Assert.Equal(Game.player.maxHealth, Game.player.curHealth);
         Assert.Null(Live("Game Over(Clone)"));
         Assert.True(Audio()[1].isPlaying);
+        // The screen fades in from black in 1/fadeSpeed seconds.
+        Assert.Equal(1f, Game.camera.fadeOverlay.color.a);
+        TestGame.Run(15);
+        Assert.InRange(Game.camera.fadeOverlay.color.a, 0.3f, 0.7f);
+        TestGame.Run(20);
+        Assert.Equal(0f, Game.camera.fadeOverlay.color.a);
     }
 
     [Fact]
@@ -179,7 +185,7 @@ public class MenuSoundTests
         TestGame.Run(1, "Pause");
         Assert.True(audio[1].isPlaying);
 
-        // The crab's room starts the fight: the intro, then the loop from 2 s on.
+        // The jelly's room starts the fight: the intro, then the loop from 2 s on.
         TestGame.Boot(1, 5, 11, 8);
         audio = Audio();
         Assert.Equal("Boss Intro", audio[0].clip.name);

@@ -91,15 +91,10 @@ namespace UnityEngine
             return parameters.TryGetValue(name, out p) ? p.number : 0f;
         }
 
-        // Stays set until a transition that tests it fires (or ResetTrigger).
+        // Stays set until a transition that tests it fires.
         public void SetTrigger(string name)
         {
             Set(name, ParamKind.Trigger, 1f, true);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            Set(name, ParamKind.Trigger, 0f, false);
         }
 
         private void Set(string name, ParamKind kind, float number, bool flag)
@@ -369,7 +364,7 @@ namespace UnityEngine
                 Param p;
                 if (parameters.TryGetValue(c.parameter, out p) && p.kind == ParamKind.Trigger)
                 {
-                    ResetTrigger(c.parameter);
+                    Set(c.parameter, ParamKind.Trigger, 0f, false);
                 }
             }
         }

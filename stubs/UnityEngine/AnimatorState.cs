@@ -50,26 +50,5 @@ namespace UnityEngine
             return this;
         }
 
-        public AnimatorState AddEvent(float time, string functionName, float floatParameter)
-        {
-            AnimationEvent e = new AnimationEvent(time, functionName);
-            e.floatParameter = floatParameter;
-            events.Add(e);
-            return this;
-        }
-
-        public AnimatorState AddEvent(float time, string functionName, string stringParameter)
-        {
-            AnimationEvent e = new AnimationEvent(time, functionName);
-            e.stringParameter = stringParameter;
-            events.Add(e);
-            return this;
-        }
-
-        public AnimatorState AddBehaviour(StateMachineBehaviour behaviour)
-        {
-            behaviours.Add(behaviour);
-            return this;
-        }
     }
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
         {
             if (!Host.scenes.ContainsKey(levelName))
             {
-                Debug.LogError("Scene '" + levelName + "' is not in Host.scenes.");
+                System.Console.Error.WriteLine("Error: Scene '" + levelName + "' is not in Host.scenes.");
             }
             AsyncOperation op = new AsyncOperation();
             pending.Add(new KeyValuePair<string, AsyncOperation>(levelName, op));

@@ -1,12 +1,12 @@
 // Stand-in for the Unity engine: a blank (silent) audio clip with a name and a length.
-using System;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        // Samples a second of every blank clip.
+        internal const int frequency = 44100;
+
         private float clipLength;
-        private int clipFrequency;
 
         private AudioClip()
         {
@@ -17,33 +17,12 @@ namespace UnityEngine
             get { return clipLength; }
         }
 
-        public int frequency
-        {
-            get { return clipFrequency; }
-        }
-
-        public int samples
-        {
-            get { return (int)Math.Round(clipLength * clipFrequency); }
-        }
-
-        public int channels
-        {
-            get { return 1; }
-        }
-
         // For asset builders: a silent clip of the given length in seconds.
         public static AudioClip Create(string name, float length)
-        {
-            return Create(name, length, 44100);
-        }
-
-        public static AudioClip Create(string name, float length, int frequency)
         {
             AudioClip c = new AudioClip();
             c.name = name;
             c.clipLength = length;
-            c.clipFrequency = frequency;
             return c;
         }
     }

@@ -9,7 +9,6 @@ namespace UnityEngine
         private float position;
         private bool playing;
         private bool paused;
-        private int oneShots;
         private bool seeked;
         private AudioClip clipValue;
 
@@ -32,7 +31,7 @@ namespace UnityEngine
         public float volume
         {
             get { return volumeValue; }
-            set { volumeValue = Mathf.Clamp01(value); }
+            set { volumeValue = Mathf.Clamp(value, 0f, 1f); }
         }
 
         public bool isPlaying
@@ -54,14 +53,8 @@ namespace UnityEngine
         // Playback position in samples of the clip (time * frequency).
         public int timeSamples
         {
-            get { return clip == null ? 0 : (int)Math.Round(position * clip.frequency); }
-            set { time = clip == null || clip.frequency == 0 ? 0f : (float)value / clip.frequency; }
-        }
-
-        // How many one-shot sounds this source was asked to play.
-        public int oneShotCount
-        {
-            get { return oneShots; }
+            get { return clip == null ? 0 : (int)Math.Round(position * AudioClip.frequency); }
+            set { time = clip == null ? 0f : (float)value / AudioClip.frequency; }
         }
 
         // Starts playing from the start, or from the position last set through time/timeSamples.
@@ -112,7 +105,6 @@ namespace UnityEngine
             {
                 return;
             }
-            oneShots++;
             Host.LogSound(clip);
         }
 

@@ -11,12 +11,6 @@ namespace UnityEngine
             set { isEnabled = value; }
         }
 
-        // Enabled and on an active, live scene object.
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && !destroyed && gameObject != null && gameObject.IsLive; }
-        }
-
         internal override void CopyEngineState(Component source, Cloner cloner)
         {
             isEnabled = ((Behaviour)source).isEnabled;

@@ -27,13 +27,5 @@ namespace UnityEngine
                 return first;
             }
         }
-
-        public float orthographicSize { get; set; }
-
-        internal override void CopyEngineState(Component source, Cloner cloner)
-        {
-            base.CopyEngineState(source, cloner);
-            orthographicSize = ((Camera)source).orthographicSize;
-        }
     }
 }

@@ -83,7 +83,7 @@ namespace UnityEngine
             if (parent == null)
             {
                 clone.transform.position = source.transform.position;
-                clone.transform.localEulerAngles = source.transform.eulerAngles;
+                clone.transform.localEulerAngles = new Vector3(source.transform.localEulerAngles.x, source.transform.localEulerAngles.y, source.transform.WorldAngleZ);
             }
             else
             {

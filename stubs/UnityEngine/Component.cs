@@ -62,10 +62,6 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return owner.CompareTag(tag);
-        }
 
         // Copies the engine-side state of a component of the same type (used by Instantiate).
         internal virtual void CopyEngineState(Component source, Cloner cloner)

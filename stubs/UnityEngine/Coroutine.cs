@@ -36,17 +36,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopAll(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in running)
-            {
-                if (ReferenceEquals(c.owner, owner))
-                {
-                    c.done = true;
-                }
-            }
-        }
-
         // Resumes every coroutine whose wait is over (not those started in this frame).
         internal static void ResumeAll()
         {

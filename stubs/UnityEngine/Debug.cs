@@ -10,16 +10,6 @@ namespace UnityEngine
             Console.WriteLine(message == null ? "Null" : message.ToString());
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + (message == null ? "Null" : message.ToString()));
-        }
-
-        public static void LogError(object message)
-        {
-            Console.Error.WriteLine("Error: " + (message == null ? "Null" : message.ToString()));
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
         }

@@ -97,19 +97,6 @@ namespace UnityEngine
             get { return InScene && activeInHierarchy; }
         }
 
-        public void SetActive(bool value)
-        {
-            if (active == value)
-            {
-                return;
-            }
-            active = value;
-            if (value && IsLive)
-            {
-                Host.AwakeHierarchy(this);
-            }
-        }
-
         internal void SetActiveWithoutMessages(bool value)
         {
             active = value;
@@ -214,11 +201,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return objectTag == tag;
         }
     }
 }

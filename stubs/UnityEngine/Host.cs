@@ -16,8 +16,6 @@
 //                                are true only in the first frame stepped after the change.
 //   SetAxis(name, value)         Sets an axis ("X Axis", "X Dpad", ...); GetAxis/GetAxisRaw return it.
 //   ReleaseInput()               Releases every button and zeroes every axis.
-//   Seed(int)                    Reseeds UnityEngine.Random.
-//   SetScreenSize(w, h)          Screen.width / Screen.height.
 //   scenes                       Dictionary<string, Action>: scene name -> builder that creates its objects.
 //   LoadScene(name)              Runs a scene builder at once (Application.LoadLevelAsync queues it to the
 //                                end of the frame). Objects created meanwhile belong to that scene, so
@@ -33,9 +31,9 @@
 //                                meanwhile; create children this way or parent them before AddComponent).
 //   SceneObjects                 The live GameObjects of the running scene (active or not).
 //   sounds                       Names of the clips started by AudioSource.Play / PlayOneShot.
-//   exceptions                   Exceptions thrown by scripts (messages, coroutines, animator callbacks,
-//                                events). As in Unity they are logged to stderr and the frame goes on,
-//                                unless rethrowExceptions is true.
+//   rethrowExceptions            Exceptions thrown by scripts (messages, coroutines, animator callbacks,
+//                                events) are logged to stderr and, as in Unity, the frame goes on; set,
+//                                they are thrown on.
 //
 // MESSAGES: Awake when a MonoBehaviour is added to a live (scene, active) object, cloned by Instantiate, or
 // its object becomes active; Start once before its first Update (objects made during a frame start next
@@ -94,8 +92,6 @@ namespace UnityEngine
         public static bool rethrowExceptions;
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static readonly List<string> sounds = new List<string>();
-        public static readonly List<Exception> exceptions = new List<Exception>();
-
         // The scene whose builder is running (null otherwise).
         internal static string buildingScene;
 
@@ -149,7 +145,6 @@ namespace UnityEngine
             frameCount = 0;
             buildingScene = null;
             sounds.Clear();
-            exceptions.Clear();
             Screen.screenWidth = 1280;
             Screen.screenHeight = 720;
             Random.Seed(0);
@@ -236,17 +231,6 @@ namespace UnityEngine
         public static void ReleaseInput()
         {
             Input.Release();
-        }
-
-        public static void Seed(int seed)
-        {
-            Random.Seed(seed);
-        }
-
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.screenWidth = width;
-            Screen.screenHeight = height;
         }
 
         public static void LoadScene(string name)
@@ -342,7 +326,6 @@ namespace UnityEngine
 
         internal static void ReportException(Exception e)
         {
-            exceptions.Add(e);
             Console.Error.WriteLine("Exception in script: " + e);
             if (rethrowExceptions)
             {
@@ -399,7 +382,7 @@ namespace UnityEngine
             {
                 if (c is Transform)
                 {
-                    Debug.LogError("Destroying a Transform is not allowed; destroy its GameObject.");
+                    Console.Error.WriteLine("Error: Destroying a Transform is not allowed; destroy its GameObject.");
                     return;
                 }
                 MonoBehaviour mb = c as MonoBehaviour;

@@ -58,10 +58,5 @@ namespace UnityEngine
             Color c;
             return colors.TryGetValue(propertyName, out c) ? c : Color.white;
         }
-
-        public bool HasProperty(string propertyName)
-        {
-            return floats.ContainsKey(propertyName) || colors.ContainsKey(propertyName);
-        }
     }
 }

@@ -13,14 +13,5 @@ namespace UnityEngine
             return Coroutine.Start(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutine.StopAll(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -11,8 +11,7 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position { get; set; }
-            public Color32 color { get; set; }
-            public Color32 startColor { get; set; }
+            public Color color { get; set; }
             public float size { get; set; }
             public float startSize { get; set; }
             public float lifetime { get; set; }

@@ -16,11 +16,6 @@ namespace UnityEngine
             layers.Add(new AnimatorControllerLayer("Base Layer"));
         }
 
-        public AnimatorControllerLayer baseLayer
-        {
-            get { return layers[0]; }
-        }
-
         public void AddParameter(string parameterName, object defaultValue)
         {
             parameters[parameterName] = defaultValue;

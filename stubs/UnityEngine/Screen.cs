@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the screen size in pixels (set by Host.SetScreenSize; 1280x720 by default).
+// Stand-in for the Unity engine: the screen size in pixels (1280x720).
 namespace UnityEngine
 {
     public static class Screen

@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         private Texture2D spriteTexture;
-        private Rect spriteRect;
         private Vector2 spritePivot;
 
         private Sprite()
@@ -14,11 +13,6 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return spriteTexture; }
-        }
-
-        public Rect rect
-        {
-            get { return spriteRect; }
         }
 
         // Pivot in pixels, from the normalised pivot given to Create.
@@ -31,7 +25,6 @@ namespace UnityEngine
         {
             Sprite s = new Sprite();
             s.spriteTexture = texture;
-            s.spriteRect = rect;
             s.spritePivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
             s.name = texture == null ? "" : texture.name;
             return s;

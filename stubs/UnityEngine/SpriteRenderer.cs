@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public bool flipX { get; set; }
 
-        public bool flipY { get; set; }
-
         internal override void CopyEngineState(Component source, Cloner cloner)
         {
             base.CopyEngineState(source, cloner);
@@ -24,7 +22,6 @@ namespace UnityEngine
             sprite = s.sprite;
             spriteColor = s.spriteColor;
             flipX = s.flipX;
-            flipY = s.flipY;
         }
     }
 }

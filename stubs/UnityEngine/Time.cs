@@ -30,11 +30,6 @@ namespace UnityEngine
             get { return (float)scaledTotal; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTotal; }
-        }
-
         public static int frameCount
         {
             get { return Host.frameCount; }

@@ -63,16 +63,6 @@ namespace UnityEngine
         }
 
         // Only the z angle is composed through the parents.
-        public Vector3 eulerAngles
-        {
-            get { return new Vector3(localEuler.x, localEuler.y, WorldAngleZ); }
-            set
-            {
-                float parentZ = parentTransform == null ? 0f : parentTransform.WorldAngleZ;
-                localEulerAngles = new Vector3(value.x, value.y, value.z - parentZ);
-            }
-        }
-
         // Sum of the z angles of this transform and its parents.
         internal float WorldAngleZ
         {

@@ -15,16 +15,10 @@ namespace UnityEngine
         }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
         public static Vector2 down { get { return new Vector2(0f, -1f); } }
         public static Vector2 left { get { return new Vector2(-1f, 0f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
-
-        public float sqrMagnitude
-        {
-            get { return x * x + y * y; }
-        }
 
         public float magnitude
         {
@@ -54,11 +48,6 @@ namespace UnityEngine
                 x = 0f;
                 y = 0f;
             }
-        }
-
-        public static float Distance(Vector2 a, Vector2 b)
-        {
-            return (a - b).magnitude;
         }
 
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
@@ -105,7 +94,7 @@ namespace UnityEngine
         // Approximate equality, as the engine does.
         public static bool operator ==(Vector2 a, Vector2 b)
         {
-            return (a - b).sqrMagnitude < 1e-10f;
+            return (a - b).magnitude < 1e-5f;
         }
 
         public static bool operator !=(Vector2 a, Vector2 b)
