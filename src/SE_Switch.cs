@@ -55,6 +55,10 @@ public class SE_Switch : MonoBehaviour {
     }
 
     void Update () {
+        // The old room's objects live on through the scroll; only the current room's write.
+        if(transform.root != Game.roomManager.currentRoom.roomObjects.transform) {
+            return;
+        }
         // EnemyClear only ever writes true, once the current room has no enemies left. It never
         // writes false.
         if(type == SwitchEvent.EnemyClear) {

@@ -49,6 +49,11 @@ public class SE_Timer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // The old room's objects live on through the scroll; only the current room's write.
+        if (transform.root != Game.roomManager.currentRoom.roomObjects.transform)
+        {
+            return;
+        }
 
 
         if (!stayOn)

@@ -32,6 +32,11 @@ public class SE_WeightSwitch : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // The old room's objects live on through the scroll; only the current room's write.
+        if (transform.root != Game.roomManager.currentRoom.roomObjects.transform)
+        {
+            return;
+        }
         // The force switch holds the plate on with no weight scan and no click sound.
         if (useForceSwitch && Game.CheckSwitch(forceSwitch, forceSwitchIndex))
         {

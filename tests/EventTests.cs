@@ -125,6 +125,35 @@ public class EventTests
         Assert.True(Find("Reward Chest").GetComponent<SpriteRenderer>().enabled);
     }
 
+    static void ClearTheEnemyRoom()
+    {
+        TestGame.Boot(2, 2, 6, 8);
+        Host.SceneObjects.First(o => o.GetComponent<EnemyControl>() != null).GetComponent<EnemyControl>().health = 0;
+        TestGame.Run(90);
+        Assert.True(Room(1));
+    }
+
+    [Fact]
+    public void EnemyClearSwitchLeavesTheStatueRoomAlone()
+    {
+        ClearTheEnemyRoom();
+        TestGame.Run(150, "X Axis=1");
+        TestGame.Run(120);
+        Assert.Equal("Room 2,3", Game.roomManager.currentRoom.name);
+        Assert.False(Room(1));
+        Assert.DoesNotContain(Host.SceneObjects, o => o.name == "Statue Shot(Clone)");
+    }
+
+    [Fact]
+    public void EnemyClearSwitchLeavesTheHiddenChestHidden()
+    {
+        ClearTheEnemyRoom();
+        TestGame.Run(150, "X Axis=-1");
+        TestGame.Run(30);
+        Assert.Equal("Room 2,1", Game.roomManager.currentRoom.name);
+        Assert.False(Find("Hidden Chest").GetComponent<SpriteRenderer>().enabled);
+    }
+
     [Fact]
     public void SwitchDoorLetsThePlayerThroughWhileItsSwitchHolds()
     {
@@ -158,6 +187,22 @@ public class EventTests
         Assert.Equal(rm.area.GetRoom(4, 6), rm.currentRoom);
         Assert.False(Solid("Bomb Wall"));
         Assert.True(Find("Bomb Wall").GetComponent<Animator>().GetBool("broken"));
+    }
+
+    [Fact]
+    public void PlatesOfTheRoomLeftDoNotWriteIntoTheNextRoom()
+    {
+        TestGame.Boot(2, 3, 6, 15);
+        TestGame.Run(2, "X Axis=1");
+        TestGame.Run(10);
+        TestGame.Run(5, "Item2");
+        TestGame.Run(30, "X Axis=-1");
+        TestGame.Run(150);
+        TestGame.Run(150, "X Axis=1");
+        Assert.True(Room(2));
+        TestGame.Run(150, "X Axis=-1");
+        Assert.Equal("Room 2,3", Game.roomManager.currentRoom.name);
+        Assert.False(Room(2));
     }
 
     [Fact]
