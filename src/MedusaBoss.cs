@@ -78,6 +78,7 @@ public class MedusaBoss : BossControl {
 		if (health <= 0) {
 			Game.UpdateSwitch(SwitchType.Boss, bossSwitchIndex, true);
 			Game.sound.PlayPoofSound();
+			Game.sound.PlayDungeonSong();
 			Destroy(gameObject);
 			return;
 		}

@@ -752,6 +752,11 @@ public class RoomManager : MonoBehaviour {
 		
 		roomTransit.InitEvent();
 		
+		// Leaving a living boss ends its song; LoadRoam starts it again for a room with a boss.
+		if(currentRoom.bossSpawn!=null && currentRoom.bossSpawn.BossPref!=null && !Game.CheckSwitch(SwitchType.Boss,currentRoom.bossSpawn.bossIndex)){
+			Game.sound.PlayDungeonSong();
+		}
+		
 		//Load the new room
 		currentRoom=room;
 		

@@ -224,6 +224,8 @@ public class SoundControl : MonoBehaviour
 	public void PlayBGM(AudioClip loopClip, float loopTime, bool rollOn)
 	{
 		playIntro = false;
+		// A fade still running would stop the new song.
+		rollOffList.RemoveAll(a => a == audio[0] || a == audio[1]);
 		
 		audio[0].clip = loopClip;
 		bgmIntroTime = 0;
@@ -254,6 +256,7 @@ public class SoundControl : MonoBehaviour
 	public void PlayBGM(AudioClip introClip, AudioClip loopClip, float introTime, float loopTime, bool rollOn)
 	{
 		playIntro = true;
+		rollOffList.RemoveAll(a => a == audio[0] || a == audio[1]);
 		
 		audio[0].clip = introClip;
 		bgmIntroTime = introTime;
@@ -392,6 +395,11 @@ public class SoundControl : MonoBehaviour
 	/// </summary>
 	public int PlayLongSound(AudioClip clip)
 	{
+		// 0 while paused: a paused source is not playing, so the checks below would restart it.
+		if(!playBGM)
+		{
+			return 0;
+		}
 		for(int i = 0; i < longList.Count;i ++)
 		{
 			if(clip.name == longList[i])

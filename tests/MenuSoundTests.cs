@@ -140,6 +140,18 @@ public class MenuSoundTests
     }
 
     [Fact]
+    public void GameOver_AQuickRestartBringsTheDungeonSongBack()
+    {
+        TestGame.Boot();
+        Game.player.curHealth = 0;
+        TestGame.Run(20);
+        TestGame.Run(1, "Submit");
+        TestGame.Run(90);
+        Assert.Equal(GameState.Play, Game.gameState);
+        Assert.True(Audio()[1].isPlaying);
+    }
+
+    [Fact]
     public void TitleFade_LoadsTheDungeonByName_ThenUnloadsTheTitleScreen()
     {
         TestGame.Boot();
@@ -189,6 +201,41 @@ public class MenuSoundTests
         Assert.True(audio[1].isPlaying);
     }
 
+    static void AssertDungeonSong()
+    {
+        AudioSource loop = Audio()[1];
+        Assert.Equal("Dungeon Loop", loop.clip.name);
+        Assert.True(loop.isPlaying);
+        Assert.False(Audio()[0].isPlaying);
+    }
+
+    [Fact]
+    public void Music_TheCrabsDeathBringsTheDungeonSongBack()
+    {
+        TestGame.Boot(0, 0, 7, 8);
+        Host.SceneObjects.Select(o => o.GetComponent<CrabBoss>()).First(c => c != null).health = 0;
+        TestGame.Run(240);
+        AssertDungeonSong();
+    }
+
+    [Fact]
+    public void Music_TheJellysDeathBringsTheDungeonSongBack()
+    {
+        TestGame.Boot(1, 5, 7, 8);
+        Host.SceneObjects.Select(o => o.GetComponent<MedusaBoss>()).First(b => b != null).health = 0;
+        TestGame.Run(90);
+        AssertDungeonSong();
+    }
+
+    [Fact]
+    public void Music_LeavingALivingBossBringsTheDungeonSongBack()
+    {
+        TestGame.Boot(1, 5, 6, 1);
+        TestGame.Run(150, "X Axis=-1");
+        Assert.Equal("Room 1,4", Game.roomManager.currentRoom.name);
+        AssertDungeonSong();
+    }
+
     [Fact]
     public void LongSounds_AMovingBlockRestartsItsMotionSoundEachTimeItEnds()
     {
@@ -196,6 +243,18 @@ public class MenuSoundTests
         TestGame.Boot(2, 5, 11, 8);
         TestGame.Run(200);
         Assert.True(Played("Platform Motion") >= 3);
+    }
+
+    [Fact]
+    public void LongSounds_NoneStartsWhilePaused()
+    {
+        TestGame.Boot(2, 5, 11, 8);
+        TestGame.Run(30);
+        TestGame.Run(1, "Pause");
+        int played = Played("Platform Motion");
+        TestGame.Run(120);
+        Assert.Equal(GameState.Pause, Game.gameState);
+        Assert.Equal(played, Played("Platform Motion"));
     }
 
     [Fact]
