@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Room row 3, joined left to right. (3,0) items and a key door (Area 40) that reveals a heart;
-/// (3,1) a room change at the right doorway; (3,2) its room enter, and stairs to floor 1; (3,3) fire,
+/// (3,1) a room change at the right doorway; (3,2) its room enter, stairs to floor 1 and back; (3,3) fire,
 /// steam, and lightning powered by a toggle switch (Room 4) that strikes a switch (Room 3), which
 /// plays a sound; (3,4) a laser turned down by a receptor onto a beam switch (Room 3); (3,5) an
 /// ambush: taking the heart (Item 45) spawns a wave, whose Room switch 1 raises spikes and arms a
@@ -47,6 +47,7 @@ public static class TrapRooms
         kit.Fill(stairs, 1, 0, 0, stairs.Height - 1, stairs.Width - 1, DungeonKit.Code(0));
         kit.Fill(stairs, 1, 1, 7, stairs.Height - 2, stairs.Width - 2, 0);
         Place<SED_FloorChange>(kit, stairs, "Stairs Up", 6, 8, 0).newFloor = 1;
+        Place<SED_FloorChange>(kit, stairs, "Stairs Down", 6, 15, 1).newFloor = 0;
 
         Room traps = kit.Room(3, 3);
         kit.Door(traps, Direction.Left);

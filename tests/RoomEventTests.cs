@@ -94,6 +94,17 @@ public class RoomEventTests
     }
 
     [Fact]
+    public void StairsDownOnFloorOneLeadBackOutOfTheRoom()
+    {
+        TestGame.Boot(3, 2, 6, 5);
+        TestGame.Run(40, "X Axis=1");
+        Assert.Equal(1, P.floor);
+        TestGame.Run(140, "X Axis=1");
+        Assert.Equal(0, P.floor);
+        Assert.Same(Game.roomManager.area.GetRoom(6, 6), Game.roomManager.currentRoom);
+    }
+
+    [Fact]
     public void KeyOpensLockedDoorForGood()
     {
         TestGame.Boot(3, 0, 6, 14);
