@@ -33,9 +33,9 @@ public static class TrapRooms
         Room passage = kit.Room(3, 1);
         kit.Door(passage, Direction.Left);
         kit.Door(passage, Direction.Right);
-        SED_RoomChange change = Place<SED_RoomChange>(kit, passage, "Exit Right", 6, 16, 0);
+        SED_RoomChange change = Place<SED_RoomChange>(kit, passage, "Exit Right", 6, 15, 0);
         change.roomDirection = Direction.Right;
-        change.tiles = 2;
+        change.tiles = 3;
 
         Room stairs = kit.Room(3, 2);
         kit.Door(stairs, Direction.Left);
