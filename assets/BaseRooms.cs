@@ -4,7 +4,7 @@ using UnityEngine;
 /// Room row 0 (slot (0,0) is the crab boss's arena). (0,1) the start room, open to the arena and
 /// to the area's top edge, with a pillar, an animated and a special tile; (0,2) deep water and
 /// pits, door and enemy blocks; (0,3) two floors, floor 1 turned off by Global switch 0, which
-/// also drains the deep water.
+/// also drains the deep water, and a switch that turns Global switch 0 on.
 /// </summary>
 public static class BaseRooms
 {
@@ -31,6 +31,10 @@ public static class BaseRooms
         floors.useSwitch = true;
         floors.switchIndex = 0;
         floors.disableDeepWater = true;
+        SED_Switch global = kit.Event<SED_Switch>(floors, "Global Switch", 6, 3, 0);
+        global.position += new Vector2(0.5f, 0.5f);
+        global.switchType = SwitchType.Global;
+        global.index = 0;
         kit.Fill(floors, 0, 10, 2, 11, 4, DungeonKit.Code(2));
         CollisionLayer upper = kit.AddFloor(floors, 1, 8);
         upper.floorToggle = true;

@@ -150,6 +150,32 @@ public class StartGameTests
     }
 
     [Fact]
+    public void GlobalSwitchTurnsTheFloorsRoomOffAndIsSaved()
+    {
+        TestGame.Boot(0, 3, 6, 2);
+        File.Delete(Game.savePath);
+        int both = CountLayer(Layers.Wall);
+        TestGame.Run(1, "X Axis=1");
+        TestGame.Run(1, "Attack");
+        TestGame.Run(20);
+        Assert.True(Game.CheckSwitch(SwitchType.Global, 0));
+        TestGame.Run(120, "X Axis=-1");
+        TestGame.Run(120, "X Axis=1");
+        Assert.Equal(0, CountLayer(Layers.DeepWater));
+        Assert.True(CountLayer(Layers.Wall) < both);
+        TestGame.Run(1, "Pause");
+        TestGame.Run(2);
+        TestGame.Run(1, "Y Dpad=-1");
+        TestGame.Run(1);
+        TestGame.Run(1, "Submit");
+
+        TestGame.Boot(0, 2, 7, 15, continueGame: true);
+        TestGame.Run(80, "X Axis=1");
+        Assert.Same(Game.roomManager.area.GetRoom(0, 6), Game.roomManager.currentRoom);
+        Assert.Equal(0, CountLayer(Layers.DeepWater));
+    }
+
+    [Fact]
     public void SwitchesKeepTheirTypeAndRoomSwitchesClearOnLoad()
     {
         TestGame.Boot();
