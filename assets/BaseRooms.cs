@@ -4,7 +4,8 @@ using UnityEngine;
 /// Room row 0 (slot (0,0) is the crab boss's arena). (0,1) the start room, open to the arena and
 /// to the area's top edge, with a pillar, an animated and a special tile; (0,2) deep water and
 /// pits, door and enemy blocks; (0,3) two floors, floor 1 turned off by Global switch 0, which
-/// also drains the deep water, and a switch that turns Global switch 0 on.
+/// also drains the deep water, and a switch that turns Global switch 0 on. (0,1) also opens down
+/// to (1,1).
 /// </summary>
 public static class BaseRooms
 {
@@ -14,6 +15,7 @@ public static class BaseRooms
         kit.Door(start, Direction.Up);
         kit.Door(start, Direction.Left);
         kit.Door(start, Direction.Right);
+        kit.Door(start, Direction.Down);
         kit.Fill(start, 0, 3, 12, 4, 13, DungeonKit.Code(0));
         start.SetAnimatedTile(10, 3, 0, 0, 1, 4, 4);
         start.AddSpecialTile(0.48f, 0.32f, 0, 1, 2);

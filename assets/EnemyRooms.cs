@@ -4,7 +4,7 @@ using UnityEngine;
 /// Room row 1, joined left to right: (1,0) two MudMaws by a pool of deep water and a pit; (1,1) a
 /// Trail and a Mushroom; (1,2) a Pistil and a Monova; (1,3) two Bubbles; (1,4) empty; (1,5) the
 /// jelly boss (Boss switch 3). The crab boss (Boss switch 2, remnant 2) has the arena at room slot
-/// (0,0), since CrabBossCenter walks back to a fixed point of it.
+/// (0,0), since CrabBossCenter walks back to a fixed point of it. (1,1) opens up to the start room.
 /// </summary>
 public static class EnemyRooms
 {
@@ -17,6 +17,7 @@ public static class EnemyRooms
         kit.Fill(maws, 0, 9, 12, 10, 13, DungeonKit.Code(3));
 
         Room trail = Joined(kit, 1, true);
+        kit.Door(trail, Direction.Up);
         kit.Spawn(trail, EnemyType.Trail, new Rect(4, 4, 3, 3), 0);
         kit.Spawn(trail, EnemyType.Mushroom, new Rect(12, 4, 2, 2), 0);
 

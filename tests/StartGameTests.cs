@@ -127,6 +127,17 @@ public class StartGameTests
     }
 
     [Fact]
+    public void StartRoomScrollsDownAndBackUp()
+    {
+        RoomManager rm = TestGame.Boot(0, 1, 12, 8);
+        TestGame.Run(80, "Y Axis=-1");
+        Assert.Same(rm.area.GetRoom(2, 2), rm.currentRoom);
+        TestGame.Run(80, "Y Axis=1");
+        Assert.Same(rm.area.GetRoom(0, 2), rm.currentRoom);
+        Assert.Equal(GameState.Play, Game.gameState);
+    }
+
+    [Fact]
     public void RoomBuildMakesCollidersFloorsAndTiles()
     {
         TestGame.Boot(0, 2, 7, 8);
