@@ -13,6 +13,7 @@ using UnityEngine;
 /// (2,4) plate 1 (player) opens the right door, plate 2 held by a block that toggle 3 lowers,
 /// plate 4 under an enemy's spawn, and a row of weight spikes.
 /// (2,5) moving blocks: a loop, a back-and-forth and one driven by toggle 1.
+/// Doors sit one tile past their doorway, so a scroll into the room leaves the player clear of them.
 /// </summary>
 public static class EventRooms
 {
@@ -98,6 +99,7 @@ public static class EventRooms
         toggle.indexList.Add(2);
         Block(kit, room, "Toggle Block", 4, 7, 1, false);
         SED_SwitchDoor door = Doorway<SED_SwitchDoor>(kit, room, "Right Door", Direction.Right);
+        door.position.x += 1;
         door.switchType = SwitchType.Room;
         door.index = 2;
         SED_Switch timed = Switch(kit, room, "Timed Switch", 9, 4, 3, false);
@@ -146,8 +148,8 @@ public static class EventRooms
         Room room = kit.Room(2, 2);
         kit.Door(room, Direction.Left);
         kit.Door(room, Direction.Right);
-        Doorway<SED_EnemyDoor>(kit, room, "Left Door", Direction.Left);
-        Doorway<SED_EnemyDoor>(kit, room, "Right Door", Direction.Right);
+        Doorway<SED_EnemyDoor>(kit, room, "Left Door", Direction.Left).position.x -= 1;
+        Doorway<SED_EnemyDoor>(kit, room, "Right Door", Direction.Right).position.x += 1;
         kit.Spawn(room, EnemyType.Mushroom, new Rect(12, 3, 2, 2), 0);
         SED_Switch clear = Switch(kit, room, "Clear Switch", 2, 2, 1, false);
         clear.switchHitType = SwitchEvent.EnemyClear;
@@ -181,6 +183,7 @@ public static class EventRooms
         kit.Door(room, Direction.Right);
         At<SED_WeightSwitch>(kit, room, "Player Plate", 7, 4).roomIndex = 1;
         SED_SwitchDoor door = Doorway<SED_SwitchDoor>(kit, room, "Right Door", Direction.Right);
+        door.position.x += 1;
         door.switchType = SwitchType.Room;
         door.index = 1;
         At<SED_WeightSwitch>(kit, room, "Block Plate", 3, 12).roomIndex = 2;
