@@ -901,7 +901,7 @@ public class RoomManager : MonoBehaviour {
 				ChangeRooms(r,Direction.Up,0);
 			}
 			else{
-				myTransform.y=currentRoom.roomObjects.transform.position.y-box.size.y/2-0.04f;
+				myTransform.y=currentRoom.roomObjects.transform.position.y-box.size.y/2-0.16f;
 				
 			}
 		}

@@ -123,7 +123,10 @@ public class StartGameTests
         TestGame.Boot(0, 1, 5, 8);
         TestGame.Run(100, "Y Axis=1");
         Assert.Same(Game.roomManager.area.GetRoom(0, 2), Game.roomManager.currentRoom);
-        Assert.Equal(-0.10f, Game.player.transform.position.y, 2);
+        float top = Game.player.transform.position.y;
+        Assert.True(top < -0.18f && top > -0.24f);
+        TestGame.Run(20, "Y Axis=-1");
+        Assert.True(Game.player.transform.position.y < -0.4f);
     }
 
     [Fact]
