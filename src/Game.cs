@@ -88,7 +88,8 @@ public static class Game
 
     public static void PauseGame()
     {
-        UnityEngine.Object.Instantiate(roomManager.pausePref);
+        if (gameState == GameState.Play)
+            UnityEngine.Object.Instantiate(roomManager.pausePref);
     }
 
     private static bool[] Switches(SwitchType type)

@@ -11,6 +11,11 @@ public class StartGameTests
         return Host.SceneObjects.Count(o => o.layer == layer && o.GetComponent<BoxCollider2D>() != null);
     }
 
+    private static int PauseMenus()
+    {
+        return Host.SceneObjects.Count(o => o.GetComponent<PauseControl>() != null);
+    }
+
     [Fact]
     public void NewGameBootsIntoPlayAtTheStartTile()
     {
@@ -78,6 +83,46 @@ public class StartGameTests
         TestGame.Run(1);
         TestGame.Run(1, "Submit");
         Assert.True(Host.quit);
+    }
+
+    [Fact]
+    public void PauseKeyConfirmsInsideOneMenu()
+    {
+        TestGame.Boot();
+        File.Delete(Game.savePath);
+        TestGame.Run(1, "Pause");
+        TestGame.Run(2);
+        TestGame.Run(1, "Pause");
+        TestGame.Run(2);
+        Assert.Equal(GameState.Play, Game.gameState);
+        Assert.Equal(0, PauseMenus());
+
+        TestGame.Run(1, "Pause");
+        TestGame.Run(2);
+        TestGame.Run(1, "Y Dpad=-1");
+        TestGame.Run(1);
+        TestGame.Run(1, "Pause");
+        TestGame.Run(2);
+        Assert.True(File.Exists(Game.savePath));
+        Assert.Equal(1, PauseMenus());
+    }
+
+    [Fact]
+    public void PauseOpensNothingDuringAScrollOrInTheItemMenu()
+    {
+        TestGame.Boot();
+        TestGame.Run(165, "X Axis=1");
+        Assert.Equal(GameState.Transit, Game.gameState);
+        TestGame.Run(1, "Pause");
+        TestGame.Run(60);
+        Assert.Equal(1f, Time.timeScale);
+
+        TestGame.Run(1, "Menu");
+        TestGame.Run(40);
+        TestGame.Run(1, "Pause");
+        TestGame.Run(2);
+        Assert.Equal(GameState.Menu, Game.gameState);
+        Assert.Equal(0, PauseMenus());
     }
 
     [Fact]
