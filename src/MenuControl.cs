@@ -93,6 +93,7 @@ public class MenuControl : MonoBehaviour {
 
 	public void OpenItem(ItemType itemType){
 		ani.SetBool ("enable", true);
+		ani.SetInteger ("view", 0);
 		Game.sound.PlaySound (openMenuSound);
 		itemControl.Init (cursorMoveSound, cursorSetSound);
 		if (itemType == ItemType.ManifestorItem) {

@@ -83,6 +83,32 @@ public class MenuSoundTests
     }
 
     [Fact]
+    public void ItemMenu_ManifestorChestOpensTheItemPageAfterTheMap()
+    {
+        // The menu last opened and closed on the map page, then the Manifestor chest above.
+        TestGame.Boot(2, 1, 4, 14);
+        TestGame.Run(1, "Menu");
+        TestGame.Run(40);
+        TestGame.Run(1, "Right");
+        TestGame.Run(30);
+        TestGame.Run(1, "Menu");
+        TestGame.Run(30);
+        TestGame.Run(1, "Menu");
+        TestGame.Run(40);
+        TestGame.Run(1, "Menu");
+        TestGame.Run(30);
+        TestGame.Run(5, "Y Axis=1");
+        TestGame.Run(1, "Attack");
+        TestGame.Run(150);
+        Assert.Equal(GameState.Menu, Game.gameState);
+        TestGame.Run(1, "Cancel");
+        TestGame.Run(5);
+        TestGame.Run(1, "Menu");
+        TestGame.Run(30);
+        Assert.Equal(GameState.Play, Game.gameState);
+    }
+
+    [Fact]
     public void MapMenu_ShowsVisitedAndCurrentRooms_FlashesTheChestRoom()
     {
         // Chest room (2,1): open the key chest above, then walk out left into room (2,0).
