@@ -89,7 +89,9 @@ public static class Game
     public static void PauseGame()
     {
         if (gameState == GameState.Play)
+        {
             UnityEngine.Object.Instantiate(roomManager.pausePref);
+        }
     }
 
     private static bool[] Switches(SwitchType type)
