@@ -148,7 +148,7 @@ public static class EventRooms
         kit.Door(room, Direction.Right);
         Doorway<SED_EnemyDoor>(kit, room, "Left Door", Direction.Left);
         Doorway<SED_EnemyDoor>(kit, room, "Right Door", Direction.Right);
-        kit.Spawn(room, EnemyType.Mushroom, new Rect(12, 3, 2, 2), 0);
+        kit.Spawn(room, EnemyType.MudMaw, new Rect(12, 3, 2, 2), 0);
         SED_Switch clear = Switch(kit, room, "Clear Switch", 2, 2, 1, false);
         clear.switchHitType = SwitchEvent.EnemyClear;
         SED_Chest chest = At<SED_Chest>(kit, room, "Reward Chest", 9, 8);

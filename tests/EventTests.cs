@@ -126,6 +126,25 @@ public class EventTests
     }
 
     [Fact]
+    public void EnemyDoorRoomStillOpensOnAKillAfterAWait()
+    {
+        TestGame.Boot(2, 2, 6, 2);
+        Game.player.maxHealth = Game.player.curHealth = 99;
+        TestGame.Run(1500);
+        Assert.True(Solid("Left Door"));
+        EnemyControl enemy = Host.SceneObjects.First(o => o.GetComponent<EnemyControl>() != null).GetComponent<EnemyControl>();
+        enemy.moveSpeed = 0;
+        for (int i = 0; i < 5 && enemy != null; i++)
+        {
+            Vector3 p = Game.player.transform.position;
+            enemy.transform.position = new Vector3(p.x + 0.16f, p.y, p.z);
+            Attack("X Axis=1");
+        }
+        TestGame.Run(90);
+        Assert.False(Solid("Left Door") || Solid("Right Door"));
+    }
+
+    [Fact]
     public void SwitchDoorLetsThePlayerThroughWhileItsSwitchHolds()
     {
         RoomManager rm = TestGame.Boot(2, 0, 4, 3);
