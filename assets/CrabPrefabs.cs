@@ -44,6 +44,8 @@ public static class CrabPrefabs
         boss.wakeSounds = Blank.Clips("Crab Wake", 2);
         boss.deathSounds = Blank.Clips("Crab Death", 2);
         boss.shockSound = Blank.Clip("Crab Shocked", 1f);
+        boss.remenantPref = Remnant();
+        boss.remenantIndex = 2;
         return crab;
     }
 

@@ -301,16 +301,14 @@ public class CrabBoss : BossControl{
 	}
 	
 	/// <summary>
-	/// Places the room's BossSpawn remnant at the boss and parents it to the current room's objects.
-	/// Records its position under the remnant index RoomManager reads back, and sets this boss's
-	/// switch.
+	/// Places the remnant at the boss and parents it to the current room's objects. Records its
+	/// position under remenantIndex and sets this boss's switch.
 	/// </summary>
 	public void SpawnRemenant() {
-		BossSpawn spawn = Game.roomManager.currentRoom.bossSpawn;
-		GameObject Rem = Instantiate(spawn.remanentPref) as GameObject;
+		GameObject Rem = Instantiate(remenantPref) as GameObject;
 		Rem.transform.position = transform.position;
 		Rem.transform.parent = Game.roomManager.currentRoom.roomObjects.transform;
-		Game.SetRemenantPosition(spawn.remanentIndex, transform.position);
+		Game.SetRemenantPosition(remenantIndex, transform.position);
 		Game.UpdateSwitch(SwitchType.Boss, bossSwitchIndex, true);
 	}
 	

@@ -366,6 +366,22 @@ public class EnemyTests
     }
 
     [Fact]
+    public void CrabRemnantStaysWhenThePlayerLeavesDuringTheDeath()
+    {
+        TestGame.Boot(0, 0, 7, 16);
+        CrabBoss crab = One<CrabBoss>();
+        Vector3 at = crab.transform.position;
+        crab.health = 0;
+        TestGame.Run(90);
+        WalkTo(1);
+        TestGame.Run(150);
+        WalkTo(0);
+        Assert.True(Game.CheckSwitch(SwitchType.Boss, 2));
+        Assert.Equal(at, Game.GetRemenantPosition(2));
+        Assert.Equal(at, Host.SceneObjects.First(o => o.name.StartsWith("Crab Shell")).transform.position);
+    }
+
+    [Fact]
     public void JellyBossOpensChargesBreaksAndDies()
     {
         TestGame.Boot(1, 5, 7, 8);

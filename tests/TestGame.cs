@@ -25,6 +25,9 @@ public static class TestGame
         Game.camera = null;
         Game.gameState = GameState.Play;
         Game.loadGame = continueGame;
+        // The first room loads before RoomManager starts the game, so no switch of an earlier
+        // test may remain.
+        Game.StartGame(false);
         Game.savePath = Path.Combine(Path.GetTempPath(), "dungeon-test-save.xml");
         Inventory.item1 = Equipment.Crossbow;
         Inventory.item2 = Equipment.Bomb;
