@@ -22,7 +22,7 @@ public static class JellyPrefabs
         boss.maxHealth = 12;
         boss.breakHealth = 6;
         boss.nodeCount = 4;
-        boss.spinSpeed = 1.5f;
+        boss.spinSpeed = 1f;
         boss.hitSounds = Blank.Clips("Medusa Hit", 2);
         boss.nodePref = Node();
         return jelly;
@@ -52,7 +52,7 @@ public static class JellyPrefabs
         node.AddComponent<Animator>().runtimeAnimatorController = c;
         JellyNode jelly = node.AddComponent<JellyNode>();
         jelly.breakModeSpeed = 0.6f;
-        jelly.chargeTime = 3f;
+        jelly.chargeTime = 10f;
         jelly.extendDelayTime = 1f;
         jelly.collisionMask = Layers.Mask(Layers.Wall);
         jelly.playerMask = Layers.Mask(Layers.Player);

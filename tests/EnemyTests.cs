@@ -420,4 +420,32 @@ public class EnemyTests
         Assert.True(boss == null && nodes[0] == null);
         Assert.True(Game.CheckSwitch(SwitchType.Boss, 3));
     }
+
+    [Fact]
+    public void JellyBossIsBeatenByStabbingTheNodesInTurnThenTheBody()
+    {
+        TestGame.Boot(1, 5, 7, 8);
+        MedusaBoss boss = One<MedusaBoss>();
+        JellyNode[] nodes = Host.SceneObjects.Select(o => o.GetComponent<JellyNode>()).Where(n => n != null).ToArray();
+        TestGame.Run(6, "X Axis=1");
+        TestGame.Run(2, "Y Axis=1");
+        TestGame.Run(1, "Attack");
+        TestGame.Run(10);
+        TestGame.Run(34, "Y Axis=-1");
+        TestGame.Run(1, "Y Axis=1");
+        TestGame.Run(60);
+        for (int f = 0; f < 1200 && nodes.Any(n => n.charged); f += 20)
+        {
+            TestGame.Run(1, "Attack");
+            TestGame.Run(19);
+        }
+        TestGame.Run(33, "Y Axis=1");
+        for (int f = 0; f < 600 && boss != null; f += 30)
+        {
+            TestGame.Run(1, "Attack");
+            TestGame.Run(29);
+        }
+        Assert.True(boss == null);
+        Assert.True(Game.CheckSwitch(SwitchType.Boss, 3));
+    }
 }
