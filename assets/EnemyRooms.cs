@@ -4,7 +4,8 @@ using UnityEngine;
 /// Room row 1, joined left to right: (1,0) two MudMaws by a pool of deep water and a pit; (1,1) a
 /// Trail and a Mushroom; (1,2) a Pistil and a Monova; (1,3) two Bubbles; (1,4) empty; (1,5) the
 /// jelly boss (Boss switch 3). The crab boss (Boss switch 2, remnant 2) has the arena at room slot
-/// (0,0), since CrabBossCenter walks back to a fixed point of it.
+/// (0,0), since CrabBossCenter walks back to a fixed point of it; its lightning nodes, on Room
+/// switches 1 to 4, run to a rod at the bottom.
 /// </summary>
 public static class EnemyRooms
 {
@@ -35,6 +36,11 @@ public static class EnemyRooms
         crab.bossSpawn = Boss(CrabPrefabs.Crab(), new Vector2(7, 3), 2);
         crab.bossSpawn.remanentPref = CrabPrefabs.Remnant();
         crab.bossSpawn.remanentIndex = 2;
+        Node(kit, crab, 1, 1, 1);
+        Node(kit, crab, 1, 16, 2);
+        Node(kit, crab, 8, 16, 3);
+        Node(kit, crab, 8, 1, 4);
+        kit.Event<SED_LightningRod>(crab, "Rod", 12, 8, 0).position += new Vector2(0.5f, 0.5f);
 
         Room jelly = Joined(kit, 5, false);
         jelly.bossSpawn = Boss(JellyPrefabs.Medusa(), new Vector2(9, 5), 3);
@@ -52,6 +58,18 @@ public static class EnemyRooms
         if (right)
             kit.Door(room, Direction.Right);
         return room;
+    }
+
+    /// <summary>
+    /// A lightning node centred on tile (row, col), live while Room switch index is on.
+    /// </summary>
+    private static void Node(DungeonKit kit, Room room, int row, int col, int index)
+    {
+        SED_LightningNode node = kit.Event<SED_LightningNode>(room, "Node " + index, row, col, 0);
+        node.position += new Vector2(0.5f, 0.5f);
+        node.useSwitch = true;
+        node.switchType = SwitchType.Room;
+        node.index = index;
     }
 
     private static BossSpawn Boss(GameObject prefab, Vector2 tile, int index)

@@ -151,6 +151,7 @@ public static class NewEventPrefabs
         SE_LightningNode node = obj.AddComponent<SE_LightningNode>();
         node.switchMask = Layers.Mask(Layers.Switch);
         node.playerMask = PlayerMask;
+        node.bossMask = Layers.Mask(Layers.Boss);
         node.boltPref = Host.Prefab("Bolt");
         node.boltPref.tag = "Shock";
         node.boltPref.AddComponent<SpriteRenderer>().sprite = Blank.Sprite("Bolt");

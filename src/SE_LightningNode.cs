@@ -5,7 +5,7 @@ using UnityEngine;
 /// While its switch allows (always without useSwitch), lightning runs from this node to every
 /// lightning rod (tag "LightningRod") of its room. A bolt hits each switch across it with
 /// SwitchEvent.Lightning and shocks a player in its way through the bolt's DamagePlayer, which is
-/// tagged "Shock".
+/// tagged "Shock", and a crab boss in its way with ShockCrab for the same damage.
 /// </summary>
 public class SE_LightningNode : MonoBehaviour
 {
@@ -17,6 +17,7 @@ public class SE_LightningNode : MonoBehaviour
     public GameObject boltPref;
     public LayerMask switchMask;
     public LayerMask playerMask;
+    public LayerMask bossMask;
 
     List<GameObject> rods = new List<GameObject>();
     List<GameObject> bolts = new List<GameObject>();
@@ -85,6 +86,11 @@ public class SE_LightningNode : MonoBehaviour
             if (hit.collider != null)
             {
                 Game.player.TakeDamage(hit.point, bolts[i].GetComponent<DamagePlayer>());
+            }
+            hit = Physics2D.Raycast(start, line, line.magnitude, bossMask, depth1, depth2);
+            if (hit.collider != null && hit.collider.GetComponent<CrabBoss>() != null)
+            {
+                hit.collider.GetComponent<CrabBoss>().ShockCrab(bolts[i].GetComponent<DamagePlayer>().damage);
             }
         }
     }

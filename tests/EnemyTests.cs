@@ -382,6 +382,24 @@ public class EnemyTests
     }
 
     [Fact]
+    public void CrabAcrossTheLiveBoltIsShockedAndStunnedThenTheNextNodeComesOn()
+    {
+        TestGame.Boot(0, 0, 7, 8);
+        Game.player.maxHealth = Game.player.curHealth = 999;
+        CrabBoss crab = One<CrabBoss>();
+        crab.health = 15;
+        TestGame.Run(150);
+        Assert.True(Game.CheckSwitch(SwitchType.Room, 1));
+        crab.transform.position = new Vector3(0.8f, -1.12f, 0);
+        TestGame.Run(2);
+        Assert.True(crab.health < 15);
+        Assert.True(crab.GetComponent<Animator>().GetBool("stun"));
+        Assert.False(Game.CheckSwitch(SwitchType.Room, 1));
+        TestGame.Run(600);
+        Assert.True(Game.CheckSwitch(SwitchType.Room, 2));
+    }
+
+    [Fact]
     public void JellyBossOpensChargesBreaksAndDies()
     {
         TestGame.Boot(1, 5, 7, 8);
