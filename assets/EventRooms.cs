@@ -150,7 +150,7 @@ public static class EventRooms
         kit.Door(room, Direction.Right);
         Doorway<SED_EnemyDoor>(kit, room, "Left Door", Direction.Left).position.x -= 1;
         Doorway<SED_EnemyDoor>(kit, room, "Right Door", Direction.Right).position.x += 1;
-        kit.Spawn(room, EnemyType.Mushroom, new Rect(12, 3, 2, 2), 0);
+        kit.Spawn(room, EnemyType.MudMaw, new Rect(12, 3, 2, 2), 0);
         SED_Switch clear = Switch(kit, room, "Clear Switch", 2, 2, 1, false);
         clear.switchHitType = SwitchEvent.EnemyClear;
         SED_Chest chest = At<SED_Chest>(kit, room, "Reward Chest", 9, 8);

@@ -366,6 +366,40 @@ public class EnemyTests
     }
 
     [Fact]
+    public void CrabRemnantStaysWhenThePlayerLeavesDuringTheDeath()
+    {
+        TestGame.Boot(0, 0, 7, 16);
+        CrabBoss crab = One<CrabBoss>();
+        Vector3 at = crab.transform.position;
+        crab.health = 0;
+        TestGame.Run(90);
+        WalkTo(1);
+        TestGame.Run(150);
+        WalkTo(0);
+        Assert.True(Game.CheckSwitch(SwitchType.Boss, 2));
+        Assert.Equal(at, Game.GetRemenantPosition(2));
+        Assert.Equal(at, Host.SceneObjects.First(o => o.name.StartsWith("Crab Shell")).transform.position);
+    }
+
+    [Fact]
+    public void CrabAcrossTheLiveBoltIsShockedAndStunnedThenTheNextNodeComesOn()
+    {
+        TestGame.Boot(0, 0, 7, 8);
+        Game.player.maxHealth = Game.player.curHealth = 999;
+        CrabBoss crab = One<CrabBoss>();
+        crab.health = 15;
+        TestGame.Run(150);
+        Assert.True(Game.CheckSwitch(SwitchType.Room, 1));
+        crab.transform.position = new Vector3(0.8f, -1.12f, 0);
+        TestGame.Run(2);
+        Assert.True(crab.health < 15);
+        Assert.True(crab.GetComponent<Animator>().GetBool("stun"));
+        Assert.False(Game.CheckSwitch(SwitchType.Room, 1));
+        TestGame.Run(600);
+        Assert.True(Game.CheckSwitch(SwitchType.Room, 2));
+    }
+
+    [Fact]
     public void JellyBossOpensChargesBreaksAndDies()
     {
         TestGame.Boot(1, 5, 7, 8);
@@ -402,6 +436,34 @@ public class EnemyTests
         boss.TakeHit(6, boss.transform.position);
         TestGame.Run(2);
         Assert.True(boss == null && nodes[0] == null);
+        Assert.True(Game.CheckSwitch(SwitchType.Boss, 3));
+    }
+
+    [Fact]
+    public void JellyBossIsBeatenByStabbingTheNodesInTurnThenTheBody()
+    {
+        TestGame.Boot(1, 5, 7, 8);
+        MedusaBoss boss = One<MedusaBoss>();
+        JellyNode[] nodes = Host.SceneObjects.Select(o => o.GetComponent<JellyNode>()).Where(n => n != null).ToArray();
+        TestGame.Run(6, "X Axis=1");
+        TestGame.Run(2, "Y Axis=1");
+        TestGame.Run(1, "Attack");
+        TestGame.Run(10);
+        TestGame.Run(34, "Y Axis=-1");
+        TestGame.Run(1, "Y Axis=1");
+        TestGame.Run(60);
+        for (int f = 0; f < 1200 && nodes.Any(n => n.charged); f += 20)
+        {
+            TestGame.Run(1, "Attack");
+            TestGame.Run(19);
+        }
+        TestGame.Run(33, "Y Axis=1");
+        for (int f = 0; f < 600 && boss != null; f += 30)
+        {
+            TestGame.Run(1, "Attack");
+            TestGame.Run(29);
+        }
+        Assert.True(boss == null);
         Assert.True(Game.CheckSwitch(SwitchType.Boss, 3));
     }
 }
