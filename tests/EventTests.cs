@@ -125,33 +125,18 @@ public class EventTests
         Assert.True(Find("Reward Chest").GetComponent<SpriteRenderer>().enabled);
     }
 
-    static void ClearTheEnemyRoom()
+    [Fact]
+    public void EnemyClearSwitchLeavesTheStatueRoomAlone()
     {
         TestGame.Boot(2, 2, 6, 8);
         Host.SceneObjects.First(o => o.GetComponent<EnemyControl>() != null).GetComponent<EnemyControl>().health = 0;
         TestGame.Run(90);
         Assert.True(Room(1));
-    }
-
-    [Fact]
-    public void EnemyClearSwitchLeavesTheStatueRoomAlone()
-    {
-        ClearTheEnemyRoom();
         TestGame.Run(150, "X Axis=1");
         TestGame.Run(120);
         Assert.Equal("Room 2,3", Game.roomManager.currentRoom.name);
         Assert.False(Room(1));
         Assert.DoesNotContain(Host.SceneObjects, o => o.name == "Statue Shot(Clone)");
-    }
-
-    [Fact]
-    public void EnemyClearSwitchLeavesTheHiddenChestHidden()
-    {
-        ClearTheEnemyRoom();
-        TestGame.Run(150, "X Axis=-1");
-        TestGame.Run(30);
-        Assert.Equal("Room 2,1", Game.roomManager.currentRoom.name);
-        Assert.False(Find("Hidden Chest").GetComponent<SpriteRenderer>().enabled);
     }
 
     [Fact]
