@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A passage out of the room: the player who steps on it walks tiles more tiles in dir, then the
-/// screen scrolls to the room beyond in dir.
+/// A passage out of the room: the player who steps on it heading in dir walks tiles more tiles in
+/// dir, then the screen scrolls to the room beyond in dir.
 /// </summary>
 public class SE_RoomChange : MonoBehaviour
 {
@@ -20,7 +20,8 @@ public class SE_RoomChange : MonoBehaviour
 
     void Update()
     {
-        if (Game.gameState != GameState.Play)
+        // Only a player heading out in dir takes the passage; one walking in crosses it.
+        if (Game.gameState != GameState.Play || !Heading())
         {
             return;
         }
@@ -35,6 +36,21 @@ public class SE_RoomChange : MonoBehaviour
             {
                 Game.roomManager.ChangeRooms(room, dir, tiles);
             }
+        }
+    }
+
+    bool Heading()
+    {
+        switch (dir)
+        {
+            case Direction.Up:
+                return MyInput.GetUp();
+            case Direction.Down:
+                return MyInput.GetDown();
+            case Direction.Left:
+                return MyInput.GetLeft();
+            default:
+                return MyInput.GetRight();
         }
     }
 }

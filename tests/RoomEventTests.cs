@@ -129,6 +129,15 @@ public class RoomEventTests
     }
 
     [Fact]
+    public void RoomChangeLetsAPlayerWalkingInCrossIt()
+    {
+        TestGame.Boot(3, 2, 6, 2);
+        TestGame.Run(250, "X Axis=-1");
+        Assert.Same(Game.roomManager.area.GetRoom(6, 2), Game.roomManager.currentRoom);
+        Assert.True(P.transform.position.x < 4f);
+    }
+
+    [Fact]
     public void AmbushSpawnsWaveAndReportsItsEnd()
     {
         TestGame.Boot(3, 5, 6, 11);
