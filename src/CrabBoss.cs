@@ -313,6 +313,18 @@ public class CrabBoss : BossControl{
 	}
 	
 	/// <summary>
+	/// A dying crab destroyed with the room the player left, before its death events have run,
+	/// still ends the fight: its switch, its remnant's position and the dungeon song.
+	/// </summary>
+	private void OnDestroy() {
+		if (dead) {
+			Game.SetRemenantPosition(remenantIndex, transform.position);
+			Game.UpdateSwitch(SwitchType.Boss, bossSwitchIndex, true);
+			ResumeBGM();
+		}
+	}
+	
+	/// <summary>
 	/// Starts the looping shock sound only if none is playing, so repeated shocks never stack
 	/// loops.
 	/// </summary>

@@ -365,16 +365,19 @@ public class EnemyTests
         Assert.Equal(shell, Host.SceneObjects.First(o => o.name.StartsWith("Crab Shell")).transform.position);
     }
 
-    [Fact]
-    public void CrabRemnantStaysWhenThePlayerLeavesDuringTheDeath()
+    [Theory]
+    [InlineData(90)]
+    [InlineData(5)]
+    public void CrabRemnantStaysWhenThePlayerLeavesDuringTheDeath(int frames)
     {
         TestGame.Boot(0, 0, 7, 16);
         CrabBoss crab = One<CrabBoss>();
         Vector3 at = crab.transform.position;
         crab.health = 0;
-        TestGame.Run(90);
+        TestGame.Run(frames);
         WalkTo(1);
         TestGame.Run(150);
+        Assert.True(Game.sound.GetComponentsInChildren<AudioSource>()[1].isPlaying);
         WalkTo(0);
         Assert.True(Game.CheckSwitch(SwitchType.Boss, 2));
         Assert.Equal(at, Game.GetRemenantPosition(2));
