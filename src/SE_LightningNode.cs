@@ -88,9 +88,10 @@ public class SE_LightningNode : MonoBehaviour
                 Game.player.TakeDamage(hit.point, bolts[i].GetComponent<DamagePlayer>());
             }
             hit = Physics2D.Raycast(start, line, line.magnitude, bossMask, depth1, depth2);
-            if (hit.collider != null && hit.collider.GetComponent<CrabBoss>() != null)
+            CrabBoss crab = hit.collider != null ? hit.collider.GetComponent<CrabBoss>() : null;
+            if (crab != null)
             {
-                hit.collider.GetComponent<CrabBoss>().ShockCrab(bolts[i].GetComponent<DamagePlayer>().damage);
+                crab.ShockCrab(bolts[i].GetComponent<DamagePlayer>().damage);
             }
         }
     }
