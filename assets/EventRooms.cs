@@ -9,7 +9,7 @@ using UnityEngine;
 /// 7 = 1 held 1 s longer; 8 = 1 and not 3. The button scene writes 6, which raises a block.
 /// (2,1) a chest per item (Item 0-6) and chest 7 shown by switch 1.
 /// (2,2) enemy doors on both sides, an enemy-clear switch 1 showing chest Item 8.
-/// (2,3) trap statue firing down while toggle 1 is on; bomb wall 0 across the right doorway.
+/// (2,3) trap statue firing down while toggle 1 is on; bomb wall 0 one tile inside the right doorway.
 /// (2,4) plate 1 (player) opens the right door, plate 2 held by a block that toggle 3 lowers,
 /// plate 4 under an enemy's spawn, and a row of weight spikes.
 /// (2,5) moving blocks: a loop, a back-and-forth and one driven by toggle 1.
@@ -166,7 +166,9 @@ public static class EventRooms
         Room room = kit.Room(2, 3);
         kit.Door(room, Direction.Left);
         kit.Door(room, Direction.Right);
-        Doorway<SED_BombWall>(kit, room, "Bomb Wall", Direction.Right).bombWallIndex = 0;
+        SED_BombWall wall = Doorway<SED_BombWall>(kit, room, "Bomb Wall", Direction.Right);
+        wall.position.x -= 1;
+        wall.bombWallIndex = 0;
         SED_TrapStatue statue = At<SED_TrapStatue>(kit, room, "Statue", 2, 12);
         statue.facing = Direction.Down;
         statue.fireTime = 1f;

@@ -25,7 +25,7 @@ public static class TrapRooms
         hidden.useListener = true;
         hidden.listenSwitch = SwitchType.Area;
         hidden.listenIndex = 40;
-        SED_LockDoor door = Place<SED_LockDoor>(kit, items, "Key Door", 6.5f, 17, 0);
+        SED_LockDoor door = Place<SED_LockDoor>(kit, items, "Key Door", 6.5f, 16, 0);
         door.direction = Direction.Right;
         door.switchType = SwitchType.Area;
         door.index = 40;

@@ -177,11 +177,13 @@ public class EventTests
     [Fact]
     public void BombBreaksTheWallWhichStaysBroken()
     {
-        RoomManager rm = TestGame.Boot(2, 3, 6, 15);
-        TestGame.Run(2, "X Axis=1");
-        TestGame.Run(10);
+        // Walked in from (2,4), the player is held in front of the wall, which it bombs facing up.
+        RoomManager rm = TestGame.Boot(2, 4, 7, 1);
+        TestGame.Run(150, "X Axis=-1");
+        Assert.Equal(rm.area.GetRoom(4, 6), rm.currentRoom);
+        Assert.Equal(GameState.Play, Game.gameState);
+        TestGame.Run(1, "Y Axis=1");
         TestGame.Run(5, "Item2");
-        TestGame.Run(30, "X Axis=-1");
         TestGame.Run(150);
         Assert.True(Game.CheckSwitch(SwitchType.BombWall, 0));
         Assert.False(Find("Bomb Wall").GetComponent<BoxCollider2D>().enabled || Solid("Bomb Wall"));
@@ -196,7 +198,7 @@ public class EventTests
     [Fact]
     public void PlatesOfTheRoomLeftDoNotWriteIntoTheNextRoom()
     {
-        TestGame.Boot(2, 3, 6, 15);
+        TestGame.Boot(2, 3, 6, 14);
         TestGame.Run(2, "X Axis=1");
         TestGame.Run(10);
         TestGame.Run(5, "Item2");

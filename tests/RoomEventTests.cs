@@ -226,12 +226,14 @@ public class RoomEventTests
     [Fact]
     public void DoorsNeedAKeyOfTheirDungeonAndEnterNeedsItsConditions()
     {
-        TestGame.Boot(3, 0, 6, 14);
-        TestGame.Run(60, "X Axis=1");
-        Assert.Equal(2.65f, P.transform.position.x, 2);
+        // Walked in from (3,1) with no key, the player is held in front of the door.
+        TestGame.Boot(3, 1, 6, 1);
+        TestGame.Run(150, "X Axis=-1");
+        Assert.Equal(Game.roomManager.area.GetRoom(6, 0), Game.roomManager.currentRoom);
+        Assert.Equal(2.79f, P.transform.position.x, 2);
         Named<SE_LockedDoor>("Key Door").dungeonNumber = 1;
         Game.dungeon0Keys = 1;
-        TestGame.Run(10, "X Axis=1");
+        TestGame.Run(10, "X Axis=-1");
         Assert.Equal(1, Game.dungeon0Keys);
 
         TestGame.Boot(3, 1, 6, 14);
