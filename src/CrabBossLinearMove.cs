@@ -63,14 +63,14 @@ public class CrabBossLinearMove : StateMachineBehaviour
             if (!Game.IsLocationFree(new Vector2(newPosition.x, myTransform.y - 0.16f), collisionMask, true, 16 * 0.06f, 32 * 0.01f))
             {
                 targetLocation.x = myTransform.x - targetLocation.x + myTransform.x;
-                newPosition = Vector2.MoveTowards(myTransform, targetLocation, moveSpeed * Time.deltaTime);
+                newPosition = Vector2.MoveTowards(myTransform, targetLocation, speed * Time.deltaTime);
             }
             else if (!Game.IsLocationFree(new Vector2(myTransform.x, newPosition.y - 0.16f), collisionMask, true, 16 * 0.06f, 32 * 0.01f))
             {
                 // A blocked vertical step mirrors the target y about the current y in the same
                 // way.
                 targetLocation.y = myTransform.y - targetLocation.y + myTransform.y;
-                newPosition = Vector2.MoveTowards(myTransform, targetLocation, moveSpeed * Time.deltaTime);
+                newPosition = Vector2.MoveTowards(myTransform, targetLocation, speed * Time.deltaTime);
             }
             else if (newPosition.y <= origin.y - 0.7f && targetLocation.y <= origin.y - 0.7f)
             {

@@ -316,8 +316,8 @@ public class EnemyControl : MonoBehaviour
         {
             sr.color = Color.white;
         }
-        // damagePlayer is re-enabled only in the else branch, so the enemy cannot hurt the player
-        // until invincibility has run out.
+        // damagePlayer is re-enabled only in the last branch, once invincibility has run out, so
+        // the enemy cannot hurt the player before then, knockback included.
         if (currentInvicible > 0 && !knockedBack && !dead)
         {
             currentInvicible -= Time.deltaTime;
@@ -341,7 +341,7 @@ public class EnemyControl : MonoBehaviour
                 blinkTime = 0;
             }
         }
-        else
+        else if (currentInvicible <= 0)
         {
             if (!flashHit)
             {

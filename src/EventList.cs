@@ -463,7 +463,10 @@ public class EventList : MonoBehaviour
         }
         else
         {
+            // Data with no branch of its own, such as a plain event path, gets an empty path,
+            // which removes itself as it has fewer than two points.
             Debug.Log(data.name);
+            eventPathObj = Instantiate(EventPathPref);
         }
 
         // Grid cells are 0.16 units apart and saved y grows downward, so it is negated. Cell (3,

@@ -29,7 +29,7 @@ public class SE_Button : MonoBehaviour {
         position.z = Game.GetGobalDepth(position, floor);
         transform.position = position;
         ani = GetComponent<Animator>();
-        if (Game.CheckSwitch(switchType, index))
+        if (Game.CheckSwitch(switchType, index) != inverse)
         {
             isOn = true;
         }
@@ -38,9 +38,9 @@ public class SE_Button : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // isOn mirrors the shared switch every frame. A change made elsewhere therefore shows
-        // here, and HitSwitch starts from the current switch state.
-        if (Game.CheckSwitch(switchType, index))
+        // isOn mirrors the shared switch every frame, inverted when inverse is set. A change made
+        // elsewhere therefore shows here, and HitSwitch starts from the current switch state.
+        if (Game.CheckSwitch(switchType, index) != inverse)
         {
             isOn = true;
         }

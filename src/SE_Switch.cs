@@ -37,8 +37,9 @@ public class SE_Switch : MonoBehaviour {
         pos.z = Game.GetGobalDepth(pos, floor);
         this.transform.position = pos;
         ani = GetComponent<Animator>();
-        // The switch starts on when the table already holds true for its entry.
-        if(Game.CheckSwitch(switchType, index)) {
+        // The switch starts on when the table already holds its on value: true, or false when
+        // inverse.
+        if(Game.CheckSwitch(switchType, index) != inverse) {
             isOn = true;
         }
         ani.SetBool("on", isOn);
@@ -68,8 +69,8 @@ public class SE_Switch : MonoBehaviour {
             return;
         }
         // Reading the table each frame shows changes made by linked switches that share this
-        // entry.
-        if(Game.CheckSwitch(switchType, index)) {
+        // entry. An inverse switch is on while its entry is false.
+        if(Game.CheckSwitch(switchType, index) != inverse) {
             isOn = true;
         } else { 
             isOn = false;
@@ -117,6 +118,7 @@ public class SE_Switch : MonoBehaviour {
                     Game.sound.PlaySound(hitSound);
                 }
                 isOn = !isOn;
+                timer = duration;
                 if(inverse) {
                     Game.UpdateSwitch(switchType, index, !isOn);
                 } else {

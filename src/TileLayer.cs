@@ -57,7 +57,8 @@ public class TileLayer : ScriptableObject {
 	}
 	
 	public void ClearList() {
-		specialTileList.Clear();
+		if (specialTileList != null)
+			specialTileList.Clear();
 	}
 	
 	/// <summary>

@@ -95,6 +95,9 @@ public class EnemyTests
         Attack();
         Assert.Equal(2, maw.health);
         Assert.Equal(x + 0.32f, maw.transform.position.x, 3);
+        // No contact damage until the invincibility after the knockback has run out.
+        DamagePlayer contact = maw.transform.GetChild(0).GetComponent<DamagePlayer>();
+        Assert.False(contact.enabled);
         maw.TakeDamage(Vector2.right, 1, maw.transform.position, true);
         Assert.Equal(2, maw.health);
         Assert.Contains("MudMaw Hurt 1", Host.sounds);

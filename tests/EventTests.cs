@@ -52,6 +52,17 @@ public class EventTests
         Assert.True(Room(6) && Solid("Button Block"));
         Assert.True(Find("Button(Clone)").GetComponent<Animator>().GetBool("on"));
         Assert.Contains("Button Hit", Host.sounds);
+
+        // An inverse toggle is up while its switch is true, and each hit flips the switch.
+        SE_Button button = Find("Button(Clone)").GetComponent<SE_Button>();
+        button.inverse = button.toggle = true;
+        TestGame.Run(1);
+        button.HitSwitch();
+        TestGame.Run(2);
+        Assert.False(Room(6));
+        button.HitSwitch();
+        TestGame.Run(2);
+        Assert.True(Room(6));
     }
 
     [Fact]
@@ -66,6 +77,26 @@ public class EventTests
         TestGame.Run(120);
         Assert.False(Room(3));
         Assert.True(Solid("Timed Block"));
+
+        // A timed toggle turned on again runs its whole time again.
+        SE_Switch timed = Find("Timed Switch").GetComponent<SE_Switch>();
+        timed.toggle = true;
+        Attack("X Axis=1");
+        Assert.True(Room(3));
+        TestGame.Run(30);
+        Assert.True(Room(3));
+
+        // An inverse switch is on while its entry is false, and its timer writes true.
+        TestGame.Boot(2, 0, 9, 3);
+        timed = Find("Timed Switch").GetComponent<SE_Switch>();
+        timed.inverse = true;
+        TestGame.Run(150);
+        Assert.True(Room(3));
+        Attack("X Axis=1");
+        Assert.False(Room(3));
+        Assert.True(timed.GetComponent<Animator>().GetBool("on"));
+        TestGame.Run(120);
+        Assert.True(Room(3));
     }
 
     [Fact]

@@ -212,6 +212,7 @@ public class LevelEditingTests : System.IDisposable
     public void Room_SpecialTiles()
     {
         Room r = NewRoom();
+        r.GetTileLayer(0).ClearList();
         SpecialTileData late = r.AddSpecialTile(0.32f, 0.16f, 1, 2, 0);
         SpecialTileData early = r.AddSpecialTile(0.16f, 0f, 0, 1, 0);
         Assert.Same(early, r.GetTileLayer(0).GetSpecialTile(0));
@@ -219,6 +220,8 @@ public class LevelEditingTests : System.IDisposable
         Assert.Null(r.GetSpecialTile(new Vector2(0.4f, 0.2f), 1));
         Assert.Same(late, r.RemoveSpeicalTile(new Vector2(0.4f, 0.2f), 0));
         Assert.Equal(1, r.GetTileLayer(0).SpecialListCount);
+        r.GetTileLayer(0).ClearList();
+        Assert.Equal(0, r.GetTileLayer(0).SpecialListCount);
     }
 
     [Fact]

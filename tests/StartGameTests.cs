@@ -202,7 +202,10 @@ public class StartGameTests
         int both = CountLayer(Layers.Wall);
         Assert.Equal(6, CountLayer(Layers.DeepWater));
         Game.UpdateSwitch(SwitchType.Global, 0, true);
+        Room left = Game.roomManager.FindAdjRoom(Direction.Left, 0);
+        left.eventDataList.Add(ScriptableObject.CreateInstance<PathData>());
         TestGame.Run(200, "X Axis=-1");
+        Assert.Same(left, Game.roomManager.currentRoom);
         TestGame.Run(200, "X Axis=1");
         Assert.Equal(0, CountLayer(Layers.DeepWater));
         Assert.True(CountLayer(Layers.Wall) < both);
