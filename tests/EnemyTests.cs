@@ -314,9 +314,10 @@ public class EnemyTests
 
         Play(ani, "Slam Left", 32);
         Vector3 origin = crab.transform.position + new Vector3(-0.14f, -0.4f, 0);
-        float[] angles = Host.SceneObjects.Where(o => o.name.StartsWith("Spike Emitter")).Select(o => o.transform.position - origin)
+        float[] Angles(string name) => Host.SceneObjects.Where(o => o.name.StartsWith(name)).Select(o => o.transform.position - origin)
             .Select(d => (float)System.Math.Round(System.Math.Atan2(d.y, d.x) * 180 / System.Math.PI + 360) % 360).OrderBy(a => a).ToArray();
-        Assert.Equal(new[] { 200f, 225f, 250f }, angles);
+        Assert.Equal(new[] { 200f, 225f, 250f }, Angles("Spike Emitter"));
+        Assert.Equal(new[] { 200f, 250f }, Angles("Cloud"));
         Play(ani, "Jump Charge", 90);
         Assert.Contains("Crab Land", Host.sounds);
         Assert.Single(Game.bossSpawnList);
