@@ -289,6 +289,7 @@ public static class EventPrefabs
         obj.layer = Layers.Platform;
         obj.AddComponent<BoxCollider2D>().size = Plate;
         Pather pather = obj.AddComponent<Pather>();
+        // An inspector array is saved empty, not null; a room's path fills it in.
         pather.pathArray = new Vector2[0];
         pather.mask = Layers.Mask(Layers.Wall, Layers.Block, Layers.Interact, Layers.Push, Layers.Enemy);
         pather.playerMask = Layers.Mask(Layers.Player);
