@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the existing room events in room row 2, driven from the start.
+/// The existing room events in room row 2, driven from the start.
 /// </summary>
 [Collection("Game")]
 public class EventTests

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Level-editing jobs (issue 2). Run alone: they set SwitchContainer.filePath and the scene.
+// Level-editing jobs. Run alone: they set SwitchContainer.filePath and the scene.
 [CollectionDefinition("LevelEditing", DisableParallelization = true)]
 public class LevelEditingCollection { }
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 9: item and map menu, game over and restart, title fade, music, sound effects, effects and
+/// Item and map menu, game over and restart, title fade, music, sound effects, effects and
 /// animated tiles, the particle and sound-loop test behaviours.
 /// </summary>
 [Collection("Game")]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The player's actions (issue 5), from room row 4: (4,0) switch right of the start tile (7,4),
+/// The player's actions, from room row 4: (4,0) switch right of the start tile (7,4),
 /// chest above, talker below, a MudMaw; (4,1) water, pit, bomb wall, low wall.
 /// </summary>
 [Collection("Game")]

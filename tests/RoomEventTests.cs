@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The newer room events (issue 8), in room row 3 (see assets/TrapRooms.cs).
+/// The newer room events, in room row 3 (see assets/TrapRooms.cs).
 /// </summary>
 [Collection("Game")]
 public class RoomEventTests
