@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum ProjectDirection { Front, Horizontal, Vertical }
-
 /// <summary>
 /// None is zero, so an unset ProjectileType field reads as None.
 /// </summary>

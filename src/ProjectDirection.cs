@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum ProjectDirection { Front, Horizontal, Vertical }
