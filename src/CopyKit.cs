@@ -60,10 +60,10 @@ public class CopyTile
 
     public int Width
     {
-        get { return (int)selection.GetLength(1); }
+        get { return selection.GetLength(1); }
     }
     public int Height
     {
-        get { return (int)selection.GetLength(0); }
+        get { return selection.GetLength(0); }
     }
 }

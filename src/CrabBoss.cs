@@ -173,21 +173,21 @@ public class CrabBoss : BossControl{
 	public void SpawnShockWaveLeft() {
 		// Offset from the boss, with z one less than the boss's.
 		Vector3 pos = transform.position + new Vector3(-0.14f, -0.4f, -1f);
-		ShockWaveEmitter emitter = (Instantiate(shockwaveLeft) as GameObject).GetComponent<ShockWaveEmitter>();
+		ShockWaveEmitter emitter = Instantiate(shockwaveLeft).GetComponent<ShockWaveEmitter>();
 		emitter.transform.position = pos;
 		emitter.floor = floor;
 	}
 	
 	public void SpawnShockWaveRight() {
 		Vector3 pos = transform.position + new Vector3(0.14f, -0.4f, -1f);
-		ShockWaveEmitter emitter = (Instantiate(shockwaveRight) as GameObject).GetComponent<ShockWaveEmitter>();
+		ShockWaveEmitter emitter = Instantiate(shockwaveRight).GetComponent<ShockWaveEmitter>();
 		emitter.transform.position = pos;
 	emitter.floor = floor;
 	}
 	
 	public void SpawnShockWaveJump() {
 		Vector3 pos = transform.position + new Vector3(0, 0, -1f);
-		ShockWaveEmitter emitter = (Instantiate(shockwaveJump) as GameObject).GetComponent<ShockWaveEmitter>();
+		ShockWaveEmitter emitter = Instantiate(shockwaveJump).GetComponent<ShockWaveEmitter>();
 		emitter.transform.position = pos;
 		emitter.floor = floor;
 	}
@@ -305,7 +305,7 @@ public class CrabBoss : BossControl{
 	/// position under remenantIndex and sets this boss's switch.
 	/// </summary>
 	public void SpawnRemenant() {
-		GameObject Rem = Instantiate(remenantPref) as GameObject;
+		GameObject Rem = Instantiate(remenantPref);
 		Rem.transform.position = transform.position;
 		Rem.transform.parent = Game.roomManager.currentRoom.roomObjects.transform;
 		Game.SetRemenantPosition(remenantIndex, transform.position);

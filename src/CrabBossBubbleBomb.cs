@@ -30,7 +30,7 @@ public class CrabBossBubbleBomb : StateMachineBehaviour
 		if (time <= 0) {
             if (positions.Count > 0)
             {
-				BubbleBomb temp = (Instantiate(bomb) as GameObject).GetComponent<BubbleBomb>();
+				BubbleBomb temp = Instantiate(bomb).GetComponent<BubbleBomb>();
 				// Spawns 0.32 below the boss at a fixed z of -11.
 				temp.transform.position = new Vector3(animator.transform.position.x,animator.transform.position.y 
                         - 0.32f ,-11f);

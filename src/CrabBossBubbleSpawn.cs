@@ -22,7 +22,7 @@ public class CrabBossBubbleSpawn : StateMachineBehaviour
 			// count goes past spawnCount once more before change fires, so the trigger comes one
 			// delay after the last spawn.
 			if (count <= spawnCount) {
-				GameObject temp = (Instantiate(bubblePref) as GameObject);
+				GameObject temp = Instantiate(bubblePref);
 				temp.transform.position = new Vector3(animator.transform.position.x,animator.transform.position.y 
                         - 0.24f ,-11f);
 				// Later bubbles get longer timers: 15 for the first, 18 for the second.

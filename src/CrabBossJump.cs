@@ -86,7 +86,7 @@ public class CrabBossJump : StateMachineBehaviour
 		// origin, 0.16 per step.
 		int offsetX = Random.Range(3, 9);
 		int offsetY = Random.Range(2, 6);
-		GameObject temp = Instantiate(fallSpawn) as GameObject;
+		GameObject temp = Instantiate(fallSpawn);
 		FallSpawn tempScript = temp.GetComponent<FallSpawn>();
 		tempScript.delay = delay;
 		tempScript.floor = floor;

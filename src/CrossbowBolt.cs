@@ -88,10 +88,10 @@ public  class  CrossbowBolt  :  MonoBehaviour  {
 		} 
 		if  (depthTimer  >  0)  {
 			depthTimer  -=  Time.deltaTime; 
-			myTransform.z  =  Game.GetGobalDepth((Vector2)myTransform, floor) - 0.1f; 
+			myTransform.z  =  Game.GetGobalDepth(myTransform, floor) - 0.1f; 
 		}
 		else  {
-			myTransform.z  =  Game.GetGobalDepth((Vector2)myTransform, floor); 
+			myTransform.z  =  Game.GetGobalDepth(myTransform, floor); 
 		} 
 		transform.position  =  myTransform; 
 	}
@@ -154,7 +154,7 @@ public  class  CrossbowBolt  :  MonoBehaviour  {
 			} 
 			BossControl  boss  =  hit.collider.gameObject.GetComponent<BossControl >(); 
 			if  (boss  !=  null )  {
-				boss.TakeHit(damage ,  (Vector2)transform.position); 
+				boss.TakeHit(damage ,  transform.position); 
 			} 
 			PlayHitSound(); 
 			return ; 

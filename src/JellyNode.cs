@@ -291,7 +291,7 @@ public class JellyNode: BossControl {
         float x = this.transform.position.x + delta.x;
         float y = this.transform.position.y + delta.y;
         // Left edge: a ray up from (x - 0.06, y - 0.03), 0.06 long. A hit sends x positive.
-        hit = Physics2D.Raycast(new Vector2(x - 0.06f, y - 0.03f), Vector2.up, 0.06f, (int)collisionMask);
+        hit = Physics2D.Raycast(new Vector2(x - 0.06f, y - 0.03f), Vector2.up, 0.06f, collisionMask);
         if(hit.collider != null) {
             Debug.Log("Left");
             moveDirection.x = 1;
@@ -299,7 +299,7 @@ public class JellyNode: BossControl {
             return true;
         }
 
-        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y + 0.06f), Vector2.right, 0.06f, (int)collisionMask);
+        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y + 0.06f), Vector2.right, 0.06f, collisionMask);
         if(hit.collider != null) {
             Debug.Log("Up");
             moveDirection.y = -1;
@@ -307,7 +307,7 @@ public class JellyNode: BossControl {
             return true;
         }
 
-        hit = Physics2D.Raycast(new Vector2(x + 0.06f, y - 0.03f), Vector2.up, 0.06f, (int)collisionMask);
+        hit = Physics2D.Raycast(new Vector2(x + 0.06f, y - 0.03f), Vector2.up, 0.06f, collisionMask);
         if(hit.collider != null) {
             Debug.Log("Right");
             moveDirection.x = -1;
@@ -315,7 +315,7 @@ public class JellyNode: BossControl {
             return true;
         }
 
-        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y - 0.06f), Vector2.right, 0.06f, (int)collisionMask);
+        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y - 0.06f), Vector2.right, 0.06f, collisionMask);
         if(hit.collider != null) {
             Debug.Log("Down");
             moveDirection.y = 1;
@@ -329,7 +329,7 @@ public class JellyNode: BossControl {
             return false;
         }
 
-        hit = Physics2D.Raycast(new Vector2(x - 0.06f, y - 0.03f), Vector2.up, 0.06f, (int)playerMask);
+        hit = Physics2D.Raycast(new Vector2(x - 0.06f, y - 0.03f), Vector2.up, 0.06f, playerMask);
         if(hit.collider != null) {
             delay = bounceDelay;
             Debug.Log("Left");
@@ -338,7 +338,7 @@ public class JellyNode: BossControl {
             return true;
         }
 
-        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y + 0.06f), Vector2.right, 0.06f, (int)playerMask);
+        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y + 0.06f), Vector2.right, 0.06f, playerMask);
         if(hit.collider != null) {
             delay = bounceDelay;
             Debug.Log("Up");
@@ -347,7 +347,7 @@ public class JellyNode: BossControl {
             return true;
         }
 
-        hit = Physics2D.Raycast(new Vector2(x + 0.06f, y - 0.03f), Vector2.up, 0.06f, (int)playerMask);
+        hit = Physics2D.Raycast(new Vector2(x + 0.06f, y - 0.03f), Vector2.up, 0.06f, playerMask);
         if(hit.collider != null) {
             delay = bounceDelay;
             Debug.Log("Right");
@@ -356,7 +356,7 @@ public class JellyNode: BossControl {
             return true;
         }
 
-        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y - 0.06f), Vector2.right, 0.06f, (int)playerMask);
+        hit = Physics2D.Raycast(new Vector2(x - 0.03f, y - 0.06f), Vector2.right, 0.06f, playerMask);
         if(hit.collider != null) {
             delay = bounceDelay;
             Debug.Log("Down");

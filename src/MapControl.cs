@@ -79,7 +79,7 @@ public class MapControl : MonoBehaviour
                 if (room != null && room.visited)
                 {
                     Marker marker = new Marker(col, row, room == Game.roomManager.currentRoom);
-                    marker.image = Instantiate(markerPref) as Image;
+                    marker.image = Instantiate(markerPref);
                     marker.image.transform.SetParent(transform, false);
                     marker.image.transform.localPosition = new Vector3(col * Room.SizeX, -row * Room.SizeY, 0);
                     if (marker.red)

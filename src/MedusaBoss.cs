@@ -34,7 +34,7 @@ public class MedusaBoss : BossControl {
 	/// </summary>
 	void Awake () {
 		for (int i = 0; i < nodeCount; i++) {
-			JellyNode node = (Instantiate(nodePref) as GameObject).GetComponent<JellyNode>();
+			JellyNode node = Instantiate(nodePref).GetComponent<JellyNode>();
 			node.transform.parent = transform;
 			node.Init(this);
 			nodes.Add(node);

@@ -69,7 +69,7 @@ public class MenuControl : MonoBehaviour {
 
 	public void GameOver(){
 		Game.sound.RollOffBGM ();
-		gameOver = Instantiate (GameOverPref) as Image;
+		gameOver = Instantiate (GameOverPref);
 		Vector2 pos = new Vector2 (Game.player.transform.position.x - Camera.main.transform.position.x,
 			Game.player.transform.position.y - Camera.main.transform.position.y);
 		// Screen.width / 288 is integer division. A width of 1000 gives a factor of 3, so pos is

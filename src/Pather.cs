@@ -188,7 +188,7 @@ public class Pather : MonoBehaviour {
             }
         }
 
-        myTransform.z = Game.GetGobalDepth ((Vector2)myTransform, floor);
+        myTransform.z = Game.GetGobalDepth (myTransform, floor);
         transform.position = myTransform;
         // Only transform is snapped; myTransform keeps the unsnapped value used for arrival
         // checks.

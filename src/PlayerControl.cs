@@ -696,7 +696,7 @@ public class PlayerControl : MonoBehaviour
 
                     bombTimer = bombCooldown;
                     Inventory.bombCount--;
-                    GameObject bomb = (GameObject)Instantiate(bombPref);
+                    GameObject bomb = Instantiate(bombPref);
                     bomb.transform.position = spawnLoc;
                     bomb.GetComponent<BombItem>().floor = floor;
                 }
@@ -753,7 +753,7 @@ public class PlayerControl : MonoBehaviour
             if (beetle == null)
             {
                 curMagic -= mpBeetle;
-                beetle = ((GameObject)Instantiate(BeetleItem)).GetComponent<BeetleControl>();
+                beetle = Instantiate(BeetleItem).GetComponent<BeetleControl>();
                 ani.SetBool("move", false);
                 if (direction.x > 0)
                 {
@@ -787,8 +787,8 @@ public class PlayerControl : MonoBehaviour
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
-                        bounceBlue = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
-                        bounceRed = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
+                        bounceBlue = Instantiate(bounceItem).GetComponent<BounceItem>();
+                        bounceRed = Instantiate(bounceItem).GetComponent<BounceItem>();
                         // The red shot travels along the facing, and the blue shot turns 90°
                         // clockwise from it: right→down, left→up, down→left, up→right.
                         bounceRed.Init(spawnPos, Direction.Right, true, floor);
@@ -801,8 +801,8 @@ public class PlayerControl : MonoBehaviour
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
-                        bounceBlue = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
-                        bounceRed = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
+                        bounceBlue = Instantiate(bounceItem).GetComponent<BounceItem>();
+                        bounceRed = Instantiate(bounceItem).GetComponent<BounceItem>();
                         bounceRed.Init(spawnPos, Direction.Left, true, floor);
                         bounceBlue.Init(spawnPos, Direction.Up, false, floor);
                     }
@@ -813,8 +813,8 @@ public class PlayerControl : MonoBehaviour
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
-                        bounceBlue = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
-                        bounceRed = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
+                        bounceBlue = Instantiate(bounceItem).GetComponent<BounceItem>();
+                        bounceRed = Instantiate(bounceItem).GetComponent<BounceItem>();
                         bounceRed.Init(spawnPos, Direction.Down, true, floor);
                         bounceBlue.Init(spawnPos, Direction.Left, false, floor);
                     }
@@ -825,8 +825,8 @@ public class PlayerControl : MonoBehaviour
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
-                        bounceBlue = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
-                        bounceRed = ((GameObject)Instantiate(bounceItem)).GetComponent<BounceItem>();
+                        bounceBlue = Instantiate(bounceItem).GetComponent<BounceItem>();
+                        bounceRed = Instantiate(bounceItem).GetComponent<BounceItem>();
                         bounceRed.Init(spawnPos, Direction.Up, true, floor);
                         bounceBlue.Init(spawnPos, Direction.Right, false, floor);
                     }
@@ -848,7 +848,7 @@ public class PlayerControl : MonoBehaviour
                 }
             }
 
-            GameObject block = (GameObject)Instantiate(blockPref);
+            GameObject block = Instantiate(blockPref);
             Vector3 spawnLoc = myTransform;
 
             // The block lands one tile ahead, snapped to the 0.08 grid. The player is then pushed
@@ -916,7 +916,7 @@ public class PlayerControl : MonoBehaviour
         {
             // Ice spends its cost unconditionally. Direction is set again after Init.
             curMagic -= mpIceRod;
-            ice = ((GameObject)Instantiate(icePref)).GetComponent<IceItem>();
+            ice = Instantiate(icePref).GetComponent<IceItem>();
             if (direction.x > 0)
             {
                 ice.Init(myTransform + new Vector3(0.16f, 0f, 0f), direction, floor);
@@ -945,7 +945,7 @@ public class PlayerControl : MonoBehaviour
 
             Inventory.boltCount--;
 
-            CrossbowBolt bolt = ((GameObject)Instantiate(boltPref)).GetComponent<CrossbowBolt>();
+            CrossbowBolt bolt = Instantiate(boltPref).GetComponent<CrossbowBolt>();
             bolt.Direction = direction;
             bolt.boltType = this.boltType;
             bolt.Init();
@@ -1142,7 +1142,7 @@ public class PlayerControl : MonoBehaviour
         //Ebony
         else if(index == 6)
         {
-            PlayerProjectile bolt = ((GameObject)Instantiate(ebonPref)).GetComponent<PlayerProjectile>();
+            PlayerProjectile bolt = Instantiate(ebonPref).GetComponent<PlayerProjectile>();
             curMagic -= mpEbon;
             bolt.Direction = direction;
             bolt.floor = floor;
@@ -1177,9 +1177,9 @@ public class PlayerControl : MonoBehaviour
             return;
         }
         Inventory.boltCount -= 3;
-        CrossbowBolt center = ((GameObject)Instantiate(boltPref)).GetComponent<CrossbowBolt>();
-        CrossbowBolt left = ((GameObject)Instantiate(boltPref)).GetComponent<CrossbowBolt>();
-        CrossbowBolt right = ((GameObject)Instantiate(boltPref)).GetComponent<CrossbowBolt>();
+        CrossbowBolt center = Instantiate(boltPref).GetComponent<CrossbowBolt>();
+        CrossbowBolt left = Instantiate(boltPref).GetComponent<CrossbowBolt>();
+        CrossbowBolt right = Instantiate(boltPref).GetComponent<CrossbowBolt>();
 
         center.Direction = direction;
         left.Direction = direction;
@@ -1758,7 +1758,7 @@ public class PlayerControl : MonoBehaviour
             // This loop runs to 20 inclusive, giving 21 rays that cover 0° through 180°.
             for (int i = 0; i <= 20; i++)
             {
-                float angle = ((float)Mathf.Deg2Rad) * i * 9;
+                float angle = Mathf.Deg2Rad * i * 9;
                 Vector2 pos = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
                 rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
                 Debug.DrawRay(new Vector3(x, y, 0), pos * daggerLength, Color.red, 2);

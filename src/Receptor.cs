@@ -29,7 +29,7 @@ public class Receptor : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Vector3 pos = transform.position;
-		pos.z = Game.GetGobalDepth ((Vector2)pos, floor);
+		pos.z = Game.GetGobalDepth (pos, floor);
 		transform.position = pos;
 
 		// One slot per incoming direction: 0 for +x, 1 for -x, 2 for +y, 3 for -y.
@@ -54,11 +54,11 @@ public class Receptor : MonoBehaviour {
 			if (beams [i].startTimer < 0) {
 				if (beams [i].beam == null) {
 					if (beams [i].beamType == BeamType.Red) {
-						beams [i].beam = Instantiate (redBeamPref) as GameObject;
+						beams [i].beam = Instantiate (redBeamPref);
 					} else if (beams [i].beamType == BeamType.Blue) {
-						beams [i].beam = Instantiate (blueBeamPref) as GameObject;
+						beams [i].beam = Instantiate (blueBeamPref);
                     }else {
-						beams [i].beam = Instantiate (eyeBeamPref) as GameObject;
+						beams [i].beam = Instantiate (eyeBeamPref);
 					}
 					BeamControl beamControl = beams [i].beam.GetComponent<BeamControl> ();
 

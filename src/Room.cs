@@ -181,7 +181,7 @@ public class Room : ScriptableObject {
 	}
 	public void EraseTile ( int i, int j, int layer ) {
 		if( layer < 0 || layer >= tileLayers.Count ) { return; }
-		tileLayers[layer].SetTile( (TilePos)null, i + j * height );
+		tileLayers[layer].SetTile( null, i + j * height );
 	}
 	
 	// TILES

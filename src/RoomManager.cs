@@ -426,8 +426,8 @@ public class RoomManager : MonoBehaviour {
 								// offset by (q%2)*division1 tiles across and (q/2)*division2 tiles
 								// down. For a 512x512 texture, frame 3 is 16 tiles right and 8
 								// down. Frames past 7 reuse the first block.
-								int division1=(int)animatedTileTexture.width/16/2;
-								int division2=(int)animatedTileTexture.height/16/4;
+								int division1=animatedTileTexture.width/16/2;
+								int division2=animatedTileTexture.height/16/4;
 								
 								for(int q=0;q<animatedTileData.frames;q++){
 									
@@ -519,7 +519,7 @@ public class RoomManager : MonoBehaviour {
 						Vector3 tilePos=new Vector3(specialTileData.x,specialTileData.y*-1-0.16f,0);
 
 						Vector3 pivotOffset=new Vector3(0.08f,0);
-						tilePos.z=Game.GetGobalDepth((Vector2)(roomObj.transform.position+tilePos+pivotOffset),minLayer);
+						tilePos.z=Game.GetGobalDepth(roomObj.transform.position+tilePos+pivotOffset,minLayer);
 						
 						clone.transform.position=depthTiles.transform.position+tilePos;
 						clone.transform.parent=depthTiles.transform;
@@ -995,28 +995,28 @@ public class RoomManager : MonoBehaviour {
 			float rand=UnityEngine.Random.Range(0f,1f);
 			
 			//Bomb Drop
-			cumu+=(float)data.bomb/sum;
+			cumu+=data.bomb/sum;
 			if(rand<=cumu){
 				item.itemType=ItemType.Bomb;
 				return;
 			}
 			
 			//Dart Pickup
-			cumu+=(float)data.dart/sum;
+			cumu+=data.dart/sum;
 			if(rand<=cumu){
 				item.itemType=ItemType.Dart;
 				return;
 			}
 			
 			//Heart Pickup
-			cumu+=(float)data.heart/sum;
+			cumu+=data.heart/sum;
 			if(rand<=cumu){
 				item.itemType=ItemType.Heart;
 				return;
 			}
 			
 			//Fruit Pickup
-			cumu+=(float)data.fruit/sum;
+			cumu+=data.fruit/sum;
 			if(rand<=cumu){
 				item.itemType=ItemType.Fruit;
 				return;

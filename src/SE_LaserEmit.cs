@@ -23,7 +23,7 @@ public class SE_LaserEmit : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Vector3 pos = transform.position;
-		pos.z = Game.GetGobalDepth ((Vector2)pos, floor);
+		pos.z = Game.GetGobalDepth (pos, floor);
 		transform.position = pos;
 
 		SpriteRenderer sr = GetComponent<SpriteRenderer> ();
@@ -58,11 +58,11 @@ public class SE_LaserEmit : MonoBehaviour {
 		// frame.
 		if (beam == null) {
 			if (beamType == BeamType.Red) {
-				beam = Instantiate (redBeamPref) as GameObject;
+				beam = Instantiate (redBeamPref);
 			}else if (beamType == BeamType.Blue) {
-				beam = Instantiate (blueBeamPref) as GameObject;
+				beam = Instantiate (blueBeamPref);
 			} else {
-				beam = Instantiate (eyeBeamPref) as GameObject;
+				beam = Instantiate (eyeBeamPref);
 			}
 
             BeamControl beamControl = beam.GetComponent<BeamControl>();

@@ -59,7 +59,7 @@ public class SE_WeightSpike : MonoBehaviour {
         float depth2 = transform.position.z + 1;
 
         // Two rays 0.12 long, at y +0.06 and -0.06, cover the top and bottom of the tile.
-        RaycastHit2D hit = Physics2D.Raycast(transform.position + new Vector3(-0.06f, 0.06f, 0), Vector2.right, 0.12f, (int)playerMask, depth1, depth2);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position + new Vector3(-0.06f, 0.06f, 0), Vector2.right, 0.12f, playerMask, depth1, depth2);
         if(hit.collider != null) {
             on = true;
             timer = delay;
@@ -67,7 +67,7 @@ public class SE_WeightSpike : MonoBehaviour {
             return;
         }
         
-        hit = Physics2D.Raycast(transform.position + new Vector3(-0.06f, -0.06f, 0), Vector2.right, 0.12f, (int)playerMask, depth1, depth2);
+        hit = Physics2D.Raycast(transform.position + new Vector3(-0.06f, -0.06f, 0), Vector2.right, 0.12f, playerMask, depth1, depth2);
         if(hit.collider != null) {
             on = true;
             timer = delay;

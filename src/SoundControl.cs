@@ -205,7 +205,7 @@ public class SoundControl : MonoBehaviour
 		{
 			return;	
 		}
-		PlayBGM(Game.roomManager.dungeonLoop,(float)Game.roomManager.dungeonLoopTime, true);
+		PlayBGM(Game.roomManager.dungeonLoop,Game.roomManager.dungeonLoopTime, true);
 	}
 	
 	public void PlayBossSong()
@@ -214,7 +214,7 @@ public class SoundControl : MonoBehaviour
 		{
 			return;	
 		}
-		PlayBGM(Game.roomManager.bossIntro,Game.roomManager.bossLoop,(float)Game.roomManager.bossIntroTime, (float)Game.roomManager.bossLoopTime, false);
+		PlayBGM(Game.roomManager.bossIntro,Game.roomManager.bossLoop,Game.roomManager.bossIntroTime, Game.roomManager.bossLoopTime, false);
 	}
 	
 	/// <summary>
