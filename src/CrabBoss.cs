@@ -305,9 +305,9 @@ public class CrabBoss : BossControl{
 	/// position under remenantIndex and sets this boss's switch.
 	/// </summary>
 	public void SpawnRemenant() {
-		GameObject Rem = Instantiate(remenantPref);
-		Rem.transform.position = transform.position;
-		Rem.transform.parent = Game.roomManager.currentRoom.roomObjects.transform;
+		GameObject remnant = Instantiate(remenantPref);
+		remnant.transform.position = transform.position;
+		remnant.transform.parent = Game.roomManager.currentRoom.roomObjects.transform;
 		Game.SetRemenantPosition(remenantIndex, transform.position);
 		Game.UpdateSwitch(SwitchType.Boss, bossSwitchIndex, true);
 	}

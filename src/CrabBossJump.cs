@@ -4,7 +4,7 @@ public class CrabBossJump : StateMachineBehaviour
 {
 	Vector3 targetLocation1, targetLocation2;
 	public GameObject fallSpawn;
-	bool fall;
+	bool landed;
 	public float spawnDelay;
 	public float moveSpeed;
 	public float jumpForce;
@@ -35,7 +35,7 @@ public class CrabBossJump : StateMachineBehaviour
 		// Landing height. The jump ends when y comes back down to it.
 		baseY = animator.transform.position.y;
 		velocity = jumpForce;
-		fall = false;
+		landed = false;
 		
 	}
 	
@@ -44,7 +44,7 @@ public class CrabBossJump : StateMachineBehaviour
 									AnimatorStateInfo stateInfo, 
 									int layerIndex)
 	{
-		if (!fall) {
+		if (!landed) {
 			Vector3 pos = animator.gameObject.transform.position;
 			pos.y += Time.deltaTime  * velocity;
 			// Clamping makes y exactly baseY on landing, so the equality check below matches.
@@ -54,7 +54,7 @@ public class CrabBossJump : StateMachineBehaviour
 			animator.gameObject.transform.position = pos;
 					
 			if (pos.y == baseY) {
-				fall = true;
+				landed = true;
 				animator.SetTrigger("change");
 				// No minions are spawned in phase two.
 				if (animator.GetBool("phase2")) {

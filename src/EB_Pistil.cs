@@ -69,11 +69,11 @@ public class EB_Pistil : EnemyBehavior
     public void FireShot()
     {
         GameObject proj = Instantiate(projectilePref);
-        Projectile project = proj.GetComponent<Projectile>();
-        project.transform.position = transform.position + new Vector3(0, .14f);
+        Projectile projectile = proj.GetComponent<Projectile>();
+        projectile.transform.position = transform.position + new Vector3(0, .14f);
         // Aims from the spawn point, 0.14 above the enemy, toward the player's position at this
         // moment.
-        project.DirectionNoRotate = new Vector2(Game.player.transform.position.x - project.transform.position.x, Game.player.transform.position.y - project.transform.position.y);
-        project.floor = e.floor;
+        projectile.DirectionNoRotate = new Vector2(Game.player.transform.position.x - projectile.transform.position.x, Game.player.transform.position.y - projectile.transform.position.y);
+        projectile.floor = e.floor;
     }
 }

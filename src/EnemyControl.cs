@@ -894,52 +894,52 @@ public class EnemyControl : MonoBehaviour
     }
     
     /// <summary>
-    /// The …Block flags are set when the side is free. A diagonal is offered only when both
+    /// The …Free flags are set when the side is free. A diagonal is offered only when both
     /// neighbouring sides are free as well, so moves never cut a wall corner. With nothing free,
     /// dir becomes zero and the enemy stands still.
     /// </summary>
     public void Random8Direction()
     {
         List<Vector2> open = new List<Vector2>();
-        bool rightBlock = false;
-        bool leftBlock = false;
-        bool upBlock = false;
-        bool downBlock = false;
+        bool rightFree = false;
+        bool leftFree = false;
+        bool upFree = false;
+        bool downFree = false;
         
         if (Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y), collisionMask))
         {
             open.Add(Vector2.right);
-            rightBlock = true;
+            rightFree = true;
         }
         if (Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y), collisionMask))
         {
             open.Add(Vector2.left);
-            leftBlock = true;
+            leftFree = true;
         }
         if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y + 0.16f), collisionMask))
         {
             open.Add(Vector2.up);
-            upBlock = true;
+            upFree = true;
         }
         if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y - 0.16f), collisionMask))
         {
             open.Add(Vector2.down);
-            downBlock = true;
+            downFree = true;
         }
 
-        if (upBlock && rightBlock && Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y + 0.16f), collisionMask))
+        if (upFree && rightFree && Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y + 0.16f), collisionMask))
         {
             open.Add(new Vector2(1, 1));
         }
-        if (upBlock && leftBlock && Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y + 0.16f), collisionMask))
+        if (upFree && leftFree && Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y + 0.16f), collisionMask))
         {
             open.Add(new Vector2(-1, 1));
         }
-        if (downBlock && rightBlock && Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y - 0.16f), collisionMask))
+        if (downFree && rightFree && Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y - 0.16f), collisionMask))
         {
             open.Add(new Vector2(1, -1));
         }
-        if (downBlock && leftBlock && Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y - 0.16f), collisionMask))
+        if (downFree && leftFree && Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y - 0.16f), collisionMask))
         {
             open.Add(new Vector2(-1, -1));
         }

@@ -216,13 +216,13 @@ public class EventList : MonoBehaviour
             eventPathObj = Instantiate(SpikeTrapPref);
             SE_SpikeTrap temp = eventPathObj.GetComponent<SE_SpikeTrap>();
 
-            SED_SpikeTrap seedPath = (SED_SpikeTrap)data;
+            SED_SpikeTrap spikeTrapPath = (SED_SpikeTrap)data;
             temp.name = data.name;
             temp.floor = data.floor;
 
-            temp.switchType = seedPath.switchType;
-            temp.index = seedPath.index;
-            temp.reverse = seedPath.reverse;
+            temp.switchType = spikeTrapPath.switchType;
+            temp.index = spikeTrapPath.index;
+            temp.reverse = spikeTrapPath.reverse;
         }
         else if (data is SED_SwitchDoor)
         {
@@ -329,7 +329,7 @@ public class EventList : MonoBehaviour
             eventPathObj = Instantiate(BombWallPref);
             SE_BombWall temp = eventPathObj.GetComponent<SE_BombWall>();
 
-            SED_BombWall wtPath = (SED_BombWall)data;
+            SED_BombWall bombWallPath = (SED_BombWall)data;
 
             // Same facing-to-rotation mapping as the doors above.
             if (data.direction == Direction.Right)
@@ -344,7 +344,7 @@ public class EventList : MonoBehaviour
             Debug.Log("Floor" + data.floor);
             temp.name = data.name;
             temp.floor = data.floor;
-            temp.bombWallIndex = wtPath.bombWallIndex;
+            temp.bombWallIndex = bombWallPath.bombWallIndex;
         }
         else if (data is SED_LaserEmit)
         {
@@ -399,7 +399,6 @@ public class EventList : MonoBehaviour
             // This component is Receptor, not an SE_ type, and it gets only name and floor.
             Receptor temp = eventPathObj.GetComponent<Receptor>();
 
-            SED_Receptor rPath = (SED_Receptor)data;
             temp.name = data.name;
             temp.floor = data.floor;
         }
@@ -408,7 +407,6 @@ public class EventList : MonoBehaviour
             eventPathObj = Instantiate(WeightSpikePref);
             SE_WeightSpike temp = eventPathObj.GetComponent<SE_WeightSpike>();
 
-            SED_WeightSpike sPath = (SED_WeightSpike)data;
             temp.name = data.name;
             temp.floor = data.floor;
         }

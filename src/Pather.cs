@@ -213,41 +213,41 @@ public class Pather : MonoBehaviour {
         for (int i = -1; i < 2; i++) {
             // The 0.95 keeps the outer rays just inside the top and bottom edges.
             yPos = myTransform.y + this.box.offset.y + i * yDis * 0.95f;
-            RaycastHit2D[] array = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(sign, 0), xDis, mask, zUp, zDown);
-            for (int j = 0; j < array.Length; j++) {
-                if (array[j].collider.gameObject != transform.GetChild(0).gameObject) {
-                    if (transform.GetChild(0).gameObject == array[j].collider.gameObject) {
+            RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(sign, 0), xDis, mask, zUp, zDown);
+            for (int j = 0; j < hits.Length; j++) {
+                if (hits[j].collider.gameObject != transform.GetChild(0).gameObject) {
+                    if (transform.GetChild(0).gameObject == hits[j].collider.gameObject) {
                         continue;
                     }
 
-                    bool flag = false;
+                    bool ridesWithPlatform = false;
                     for (int k = 0; k < transform.GetChild(0).childCount; k++) {
-                        if (transform.GetChild(0).GetChild(k).gameObject == array[j].collider.gameObject) {
-                            flag = true;
+                        if (transform.GetChild(0).GetChild(k).gameObject == hits[j].collider.gameObject) {
+                            ridesWithPlatform = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!ridesWithPlatform)
                         return true;
                 }
             }
 
             // Player rays reach 0.02 further, so a player just past the leading edge also blocks.
-            array = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(sign, 0), xDis + 0.02f, playerMask, zUp, zDown);
-            for (int j = 0; j < array.Length; j++) {
-                if (array[j].collider.gameObject != transform.GetChild(0).gameObject) {
-                    if (transform.GetChild(0).gameObject == array[j].collider.gameObject) {
+            hits = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(sign, 0), xDis + 0.02f, playerMask, zUp, zDown);
+            for (int j = 0; j < hits.Length; j++) {
+                if (hits[j].collider.gameObject != transform.GetChild(0).gameObject) {
+                    if (transform.GetChild(0).gameObject == hits[j].collider.gameObject) {
                         continue;
                     }
 
-                    bool flag = false;
+                    bool ridesWithPlatform = false;
                     for (int k = 0; k < transform.GetChild(0).childCount; k++) {
-                        if (transform.GetChild(0).GetChild(k).gameObject == array[j].collider.gameObject) {
-                            flag = true;
+                        if (transform.GetChild(0).GetChild(k).gameObject == hits[j].collider.gameObject) {
+                            ridesWithPlatform = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!ridesWithPlatform)
                         return true;
                 }
             }
@@ -270,39 +270,39 @@ public class Pather : MonoBehaviour {
 
         for (int i = -1; i < 2; i++) {
             xPos = myTransform.x + this.box.offset.x + i * xDis * 0.95f;
-            RaycastHit2D[] array = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(0, sign), yDis, mask, zUp, zDown);
-            for (int j = 0; j < array.Length; j++) {
-                if (transform.GetChild(0).gameObject == array[j].collider.gameObject) {
+            RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(0, sign), yDis, mask, zUp, zDown);
+            for (int j = 0; j < hits.Length; j++) {
+                if (transform.GetChild(0).gameObject == hits[j].collider.gameObject) {
                     continue;
                 }
 
-                bool flag = false;
+                bool ridesWithPlatform = false;
                 for (int k = 0; k < transform.GetChild(0).childCount; k++) {
-                    if (transform.GetChild(0).GetChild(k).gameObject == array[j].collider.gameObject) {
-                        flag = true;
+                    if (transform.GetChild(0).GetChild(k).gameObject == hits[j].collider.gameObject) {
+                        ridesWithPlatform = true;
                         break;
                     }
                 }
 
-                if (!flag)
+                if (!ridesWithPlatform)
                     return true;
             }
 
-            array = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(0, sign), yDis + 0.02f, playerMask, zUp, zDown);
-            for (int j = 0; j < array.Length; j++) {
-                if (transform.GetChild(0).gameObject == array[j].collider.gameObject) {
+            hits = Physics2D.RaycastAll(new Vector2(xPos, yPos), new Vector2(0, sign), yDis + 0.02f, playerMask, zUp, zDown);
+            for (int j = 0; j < hits.Length; j++) {
+                if (transform.GetChild(0).gameObject == hits[j].collider.gameObject) {
                     continue;
                 }
 
-                bool flag = false;
+                bool ridesWithPlatform = false;
                 for (int k = 0; k < transform.GetChild(0).childCount; k++) {
-                    if (transform.GetChild(0).GetChild(k).gameObject == array[j].collider.gameObject) {
-                        flag = true;
+                    if (transform.GetChild(0).GetChild(k).gameObject == hits[j].collider.gameObject) {
+                        ridesWithPlatform = true;
                         break;
                     }
                 }
 
-                if (!flag)
+                if (!ridesWithPlatform)
                     return true;
 
             }

@@ -984,36 +984,36 @@ public class PlayerControl : MonoBehaviour
                 for (int i = -1; i < 2; i++)
                 {
                     float y = myTransform.y + 0.02f + 0.04f * i;
-                    RaycastHit2D[] boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, hitableMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, hitableMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
-                            EnemyControl en = boomrang[j].collider.gameObject.GetComponent<EnemyControl>();
+                            EnemyControl en = hits[j].collider.gameObject.GetComponent<EnemyControl>();
                             // The enemy receives the pull direction and a point 0.12 beyond the
                             // probe start.
                             en.ChakramHit(new Vector2(1, 0), new Vector2(x + .12f, myTransform.y));
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, switchMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, switchMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if(boomrang[j].collider != null)
+                        if(hits[j].collider != null)
                         {
                             return;
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, itemMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, itemMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, pushMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.right, 0.12f, pushMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
@@ -1025,34 +1025,34 @@ public class PlayerControl : MonoBehaviour
                 for (int i = -1; i < 2; i++)
                 {
                     float y = myTransform.y + 0.02f + 0.04f * i;
-                    RaycastHit2D[] boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, hitableMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, hitableMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
-                            EnemyControl en = boomrang[j].collider.gameObject.GetComponent<EnemyControl>();
+                            EnemyControl en = hits[j].collider.gameObject.GetComponent<EnemyControl>();
                             en.ChakramHit(new Vector2(-1, 0), new Vector2(x - .12f, myTransform.y));
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, switchMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, switchMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                             return;
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, itemMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, itemMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, pushMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.right, 0.12f, pushMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
@@ -1064,34 +1064,34 @@ public class PlayerControl : MonoBehaviour
                 for (int i = -1; i < 2; i++)
                 {
                     float x = myTransform.x + 0.04f * i;
-                    RaycastHit2D[] boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, hitableMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, hitableMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
-                            EnemyControl en = boomrang[j].collider.gameObject.GetComponent<EnemyControl>();
+                            EnemyControl en = hits[j].collider.gameObject.GetComponent<EnemyControl>();
                             en.ChakramHit(new Vector2(0, 1), new Vector2(myTransform.x, y + .12f));
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, switchMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, switchMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                             return;
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, itemMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, itemMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, pushMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), Vector2.up, 0.12f, pushMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
@@ -1105,34 +1105,34 @@ public class PlayerControl : MonoBehaviour
                 for (int i = -1; i < 2; i++)
                 {
                     float x = myTransform.x + 0.04f * i;
-                    RaycastHit2D[] boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.16f, hitableMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.16f, hitableMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
-                            EnemyControl en = boomrang[j].collider.gameObject.GetComponent<EnemyControl>();
+                            EnemyControl en = hits[j].collider.gameObject.GetComponent<EnemyControl>();
                             en.ChakramHit(new Vector2(0, -1), new Vector2(myTransform.x, y - .12f));
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.16f, switchMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.16f, switchMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                             return;
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.12f, itemMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.12f, itemMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
-                    boomrang = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.12f, pushMask, z_smallest, z_biggest);
-                    for (int j = 0; j < boomrang.Length; j++)
+                    hits = Physics2D.RaycastAll(new Vector2(x, y), -Vector2.up, 0.12f, pushMask, z_smallest, z_biggest);
+                    for (int j = 0; j < hits.Length; j++)
                     {
-                        if (boomrang[j].collider != null)
+                        if (hits[j].collider != null)
                         {
                         }
                     }
@@ -1679,30 +1679,30 @@ public class PlayerControl : MonoBehaviour
             for (int i = 0; i < 20; i++)
             {
                 float angle = (-90 + i * 9) * Mathf.Deg2Rad;
-                Vector2 pos = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
-                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
-                Debug.DrawRay(new Vector3(x,y,0), pos*daggerLength, Color.red, 2);
+                Vector2 rayDir = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
+                rays = Physics2D.RaycastAll(new Vector2(x, y), rayDir, daggerLength, hitableMask, z_smallest, z_biggest);
+                Debug.DrawRay(new Vector3(x,y,0), rayDir*daggerLength, Color.red, 2);
                 for (int j = 0; j < rays.Length; j++)
                 {
                     EnemyControl en = rays[j].collider.gameObject.GetComponent<EnemyControl>();
                     en.TakeDamage(Vector2.right, attackDamage, rays[j].point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, bossMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, bossMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     BossControl boss = ray.collider.gameObject.GetComponent<BossControl>();
                     boss.TakeHit(attackDamage, ray.point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, switchMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, switchMask, z_smallest, z_biggest);
                 if(ray.collider != null)
                 {
                     SE_Switch sw = ray.collider.gameObject.GetComponent<SE_Switch>();
                     sw.HitSwitch(SwitchEvent.Damage);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, itemMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, itemMask, z_smallest, z_biggest);
                 if(ray.collider != null)
                 {
                     SE_Item item = ray.collider.gameObject.GetComponent<SE_Item>();
@@ -1718,30 +1718,30 @@ public class PlayerControl : MonoBehaviour
             for (int i = 0; i < 20; i++)
             {
                 float angle = (90 + i * 9) * Mathf.Deg2Rad;
-                Vector2 pos = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
-                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
-                Debug.DrawRay(new Vector3(x, y, 0), pos * daggerLength, Color.red, 2);
+                Vector2 rayDir = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
+                rays = Physics2D.RaycastAll(new Vector2(x, y), rayDir, daggerLength, hitableMask, z_smallest, z_biggest);
+                Debug.DrawRay(new Vector3(x, y, 0), rayDir * daggerLength, Color.red, 2);
                 for (int j = 0; j < rays.Length; j++)
                 {
                     EnemyControl en = rays[j].collider.gameObject.GetComponent<EnemyControl>();
                     en.TakeDamage(Vector2.left, attackDamage, rays[j].point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, bossMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, bossMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     BossControl boss = ray.collider.gameObject.GetComponent<BossControl>();
                     boss.TakeHit(attackDamage, ray.point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, switchMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, switchMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     SE_Switch sw = ray.collider.gameObject.GetComponent<SE_Switch>();
                     sw.HitSwitch(SwitchEvent.Damage);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, itemMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, itemMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     SE_Item item = ray.collider.gameObject.GetComponent<SE_Item>();
@@ -1759,30 +1759,30 @@ public class PlayerControl : MonoBehaviour
             for (int i = 0; i <= 20; i++)
             {
                 float angle = Mathf.Deg2Rad * i * 9;
-                Vector2 pos = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
-                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
-                Debug.DrawRay(new Vector3(x, y, 0), pos * daggerLength, Color.red, 2);
+                Vector2 rayDir = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
+                rays = Physics2D.RaycastAll(new Vector2(x, y), rayDir, daggerLength, hitableMask, z_smallest, z_biggest);
+                Debug.DrawRay(new Vector3(x, y, 0), rayDir * daggerLength, Color.red, 2);
                 for (int j = 0; j < rays.Length; j++)
                 {
                     EnemyControl en = rays[j].collider.gameObject.GetComponent<EnemyControl>();
                     en.TakeDamage(Vector2.up, attackDamage, rays[j].point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, bossMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, bossMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     BossControl boss = ray.collider.gameObject.GetComponent<BossControl>();
                     boss.TakeHit(attackDamage, ray.point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, switchMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, switchMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     SE_Switch sw = ray.collider.gameObject.GetComponent<SE_Switch>();
                     sw.HitSwitch(SwitchEvent.Damage);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, itemMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, itemMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     SE_Item item = ray.collider.gameObject.GetComponent<SE_Item>();
@@ -1800,30 +1800,30 @@ public class PlayerControl : MonoBehaviour
             {
                 float angle = i * 9 * Mathf.Deg2Rad;
                 // The sine is negated so the same 0..171° sweep mirrors to the lower half.
-                Vector2 pos = new Vector2(Mathf.Cos(angle), -Mathf.Sin(angle));
-                rays = Physics2D.RaycastAll(new Vector2(x, y), pos, daggerLength, hitableMask, z_smallest, z_biggest);
-                Debug.DrawRay(new Vector3(x, y, 0), pos * daggerLength, Color.red, 2);
+                Vector2 rayDir = new Vector2(Mathf.Cos(angle), -Mathf.Sin(angle));
+                rays = Physics2D.RaycastAll(new Vector2(x, y), rayDir, daggerLength, hitableMask, z_smallest, z_biggest);
+                Debug.DrawRay(new Vector3(x, y, 0), rayDir * daggerLength, Color.red, 2);
                 for (int j = 0; j < rays.Length; j++)
                 {
                     EnemyControl en = rays[j].collider.gameObject.GetComponent<EnemyControl>();
                     en.TakeDamage(Vector2.down, attackDamage, rays[j].point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, bossMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, bossMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     BossControl boss = ray.collider.gameObject.GetComponent<BossControl>();
                     boss.TakeHit(attackDamage, ray.point);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, switchMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, switchMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     SE_Switch sw = ray.collider.gameObject.GetComponent<SE_Switch>();
                     sw.HitSwitch(SwitchEvent.Damage);
                 }
 
-                ray = Physics2D.Raycast(new Vector2(x, y), pos, daggerLength, itemMask, z_smallest, z_biggest);
+                ray = Physics2D.Raycast(new Vector2(x, y), rayDir, daggerLength, itemMask, z_smallest, z_biggest);
                 if (ray.collider != null)
                 {
                     SE_Item item = ray.collider.gameObject.GetComponent<SE_Item>();
@@ -2189,21 +2189,21 @@ public class PlayerControl : MonoBehaviour
         }
 
         // These sideways rays at the leading edge measure the opening ahead. The corner nudge
-        // below runs only while dontMove stays true, that is, unless both rays hit and their
+        // below runs only while canNudge stays true, that is, unless both rays hit and their
         // difference is at most 0.14.
         RaycastHit2D leftRay = Physics2D.Raycast(new Vector2(newX, newY + direct * .07f), Vector2.left, .07f, mask, z_smallest, z_biggest);
         RaycastHit2D rightRay = Physics2D.Raycast(new Vector2(newX, newY + direct * .07f), Vector2.right, .07f, mask, z_smallest, z_biggest);
-        bool dontMove = true;
+        bool canNudge = true;
         if (leftRay.collider != null && rightRay.collider != null)
         {
             float difference = leftRay.point.x - rightRay.point.x;
             if (difference <= .14f)
             {
-                dontMove = false;
+                canNudge = false;
             }
             else
             {
-                dontMove = true;
+                canNudge = true;
             }
         }
         // Only the left corner is caught. The vertical step still stops at the wall, and the
@@ -2212,7 +2212,7 @@ public class PlayerControl : MonoBehaviour
         if (leftHit.collider != null)
         {
             delta.y = leftHit.point.y - myTransform.y - direct * .07f;
-            if (dontMove)
+            if (canNudge)
             {
                 RaycastHit2D middleCheckLeft = Physics2D.Raycast(new Vector2(newX, newY + .02f), Vector2.right, .08f, mask, z_smallest, z_biggest);
                 RaycastHit2D middleCheckRight = Physics2D.Raycast(new Vector2(newX, newY - .02f), Vector2.right, .08f, mask, z_smallest, z_biggest);
@@ -2229,7 +2229,7 @@ public class PlayerControl : MonoBehaviour
         else if (rightHit.collider != null)
         {
             delta.y = rightHit.point.y - myTransform.y - direct * .07f;
-            if (dontMove)
+            if (canNudge)
             {
                 RaycastHit2D middleCheckLeft = Physics2D.Raycast(new Vector2(newX, newY + .02f), Vector2.left, .08f, mask, z_smallest, z_biggest);
                 RaycastHit2D middleCheckRight = Physics2D.Raycast(new Vector2(newX, newY - .02f), Vector2.left, .08f, mask, z_smallest, z_biggest);
@@ -2287,39 +2287,39 @@ public class PlayerControl : MonoBehaviour
             return true;
         }
 
-        RaycastHit2D leftHit = Physics2D.Raycast(new Vector2(newX, newY + .065f), Vector2.right * direct, .07f, mask, z_smallest, z_biggest);
-        RaycastHit2D rightHit = Physics2D.Raycast(new Vector2(newX, newY - .065f), Vector2.right * direct, .07f, mask, z_smallest, z_biggest);
-        if (leftHit.collider != null && rightHit.collider != null)
+        RaycastHit2D upperHit = Physics2D.Raycast(new Vector2(newX, newY + .065f), Vector2.right * direct, .07f, mask, z_smallest, z_biggest);
+        RaycastHit2D lowerHit = Physics2D.Raycast(new Vector2(newX, newY - .065f), Vector2.right * direct, .07f, mask, z_smallest, z_biggest);
+        if (upperHit.collider != null && lowerHit.collider != null)
         {
             // When both corners hit, this branch snaps myTransform.x straight to the wall and
             // zeroes delta, instead of shortening delta as the vertical version does.
-            myTransform.x = leftHit.point.x - direct * .07f;
+            myTransform.x = upperHit.point.x - direct * .07f;
             delta.x = 0;
             return true;
         }
 
         RaycastHit2D upRay = Physics2D.Raycast(new Vector2(newX + direct * .07f, newY), Vector2.up, .07f, mask, z_smallest, z_biggest);
         RaycastHit2D downRay = Physics2D.Raycast(new Vector2(newX + direct * .07f, newY), Vector2.down, .07f, mask, z_smallest, z_biggest);
-        bool dontMove = true;
+        bool canNudge = true;
         if (upRay.collider != null && downRay.collider != null)
         {
             float difference = downRay.point.y - upRay.point.y;
             if (difference <= .14f)
             {
-                dontMove = false;
+                canNudge = false;
             }
             else
             {
-                dontMove = true;
+                canNudge = true;
             }
         }
 
         // Only the upper corner hit, so the player is nudged 0.01 down, away from it. The nudge
         // needs the two probes at x ± 0.02 to find no wall within 0.08 below.
-        if (leftHit.collider != null)
+        if (upperHit.collider != null)
         {
-            delta.x = leftHit.point.x - myTransform.x - direct * .07f;
-            if (dontMove)
+            delta.x = upperHit.point.x - myTransform.x - direct * .07f;
+            if (canNudge)
             {
                 RaycastHit2D middleCheckLeft = Physics2D.Raycast(new Vector2(newX + .02f, newY), Vector2.down, .08f, mask, z_smallest, z_biggest);
                 RaycastHit2D middleCheckRight = Physics2D.Raycast(new Vector2(newX - .02f, newY), Vector2.down, .08f, mask, z_smallest, z_biggest);
@@ -2331,10 +2331,10 @@ public class PlayerControl : MonoBehaviour
 
             return false;
         }
-        else if (rightHit.collider != null)
+        else if (lowerHit.collider != null)
         {
-            delta.x = rightHit.point.x - myTransform.x - direct * .07f;
-            if (dontMove && dontMove)
+            delta.x = lowerHit.point.x - myTransform.x - direct * .07f;
+            if (canNudge)
             {
                 RaycastHit2D middleCheckLeft = Physics2D.Raycast(new Vector2(newX + .02f, newY), Vector2.up, .08f, mask, z_smallest, z_biggest);
                 RaycastHit2D middleCheckRight = Physics2D.Raycast(new Vector2(newX - .02f, newY), Vector2.up, .08f, mask, z_smallest, z_biggest);

@@ -188,18 +188,18 @@ public class Room : ScriptableObject {
 	public SpecialTileData AddSpecialTile ( float x, float y, int i, int j, int layer ) {
 		SpecialTileData tile = ScriptableObject.CreateInstance<SpecialTileData>();
 		tile.Init( x, y, i, j );
-		TileLayer layerr = GetTileLayer( layer );
-		layerr.AddSpecialTile( tile );
+		TileLayer tileLayer = GetTileLayer( layer );
+		tileLayer.AddSpecialTile( tile );
 		return tile;
 	}
 	public void AddSpecialTile ( SpecialTileData tile, int layer ) {
-		TileLayer layerr = GetTileLayer( layer );
-		layerr.AddSpecialTile( tile );
+		TileLayer tileLayer = GetTileLayer( layer );
+		tileLayer.AddSpecialTile( tile );
 	}
 	public SpecialTileData GetSpecialTile ( Vector2 pos, int layer ) {
-		TileLayer layerr = GetTileLayer( layer );
-		for( int i = 0; i < layerr.SpecialListCount; ++i ) {
-			SpecialTileData tile = layerr.GetSpecialTile( i );
+		TileLayer tileLayer = GetTileLayer( layer );
+		for( int i = 0; i < tileLayer.SpecialListCount; ++i ) {
+			SpecialTileData tile = tileLayer.GetSpecialTile( i );
 			// Special tiles are hit-tested as 0.16 squares from their x, y corner. The first one
 			// in list order that contains pos wins.
 			if( new Rect( tile.x, tile.y, 0.16f, 0.16f ).Contains( pos ) ) {
@@ -209,11 +209,11 @@ public class Room : ScriptableObject {
 		return null;
 	}
 	public SpecialTileData RemoveSpeicalTile ( Vector2 pos, int layer ) {
-		TileLayer layerr = GetTileLayer( layer );
-		for( int i = 0; i < layerr.SpecialListCount; ++i ) {
-			SpecialTileData tile = layerr.GetSpecialTile( i );
+		TileLayer tileLayer = GetTileLayer( layer );
+		for( int i = 0; i < tileLayer.SpecialListCount; ++i ) {
+			SpecialTileData tile = tileLayer.GetSpecialTile( i );
 			if( new Rect( tile.x, tile.y, 0.16f, 0.16f ).Contains( pos ) ) {
-				layerr.RemoveSpecialTile( i );
+				tileLayer.RemoveSpecialTile( i );
 				return tile;
 			}
 		}
@@ -235,9 +235,9 @@ public class Room : ScriptableObject {
 		// added only when none is there.
 		AnimatedTileData tile = GetAnimatedTile ( x, y, layer );
 		if( tile == null ) {
-			TileLayer layerr = GetTileLayer( layer );
+			TileLayer tileLayer = GetTileLayer( layer );
 			tile = new AnimatedTileData( x, y, i, height );
-			layerr.AddAnimatedTile( tile );
+			tileLayer.AddAnimatedTile( tile );
 		}
 		tile.i = i;
 		tile.j = j;
@@ -246,18 +246,18 @@ public class Room : ScriptableObject {
 	}
 	public AnimatedTileData AddAnimatedTile ( float x, float y, int i, int j, int layer ) {
 		AnimatedTileData tile = new AnimatedTileData( x, y, i, j, 8 );
-		TileLayer layerr = GetTileLayer( layer );
-		layerr.AddAnimatedTile( tile );
+		TileLayer tileLayer = GetTileLayer( layer );
+		tileLayer.AddAnimatedTile( tile );
 		return tile;
 	}
 	public void AddAnimatedTile ( AnimatedTileData tile, int layer ) {
-		TileLayer layerr = GetTileLayer( layer );
-		layerr.AddAnimatedTile( tile );
+		TileLayer tileLayer = GetTileLayer( layer );
+		tileLayer.AddAnimatedTile( tile );
 	}
 	public AnimatedTileData GetAnimatedTile ( int x, int y, int layer ) {
-		TileLayer layerr = GetTileLayer( layer );
-		for( int i = 0; i < layerr.AnimatedListCount; ++i ) {
-			AnimatedTileData tile = layerr.GetAnimatedTile( i );
+		TileLayer tileLayer = GetTileLayer( layer );
+		for( int i = 0; i < tileLayer.AnimatedListCount; ++i ) {
+			AnimatedTileData tile = tileLayer.GetAnimatedTile( i );
 			// Unlike special tiles, animated tiles match only on exact x, y.
 			if( tile.x == x && tile.y == y ) {
 				return tile;
@@ -266,11 +266,11 @@ public class Room : ScriptableObject {
 		return null;
 	}
 	public AnimatedTileData RemoveAnimatedTile ( int x, int y, int layer ) {
-		TileLayer layerr = GetTileLayer( layer );
-		for( int i = 0; i < layerr.AnimatedListCount; ++i ) {
-			AnimatedTileData tile = layerr.GetAnimatedTile( i );
+		TileLayer tileLayer = GetTileLayer( layer );
+		for( int i = 0; i < tileLayer.AnimatedListCount; ++i ) {
+			AnimatedTileData tile = tileLayer.GetAnimatedTile( i );
 			if( tile.x == x && tile.y == y ) {
-				layerr.RemoveAnimatedTile( i );
+				tileLayer.RemoveAnimatedTile( i );
 				return tile;
 			}
 		}

@@ -348,16 +348,16 @@ public class RoomManager : MonoBehaviour {
 							// decrement below.
 							if(c>=77){
 								
-								GameObject returnPos=cObject.CreateBlockEnemy(new Vector3(j*0.16f+roomObj.transform.position.x, i*-0.16f+roomObj.transform.position.y,d*Game.DepthMultipler));
-								returnPos.transform.parent=collisionParent.transform;
+								GameObject block=cObject.CreateBlockEnemy(new Vector3(j*0.16f+roomObj.transform.position.x, i*-0.16f+roomObj.transform.position.y,d*Game.DepthMultipler));
+								block.transform.parent=collisionParent.transform;
 								
-								walkBlockList.Add(returnPos);
+								walkBlockList.Add(block);
 							}
 							else if(c>=7*2*5){
 								
-								GameObject returnPos=cObject.CreateBlockDoor(new Vector3(j*0.16f+roomObj.transform.position.x, i*-0.16f+roomObj.transform.position.y,d*Game.DepthMultipler));
-								returnPos.transform.parent=collisionParent.transform;
-								walkBlockList.Add(returnPos);
+								GameObject block=cObject.CreateBlockDoor(new Vector3(j*0.16f+roomObj.transform.position.x, i*-0.16f+roomObj.transform.position.y,d*Game.DepthMultipler));
+								block.transform.parent=collisionParent.transform;
+								walkBlockList.Add(block);
 							}
 							else{
 								int value=c/14;
@@ -431,56 +431,56 @@ public class RoomManager : MonoBehaviour {
 								
 								for(int q=0;q<animatedTileData.frames;q++){
 									
-									float tempI=0;
-									float tempJ=0;
+									float frameOffsetX=0;
+									float frameOffsetY=0;
 									
 									if(q==0){
-										tempI=0;
-										tempJ=0;
+										frameOffsetX=0;
+										frameOffsetY=0;
 									}
 									else if(q==1){
-										tempI=1*division1;
-										tempJ=0;
+										frameOffsetX=1*division1;
+										frameOffsetY=0;
 									}
 									else if(q==2){
-										tempI=0;
-										tempJ=1*division2;
+										frameOffsetX=0;
+										frameOffsetY=1*division2;
 									}
 									else if(q==3){
-										tempI=1*division1;
-										tempJ=1*division2;
+										frameOffsetX=1*division1;
+										frameOffsetY=1*division2;
 									}
 									else if(q==4){
-										tempI=0;
-										tempJ=2*division2;
+										frameOffsetX=0;
+										frameOffsetY=2*division2;
 									}
 									else if(q==5){
-										tempI=1*division1;
-										tempJ=2*division2;
+										frameOffsetX=1*division1;
+										frameOffsetY=2*division2;
 									}
 									else if(q==6){
-										tempI=0;
-										tempJ=3*division2;
+										frameOffsetX=0;
+										frameOffsetY=3*division2;
 									}
 									else if(q==7){
-										tempI=1*division1;
-										tempJ=3*division2;
+										frameOffsetX=1*division1;
+										frameOffsetY=3*division2;
 									}
 									
 									// Texture rows count from the bottom, so tile row r starts at
 									// height-16-r*16 pixels.
-									Sprite newSprite=Sprite.Create(animatedTileTexture, new Rect((animatedTileData.j+tempI)*16,(animatedTileTexture.height-16)-(animatedTileData.i+tempJ)*16,16,16),Vector2.zero);
+									Sprite newSprite=Sprite.Create(animatedTileTexture, new Rect((animatedTileData.j+frameOffsetX)*16,(animatedTileTexture.height-16)-(animatedTileData.i+frameOffsetY)*16,16,16),Vector2.zero);
 									
 									animSprites[q]=newSprite;
 									
 								}
 								
-								GameObject clone2=new GameObject();
-								clone2.name="AnimatedTile";
-								SpriteRenderer spriteRenderer=clone2.AddComponent<SpriteRenderer>();
+								GameObject tileObject=new GameObject();
+								tileObject.name="AnimatedTile";
+								SpriteRenderer spriteRenderer=tileObject.AddComponent<SpriteRenderer>();
 								spriteRenderer.sprite=animSprites[0];
 								
-								AnimatedTileObject animTile=clone2.AddComponent<AnimatedTileObject>();
+								AnimatedTileObject animTile=tileObject.AddComponent<AnimatedTileObject>();
 								
 								animTile.Init(animSprites,animatedTileData.frameRate,animatedTileData.frames);
 								
@@ -488,10 +488,10 @@ public class RoomManager : MonoBehaviour {
 								// the tile's top edge on its row line.
 								Vector3 tilePos=new Vector3(j*0.16f,i*-0.16f-0.16f,0);
 								tilePos.z=Game.GetFloorDepth(minLayer);
-								clone2.transform.position=animatedTiles.transform.position+tilePos;
+								tileObject.transform.position=animatedTiles.transform.position+tilePos;
 								
 								
-								clone2.transform.parent=animatedTiles.transform;
+								tileObject.transform.parent=animatedTiles.transform;
 							}
 							
 						}
@@ -549,9 +549,9 @@ public class RoomManager : MonoBehaviour {
 			// then visiting B, C, D and E, A's enemies return. Visiting B twice counts once.
 			foreach(KeyValuePair<Room, List<Room>> item in respawnCountList){
 				if(item.Key!=room){
-					List<Room> thing2=item.Value;
-					if(!thing2.Contains(room)){
-						thing2.Add(room);
+					List<Room> visitedRooms=item.Value;
+					if(!visitedRooms.Contains(room)){
+						visitedRooms.Add(room);
 					}
 				}
 				
@@ -954,12 +954,12 @@ public class RoomManager : MonoBehaviour {
 		// At 25% health or less, a heart drops 80% of the time and the normal drop roll is
 		// skipped.
 		if(Game.player.curHealth/Game.player.maxHealth<=0.25f && UnityEngine.Random.Range(0f,1f)<=0.8f){
-			GameObject itemPref=Instantiate(eventList.GetComponent<EventList>().ItemPref);
-			SE_Item item=itemPref.GetComponent<SE_Item>();
+			GameObject itemObject=Instantiate(eventList.GetComponent<EventList>().ItemPref);
+			SE_Item item=itemObject.GetComponent<SE_Item>();
 			item.name="Drop";
 			item.itemType=ItemType.Heart;
 			item.useIndex=false;
-			itemPref.transform.position=pos;
+			itemObject.transform.position=pos;
 			item.floor=floor;
 			item.tag="Clear";
 		}
@@ -981,11 +981,11 @@ public class RoomManager : MonoBehaviour {
 				return;
 			}
 			
-			GameObject itemPref=Instantiate(eventList.GetComponent<EventList>().ItemPref);
-			SE_Item item=itemPref.GetComponent<SE_Item>();
+			GameObject itemObject=Instantiate(eventList.GetComponent<EventList>().ItemPref);
+			SE_Item item=itemObject.GetComponent<SE_Item>();
 			item.name="Drop";
 			item.useIndex=false;
-			itemPref.transform.position=pos;
+			itemObject.transform.position=pos;
 			item.floor=floor;
 			item.tag="Clear";
 			// Weighted pick. bomb 1, dart 1, heart 2 and fruit 0 give thresholds 0.25, 0.5 and

@@ -52,18 +52,18 @@ public class SE_EnemyDoor : MonoBehaviour
     void CheckRoomClear()
     {
         // A room with no entries in its list counts as cleared.
-        bool temp = true;
+        bool roomClear = true;
 
         for (int i = 0; i < Game.roomManager.enemyDeadList[Game.roomManager.currentRoom].Count; i++)
         {
             if (!Game.roomManager.enemyDeadList[Game.roomManager.currentRoom][i])
             {
-                temp = false;
+                roomClear = false;
                 break;
             }
         }
 
-        if (temp)
+        if (roomClear)
         {
             // After a clear the door waits for 0.75 s of frame time, about 45 frames at 60 fps,
             // and keeps its previous state meanwhile. curDelay is never reset, so later clears

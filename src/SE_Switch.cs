@@ -106,8 +106,8 @@ public class SE_Switch : MonoBehaviour {
     /// Returns true only when the hit kind matches type and isReady holds. Otherwise nothing
     /// changes.
     /// </summary>
-    public bool HitSwitch(SwitchEvent Type) {
-        if(type == Type && isReady) {
+    public bool HitSwitch(SwitchEvent hitType) {
+        if(type == hitType && isReady) {
             Debug.Log("Hit Switch");
             // A toggle hit flips the state and blocks further hits until SetReady runs.
             if(toggle) {

@@ -51,11 +51,11 @@ public class SE_SwitchDoor : MonoBehaviour
 
     void CheckSwitch()
     {
-        bool open = Game.CheckSwitch(switchType, index);
+        bool switchOn = Game.CheckSwitch(switchType, index);
 
         // reverse flips the switch's meaning: the door opens when the switch is on and reverse is
         // false, or when it is off and reverse is true.
-        if (open != reverse)
+        if (switchOn != reverse)
         {
             isOpen = true;
         }

@@ -45,12 +45,12 @@ public class SE_WeightSwitch : MonoBehaviour
         else
         {
 
-            bool temp = on;
+            bool wasOn = on;
 
             WeightCheck();
 
 
-            if (temp != on)
+            if (wasOn != on)
             {
                 Game.sound.PlaySound(buttonHit);
             }

@@ -172,19 +172,19 @@ public class SwitchManager
 				}
 			}
 			
-			bool notUnique = false;
+			bool unique = false;
 			
 			// The records are unsorted, so the scan restarts after each increment until a full
 			// pass finds no match.
-			while(!notUnique)
+			while(!unique)
 			{
-				notUnique = true;
+				unique = true;
 				for(int i = 0; i < results.Count; i ++)
 				{
 					if(results[i].index == index)
 					{
 						index ++;
-						notUnique = false;
+						unique = false;
 						break;
 					}
 				}
@@ -203,17 +203,17 @@ public class SwitchManager
 				}
 			}
 			
-			bool notUnique = false;
+			bool unique = false;
 			
-			while(!notUnique)
+			while(!unique)
 			{
-				notUnique = true;
+				unique = true;
 				for(int i = 0; i < results.Count; i ++)
 				{
 					if(results[i].index == index)
 					{
 						index ++;
-						notUnique = false;
+						unique = false;
 						break;
 					}
 				}
@@ -231,17 +231,17 @@ public class SwitchManager
 				}
 			}
 			
-			bool notUnique = false;
+			bool unique = false;
 			
-			while(!notUnique)
+			while(!unique)
 			{
-				notUnique = true;
+				unique = true;
 				for(int i = 0; i < results.Count; i ++)
 				{
 					if(results[i].index == index)
 					{
 						index ++;
-						notUnique = false;
+						unique = false;
 						break;
 					}
 				}
@@ -258,17 +258,17 @@ public class SwitchManager
 				}
 			}
 			
-			bool notUnique = false;
+			bool unique = false;
 			
-			while(!notUnique)
+			while(!unique)
 			{
-				notUnique = true;
+				unique = true;
 				for(int i = 0; i < results.Count; i ++)
 				{
 					if(results[i].index == index)
 					{
 						index ++;
-						notUnique = false;
+						unique = false;
 						break;
 					}
 				}
@@ -285,17 +285,17 @@ public class SwitchManager
 				}
 			}
 			
-			bool notUnique = false;
+			bool unique = false;
 			
-			while(!notUnique)
+			while(!unique)
 			{
-				notUnique = true;
+				unique = true;
 				for(int i = 0; i < results.Count; i ++)
 				{
 					if(results[i].index == index)
 					{
 						index ++;
-						notUnique = false;
+						unique = false;
 						break;
 					}
 				}
@@ -312,17 +312,17 @@ public class SwitchManager
 				}
 			}
 			
-			bool notUnique = false;
+			bool unique = false;
 			
-			while(!notUnique)
+			while(!unique)
 			{
-				notUnique = true;
+				unique = true;
 				for(int i = 0; i < results.Count; i ++)
 				{
 					if(results[i].index == index)
 					{
 						index ++;
-						notUnique = false;
+						unique = false;
 						break;
 					}
 				}

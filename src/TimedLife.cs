@@ -87,8 +87,8 @@ public class TimedLife : EnemyBehavior
             {
                 float y = transform.position.y - 0.07f * i;
                 float sX = transform.position.x - 0.07f;
-                RaycastHit2D cheeseRayHit = Physics2D.Raycast(new Vector2(sX, y), Vector2.right, 0.14f, playerMask);
-                if (cheeseRayHit.collider != null)
+                RaycastHit2D playerHit = Physics2D.Raycast(new Vector2(sX, y), Vector2.right, 0.14f, playerMask);
+                if (playerHit.collider != null)
                 {
                     Game.player.InflictSlow(slowLength, slowAmount);
                     ani.SetBool("dead", true);
