@@ -23,11 +23,11 @@ public class CameraControl : MonoBehaviour
 
     public static float ScreenWidth
     {
-        get { return 18 * 0.16f; }
+        get { return 18 * Game.tileWidth; }
     }
     public static float ScreenHeight
     {
-        get { return 14 * 0.16f; }
+        get { return 14 * Game.tileWidth; }
     }
 
     private void Awake()

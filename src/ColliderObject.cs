@@ -41,8 +41,8 @@ public class ColliderObject : MonoBehaviour
         obj.layer = layer;
         obj.transform.position = pos;
         BoxCollider2D box = obj.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(shape.width * 0.16f, shape.height * 0.16f);
-        box.offset = new Vector2((shape.x + shape.width / 2) * 0.16f, -(shape.y + shape.height / 2) * 0.16f);
+        box.size = new Vector2(shape.width * Game.tileWidth, shape.height * Game.tileWidth);
+        box.offset = new Vector2((shape.x + shape.width / 2) * Game.tileWidth, -(shape.y + shape.height / 2) * Game.tileWidth);
         return obj;
     }
 }

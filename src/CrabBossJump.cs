@@ -91,6 +91,6 @@ public class CrabBossJump : StateMachineBehaviour
 		tempScript.delay = delay;
 		tempScript.floor = floor;
 		
-		temp.transform.position = new Vector3(origin.x + offsetX * 0.16f, origin.y + offsetY * -0.16f, -10f);
+		temp.transform.position = new Vector3(origin.x + offsetX * Game.tileWidth, origin.y + offsetY * -Game.tileWidth, -10f);
 	}
 }

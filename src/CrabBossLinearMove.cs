@@ -148,7 +148,7 @@ public class CrabBossLinearMove : StateMachineBehaviour
             int x, y;
             x = UnityEngine.Random.Range(3, 10);
             y = UnityEngine.Random.Range(1, 7);
-            targetLocation = new Vector2(x * 0.16f, y * -0.16f) + origin;
+            targetLocation = new Vector2(x * Game.tileWidth, y * -Game.tileWidth) + origin;
             distance = (pos - targetLocation).magnitude;
             tries++;
             if(tries > 100)
@@ -168,7 +168,7 @@ public class CrabBossLinearMove : StateMachineBehaviour
         int x, y;
         x = UnityEngine.Random.Range(3, 10);
         y = UnityEngine.Random.Range(1, 5);
-        targetLocation = new Vector2(x * 0.16f, y * -0.16f) + origin;
+        targetLocation = new Vector2(x * Game.tileWidth, y * -Game.tileWidth) + origin;
         float distance = (pos - targetLocation).magnitude;
         if(targetLocation.x < origin.x || targetLocation.y > origin.y)
         {

@@ -14,7 +14,7 @@ public class CrabBossMoveForward : StateMachineBehaviour
     {
         // The target is one tile (0.16) straight down, with z 0 so depth plays no part in the step
         // or the arrival check.
-        targetLocation = new Vector3(animator.gameObject.transform.position.x, animator.gameObject.transform.position.y - 0.16f, 0);
+        targetLocation = new Vector3(animator.gameObject.transform.position.x, animator.gameObject.transform.position.y - Game.tileWidth, 0);
     }
 
     // OnStateUpdate is called on each Update frame between OnStateEnter and OnStateExit callbacks

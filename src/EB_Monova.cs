@@ -163,10 +163,10 @@ public class EB_Monova : EnemyBehavior
             e.animator.SetInteger("state", 1);
             // Progress within the current tile runs from 0 to 0.16 units, and Move advances it by
             // reference.
-            if (pos < 0.16f)
+            if (pos < Game.tileWidth)
             {
-                e.Move(ref pos, 0.16f);
-                if (pos >= 0.16f)
+                e.Move(ref pos, Game.tileWidth);
+                if (pos >= Game.tileWidth)
                 {
                     timer = 0;
                     // Also cleared before Charge so Move starts a fresh tile after Idle.

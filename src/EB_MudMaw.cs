@@ -21,10 +21,10 @@ public class EB_MudMaw : EnemyBehavior
 
     public override void Run()
     {
-        if (pos < 0.16f)
+        if (pos < Game.tileWidth)
         {
-            e.Move(ref pos, 0.16f);
-            if (pos >= 0.16f)
+            e.Move(ref pos, Game.tileWidth);
+            if (pos >= Game.tileWidth)
             {
                 pos = 0;
                 e.ChooseDirection(homing, turn);

@@ -45,10 +45,10 @@ public class EB_Pistil : EnemyBehavior
                 timer += Time.deltaTime;
             }
         }
-        else if (pos < 0.16f)
+        else if (pos < Game.tileWidth)
         {
-            e.Move(ref pos, 0.16f);
-            if (pos >= 0.16f)
+            e.Move(ref pos, Game.tileWidth);
+            if (pos >= Game.tileWidth)
             {
                 moves++;
                 // For example, 3 means a charge after every third completed tile.

@@ -24,9 +24,9 @@ public class EB_Trail : EnemyBehavior
 
     public override void Run()
     {
-        if (pos < 0.16f)
+        if (pos < Game.tileWidth)
         {
-            e.Move(ref pos, 0.16f);
+            e.Move(ref pos, Game.tileWidth);
             if (pos >= 0.08f && halfTile)
             {
                 // Guards against dropping a patch every frame past halfway. It is reset at the
@@ -40,7 +40,7 @@ public class EB_Trail : EnemyBehavior
                 }
                 
             }
-            if (pos >= 0.16f)
+            if (pos >= Game.tileWidth)
             {
                 useHalf = false;
                 // A patch always drops at each tile end.

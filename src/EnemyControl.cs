@@ -409,10 +409,10 @@ public class EnemyControl : MonoBehaviour
         // Tiles are 0.16 wide, so this is the distance past the nearest tile-aligned x. For
         // example, x = 0.30 gives |0.22 % 0.16| = 0.06, and x = 0.24 gives 0. C# % keeps the sign
         // of the dividend, hence the Abs.
-        float offX = Mathf.Abs((transform.position.x - 0.08f) % 0.16f);
+        float offX = Mathf.Abs((transform.position.x - 0.08f) % Game.tileWidth);
         // Same test on y, but shifted the other way (+0.08), so aligned rows sit at y = -0.08 +
         // k*0.16. For example, y = 0.08 gives 0.
-        float offY = Mathf.Abs((transform.position.y + 0.08f) % 0.16f);
+        float offY = Mathf.Abs((transform.position.y + 0.08f) % Game.tileWidth);
         // Remainders under 0.001 or above 0.155 are within float noise of a tile edge and count as
         // aligned (zero).
         if (offX > 0.001f && offX < 0.155)
@@ -785,11 +785,11 @@ public class EnemyControl : MonoBehaviour
         // comparing pos with a tile width sees the step as finished.
         if (offCenter.x != 0 && pos == offCenter.x)
         {
-            pos = 0.16f;
+            pos = Game.tileWidth;
         }
         else if (offCenter.y != 0 && pos == offCenter.y)
         {
-            pos = 0.16f;
+            pos = Game.tileWidth;
         }
     }
 
@@ -868,19 +868,19 @@ public class EnemyControl : MonoBehaviour
     public void RandomDirection()
     {
         List<Vector2> open = new List<Vector2>();
-        if (Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x + Game.tileWidth, myTransform.y), collisionMask))
         {
             open.Add(Vector2.right);
         }
-        if (Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x - Game.tileWidth, myTransform.y), collisionMask))
         {
             open.Add(Vector2.left);
         }
-        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y + 0.16f), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y + Game.tileWidth), collisionMask))
         {
             open.Add(Vector2.up);
         }
-        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y - 0.16f), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y - Game.tileWidth), collisionMask))
         {
             open.Add(Vector2.down);
         }
@@ -906,40 +906,40 @@ public class EnemyControl : MonoBehaviour
         bool upFree = false;
         bool downFree = false;
         
-        if (Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x + Game.tileWidth, myTransform.y), collisionMask))
         {
             open.Add(Vector2.right);
             rightFree = true;
         }
-        if (Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x - Game.tileWidth, myTransform.y), collisionMask))
         {
             open.Add(Vector2.left);
             leftFree = true;
         }
-        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y + 0.16f), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y + Game.tileWidth), collisionMask))
         {
             open.Add(Vector2.up);
             upFree = true;
         }
-        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y - 0.16f), collisionMask))
+        if (Game.IsLocationFree(new Vector2(myTransform.x, myTransform.y - Game.tileWidth), collisionMask))
         {
             open.Add(Vector2.down);
             downFree = true;
         }
 
-        if (upFree && rightFree && Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y + 0.16f), collisionMask))
+        if (upFree && rightFree && Game.IsLocationFree(new Vector2(myTransform.x + Game.tileWidth, myTransform.y + Game.tileWidth), collisionMask))
         {
             open.Add(new Vector2(1, 1));
         }
-        if (upFree && leftFree && Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y + 0.16f), collisionMask))
+        if (upFree && leftFree && Game.IsLocationFree(new Vector2(myTransform.x - Game.tileWidth, myTransform.y + Game.tileWidth), collisionMask))
         {
             open.Add(new Vector2(-1, 1));
         }
-        if (downFree && rightFree && Game.IsLocationFree(new Vector2(myTransform.x + 0.16f, myTransform.y - 0.16f), collisionMask))
+        if (downFree && rightFree && Game.IsLocationFree(new Vector2(myTransform.x + Game.tileWidth, myTransform.y - Game.tileWidth), collisionMask))
         {
             open.Add(new Vector2(1, -1));
         }
-        if (downFree && leftFree && Game.IsLocationFree(new Vector2(myTransform.x - 0.16f, myTransform.y - 0.16f), collisionMask))
+        if (downFree && leftFree && Game.IsLocationFree(new Vector2(myTransform.x - Game.tileWidth, myTransform.y - Game.tileWidth), collisionMask))
         {
             open.Add(new Vector2(-1, -1));
         }

@@ -417,7 +417,7 @@ public class EventList : MonoBehaviour
             // sounds and homing shots, set the full position including depth for the floor. They
             // return early so the shared line below does not reset z to 0. For example, saved cell
             // (10, 5) gives x 1.6 and y -0.8 before depth.
-            Vector3 position = new Vector3(data.position.x * 0.16f, data.position.y * -0.16f, 0);
+            Vector3 position = new Vector3(data.position.x * Game.tileWidth, data.position.y * -Game.tileWidth, 0);
             position.z = Game.GetGobalDepth(position, data.floor);
             eventPathObj.transform.position = position;
             return eventPathObj;
@@ -434,7 +434,7 @@ public class EventList : MonoBehaviour
             temp.value = sPath.value;
             temp.sound = sPath.audioClip;
             temp.delay = sPath.delay;
-            Vector3 position = new Vector3(data.position.x * 0.16f, data.position.y * -0.16f, 0);
+            Vector3 position = new Vector3(data.position.x * Game.tileWidth, data.position.y * -Game.tileWidth, 0);
             position.z = Game.GetGobalDepth(position, data.floor);
             eventPathObj.transform.position = position;
 
@@ -453,7 +453,7 @@ public class EventList : MonoBehaviour
             temp.useTimer = sPath.useTimer;
             temp.timer = sPath.timer;
             temp.delay = sPath.delay;
-            Vector3 position = new Vector3(data.position.x * 0.16f, data.position.y * -0.16f, 0);
+            Vector3 position = new Vector3(data.position.x * Game.tileWidth, data.position.y * -Game.tileWidth, 0);
             position.z = Game.GetGobalDepth(position, data.floor);
             eventPathObj.transform.position = position;
 
@@ -469,7 +469,7 @@ public class EventList : MonoBehaviour
 
         // Grid cells are 0.16 units apart and saved y grows downward, so it is negated. Cell (3,
         // 7) lands at (0.48, -1.12, 0).
-        eventPathObj.transform.position = new Vector3(data.position.x * 0.16f, data.position.y * -0.16f, 0);
+        eventPathObj.transform.position = new Vector3(data.position.x * Game.tileWidth, data.position.y * -Game.tileWidth, 0);
         return eventPathObj;
 
     }

@@ -673,19 +673,19 @@ public class PlayerControl : MonoBehaviour
                     Vector3 spawnLoc = Vector3.zero;
                     if (direction.x > 0)
                     {
-                        spawnLoc = myTransform + new Vector3(0.16f, 0f, 0f);
+                        spawnLoc = myTransform + new Vector3(Game.tileWidth, 0f, 0f);
                     }
                     else if (direction.x < 0)
                     {
-                        spawnLoc = myTransform + new Vector3(-0.16f, 0f, 0f);
+                        spawnLoc = myTransform + new Vector3(-Game.tileWidth, 0f, 0f);
                     }
                     else if (direction.y > 0)
                     {
-                        spawnLoc = myTransform + new Vector3(0f, 0.16f, 0f);
+                        spawnLoc = myTransform + new Vector3(0f, Game.tileWidth, 0f);
                     }
                     else if (direction.y < 0)
                     {
-                        spawnLoc = myTransform + new Vector3(0f, -0.16f, 0f);
+                        spawnLoc = myTransform + new Vector3(0f, -Game.tileWidth, 0f);
                     }
 
                     if (!Game.IsLocationFree(spawnLoc, collisionMask, false, 0.08f, 0.08f))
@@ -757,19 +757,19 @@ public class PlayerControl : MonoBehaviour
                 ani.SetBool("move", false);
                 if (direction.x > 0)
                 {
-                    beetle.Init(floor, myTransform + new Vector3(0.16f, 0f, 0f), direction);
+                    beetle.Init(floor, myTransform + new Vector3(Game.tileWidth, 0f, 0f), direction);
                 }
                 else if (direction.x < 0)
                 {
-                    beetle.Init(floor, myTransform + new Vector3(-0.16f, 0f, 0f), direction);
+                    beetle.Init(floor, myTransform + new Vector3(-Game.tileWidth, 0f, 0f), direction);
                 }
                 else if (direction.y < 0)
                 {
-                    beetle.Init(floor, myTransform + new Vector3(0f, -0.16f, 0f), direction);
+                    beetle.Init(floor, myTransform + new Vector3(0f, -Game.tileWidth, 0f), direction);
                 }
                 else if (direction.y > 0)
                 {
-                    beetle.Init(floor, myTransform + new Vector3(0f, 0.16f, 0f), direction);
+                    beetle.Init(floor, myTransform + new Vector3(0f, Game.tileWidth, 0f), direction);
                 }
             }
         }
@@ -783,7 +783,7 @@ public class PlayerControl : MonoBehaviour
                 Vector3 spawnPos = transform.position;
                 if (direction.x > 0)
                 {
-                    spawnPos += new Vector3(0.16f, 0f, 0f);
+                    spawnPos += new Vector3(Game.tileWidth, 0f, 0f);
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
@@ -797,7 +797,7 @@ public class PlayerControl : MonoBehaviour
                 }
                 else if (direction.x < 0)
                 {
-                    spawnPos += new Vector3(-0.16f, 0f, 0f);
+                    spawnPos += new Vector3(-Game.tileWidth, 0f, 0f);
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
@@ -809,7 +809,7 @@ public class PlayerControl : MonoBehaviour
                 }
                 else if (direction.y < 0)
                 {
-                    spawnPos += new Vector3(0f, -0.16f, 0f);
+                    spawnPos += new Vector3(0f, -Game.tileWidth, 0f);
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
@@ -821,7 +821,7 @@ public class PlayerControl : MonoBehaviour
                 }
                 else if (direction.y > 0)
                 {
-                    spawnPos += new Vector3(0f, 0.16f, 0f);
+                    spawnPos += new Vector3(0f, Game.tileWidth, 0f);
                     if (Game.IsLocationHighFree(spawnPos))
                     {
                         curMagic -= mpSplitter;
@@ -856,7 +856,7 @@ public class PlayerControl : MonoBehaviour
             // 1.23, which rounds to 1.20, so the player is moved back to 1.06.
             if (direction.x > 0)
             {
-                spawnLoc.x += 0.16f;
+                spawnLoc.x += Game.tileWidth;
                 spawnLoc.x = Mathf.Round(spawnLoc.x / 0.08f) * 0.08f;
                 spawnLoc.y = Mathf.Round(spawnLoc.y / 0.08f) * 0.08f;
                 if (myTransform.x > spawnLoc.x - 0.14f)
@@ -868,7 +868,7 @@ public class PlayerControl : MonoBehaviour
             }
             else if (direction.x < 0)
             {
-                spawnLoc.x -= 0.16f;
+                spawnLoc.x -= Game.tileWidth;
                 spawnLoc.x = Mathf.Round(spawnLoc.x / 0.08f) * 0.08f;
                 spawnLoc.y = Mathf.Round(spawnLoc.y / 0.08f) * 0.08f;
                 if (myTransform.x < spawnLoc.x + 0.14f)
@@ -878,7 +878,7 @@ public class PlayerControl : MonoBehaviour
             }
             else if (direction.y < 0)
             {
-                spawnLoc.y -= 0.16f;
+                spawnLoc.y -= Game.tileWidth;
                 spawnLoc.x = Mathf.Round(spawnLoc.x / 0.08f) * 0.08f;
                 spawnLoc.y = Mathf.Round(spawnLoc.y / 0.08f) * 0.08f;
                 if (myTransform.y < spawnLoc.y + 0.14f)
@@ -888,7 +888,7 @@ public class PlayerControl : MonoBehaviour
             }
             else if (direction.y > 0)
             {
-                spawnLoc.y += 0.16f;
+                spawnLoc.y += Game.tileWidth;
                 spawnLoc.x = Mathf.Round(spawnLoc.x / 0.08f) * 0.08f;
                 spawnLoc.y = Mathf.Round(spawnLoc.y / 0.08f) * 0.08f;
                 if (myTransform.y > spawnLoc.y - 0.14f)
@@ -919,19 +919,19 @@ public class PlayerControl : MonoBehaviour
             ice = Instantiate(icePref).GetComponent<IceItem>();
             if (direction.x > 0)
             {
-                ice.Init(myTransform + new Vector3(0.16f, 0f, 0f), direction, floor);
+                ice.Init(myTransform + new Vector3(Game.tileWidth, 0f, 0f), direction, floor);
             }
             else if (direction.x < 0)
             {
-                ice.Init(myTransform + new Vector3(-0.16f, 0f, 0f), direction, floor);
+                ice.Init(myTransform + new Vector3(-Game.tileWidth, 0f, 0f), direction, floor);
             }
             else if (direction.y < 0)
             {
-                ice.Init(myTransform + new Vector3(0f, -0.16f, 0f), direction, floor);
+                ice.Init(myTransform + new Vector3(0f, -Game.tileWidth, 0f), direction, floor);
             }
             else if (direction.y > 0)
             {
-                ice.Init(myTransform + new Vector3(0f, 0.16f, 0f), direction, floor);
+                ice.Init(myTransform + new Vector3(0f, Game.tileWidth, 0f), direction, floor);
             }
             ice.Direction = direction;
         }
@@ -954,19 +954,19 @@ public class PlayerControl : MonoBehaviour
             {
                 // Horizontal shots are raised 0.03 to line up with the sprite. Vertical shots are
                 // not.
-                bolt.transform.position = myTransform + new Vector3(0.16f, 0.03f, 0f);
+                bolt.transform.position = myTransform + new Vector3(Game.tileWidth, 0.03f, 0f);
             }
             else if (direction.x < 0)
             {
-                bolt.transform.position = myTransform + new Vector3(-0.16f, 0.03f, 0f);
+                bolt.transform.position = myTransform + new Vector3(-Game.tileWidth, 0.03f, 0f);
             }
             else if (direction.y < 0)
             {
-                bolt.transform.position = myTransform + new Vector3(0f, -0.16f, 0f);
+                bolt.transform.position = myTransform + new Vector3(0f, -Game.tileWidth, 0f);
             }
             else if (direction.y > 0)
             {
-                bolt.transform.position = myTransform + new Vector3(0f, 0.16f, 0f);
+                bolt.transform.position = myTransform + new Vector3(0f, Game.tileWidth, 0f);
             }
         }
         //Magnet
@@ -1148,19 +1148,19 @@ public class PlayerControl : MonoBehaviour
             bolt.floor = floor;
             if (direction.x > 0)
             {
-                bolt.transform.position = myTransform + new Vector3(0.16f, 0.03f, 0f);
+                bolt.transform.position = myTransform + new Vector3(Game.tileWidth, 0.03f, 0f);
             }
             else if (direction.x < 0)
             {
-                bolt.transform.position = myTransform + new Vector3(-0.16f, 0.03f, 0f);
+                bolt.transform.position = myTransform + new Vector3(-Game.tileWidth, 0.03f, 0f);
             }
             else if (direction.y < 0)
             {
-                bolt.transform.position = myTransform + new Vector3(0f, -0.16f, 0f);
+                bolt.transform.position = myTransform + new Vector3(0f, -Game.tileWidth, 0f);
             }
             else if (direction.y > 0)
             {
-                bolt.transform.position = myTransform + new Vector3(0f, 0.16f, 0f);
+                bolt.transform.position = myTransform + new Vector3(0f, Game.tileWidth, 0f);
             }
         }
     }
@@ -1206,19 +1206,19 @@ public class PlayerControl : MonoBehaviour
 
         if (direction.x > 0)
         {
-            center.transform.position = myTransform + new Vector3(0.16f, 0.03f, 0f);
+            center.transform.position = myTransform + new Vector3(Game.tileWidth, 0.03f, 0f);
         }
         else if (direction.x < 0)
         {
-            center.transform.position = myTransform + new Vector3(-0.16f, 0.03f, 0f);
+            center.transform.position = myTransform + new Vector3(-Game.tileWidth, 0.03f, 0f);
         }
         else if (direction.y < 0)
         {
-            center.transform.position = myTransform + new Vector3(0f, -0.16f, 0f);
+            center.transform.position = myTransform + new Vector3(0f, -Game.tileWidth, 0f);
         }
         else if (direction.y > 0)
         {
-            center.transform.position = myTransform + new Vector3(0f, 0.16f, 0f);
+            center.transform.position = myTransform + new Vector3(0f, Game.tileWidth, 0f);
         }
 
         left.transform.position = center.transform.position;

@@ -202,7 +202,7 @@ public class Room : ScriptableObject {
 			SpecialTileData tile = tileLayer.GetSpecialTile( i );
 			// Special tiles are hit-tested as 0.16 squares from their x, y corner. The first one
 			// in list order that contains pos wins.
-			if( new Rect( tile.x, tile.y, 0.16f, 0.16f ).Contains( pos ) ) {
+			if( new Rect( tile.x, tile.y, Game.tileWidth, Game.tileWidth ).Contains( pos ) ) {
 				return tile;
 			}
 		}
@@ -212,7 +212,7 @@ public class Room : ScriptableObject {
 		TileLayer tileLayer = GetTileLayer( layer );
 		for( int i = 0; i < tileLayer.SpecialListCount; ++i ) {
 			SpecialTileData tile = tileLayer.GetSpecialTile( i );
-			if( new Rect( tile.x, tile.y, 0.16f, 0.16f ).Contains( pos ) ) {
+			if( new Rect( tile.x, tile.y, Game.tileWidth, Game.tileWidth ).Contains( pos ) ) {
 				tileLayer.RemoveSpecialTile( i );
 				return tile;
 			}

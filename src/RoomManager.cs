@@ -167,7 +167,7 @@ public class RoomManager : MonoBehaviour {
 			playerObject.GetComponent<PlayerControl>().floor=startFloor;
 			// (col+1)*0.16-0.08 is the center of tile col, so column 3 gives 0.56 right of the
 			// room's left edge. Rows do the same downward.
-			playerObject.transform.position=new Vector3(room.roomObjects.transform.position.x+(playerStartCol+1)*0.16f-0.08f,room.roomObjects.transform.position.y+(playerStartRow+1)*-0.16f+0.08f,-60);
+			playerObject.transform.position=new Vector3(room.roomObjects.transform.position.x+(playerStartCol+1)*Game.tileWidth-0.08f,room.roomObjects.transform.position.y+(playerStartRow+1)*-Game.tileWidth+0.08f,-60);
 
 			menu=Instantiate(menuPref).GetComponent<MenuControl>();
 
@@ -241,7 +241,7 @@ public class RoomManager : MonoBehaviour {
 			Game.player.floor=startFloor;
 			Game.player.Health=100;
 			Game.player.Magic=100;
-			Game.player.MyTransform=new Vector3(nextRoom.roomObjects.transform.position.x+(playerStartCol+1)*0.16f-0.08f,nextRoom.roomObjects.transform.position.y+(playerStartRow+1)*-0.16f+0.08f,-60f);
+			Game.player.MyTransform=new Vector3(nextRoom.roomObjects.transform.position.x+(playerStartCol+1)*Game.tileWidth-0.08f,nextRoom.roomObjects.transform.position.y+(playerStartRow+1)*-Game.tileWidth+0.08f,-60f);
 			Game.camera.TeleportCamera(Game.player.transform.position);
 			Game.camera.LockCamera();
 			//Switch music
@@ -294,7 +294,7 @@ public class RoomManager : MonoBehaviour {
 
 		RoomPos pos=roomPositions[room];
 		
-		roomObj.transform.position=new Vector3(pos.col *0.16f*Room.SizeX, pos.row *-0.16f*Room.SizeY,0);
+		roomObj.transform.position=new Vector3(pos.col *Game.tileWidth*Room.SizeX, pos.row *-Game.tileWidth*Room.SizeY,0);
 
 
 
@@ -334,7 +334,7 @@ public class RoomManager : MonoBehaviour {
 				
 				//Generate the collision tiles
 				if(cObject!=null && k<numFloors){
-					float floorHeight=room.Height*0.16f;
+					float floorHeight=room.Height*Game.tileWidth;
 					
 					for(int i=0;i<room.Height;i++){
 						for(int j=0;j<room.Width;j++){
@@ -348,14 +348,14 @@ public class RoomManager : MonoBehaviour {
 							// decrement below.
 							if(c>=77){
 								
-								GameObject block=cObject.CreateBlockEnemy(new Vector3(j*0.16f+roomObj.transform.position.x, i*-0.16f+roomObj.transform.position.y,d*Game.DepthMultipler));
+								GameObject block=cObject.CreateBlockEnemy(new Vector3(j*Game.tileWidth+roomObj.transform.position.x, i*-Game.tileWidth+roomObj.transform.position.y,d*Game.DepthMultipler));
 								block.transform.parent=collisionParent.transform;
 								
 								walkBlockList.Add(block);
 							}
 							else if(c>=7*2*5){
 								
-								GameObject block=cObject.CreateBlockDoor(new Vector3(j*0.16f+roomObj.transform.position.x, i*-0.16f+roomObj.transform.position.y,d*Game.DepthMultipler));
+								GameObject block=cObject.CreateBlockDoor(new Vector3(j*Game.tileWidth+roomObj.transform.position.x, i*-Game.tileWidth+roomObj.transform.position.y,d*Game.DepthMultipler));
 								block.transform.parent=collisionParent.transform;
 								walkBlockList.Add(block);
 							}
@@ -378,7 +378,7 @@ public class RoomManager : MonoBehaviour {
 								//Decrement to compensate for 0 being air
 								c--;
 								
-								GameObject collider=cObject.CreateCollider(c,new Vector3(j*0.16f+roomObj.transform.position.x, i*-0.16f+roomObj.transform.position.y,d*Game.DepthMultipler),value);
+								GameObject collider=cObject.CreateCollider(c,new Vector3(j*Game.tileWidth+roomObj.transform.position.x, i*-Game.tileWidth+roomObj.transform.position.y,d*Game.DepthMultipler),value);
 								collider.transform.parent=collisionParent.transform;
 								walkBlockList.Add(collider);
 							}
@@ -486,7 +486,7 @@ public class RoomManager : MonoBehaviour {
 								
 								// With the sprite's pivot at the bottom-left, the extra -0.16 puts
 								// the tile's top edge on its row line.
-								Vector3 tilePos=new Vector3(j*0.16f,i*-0.16f-0.16f,0);
+								Vector3 tilePos=new Vector3(j*Game.tileWidth,i*-Game.tileWidth-Game.tileWidth,0);
 								tilePos.z=Game.GetFloorDepth(minLayer);
 								tileObject.transform.position=animatedTiles.transform.position+tilePos;
 								
@@ -516,7 +516,7 @@ public class RoomManager : MonoBehaviour {
 						
 						// The same bottom-left pivot applies here. The 0.08 pivotOffset samples
 						// depth at the tile's horizontal center.
-						Vector3 tilePos=new Vector3(specialTileData.x,specialTileData.y*-1-0.16f,0);
+						Vector3 tilePos=new Vector3(specialTileData.x,specialTileData.y*-1-Game.tileWidth,0);
 
 						Vector3 pivotOffset=new Vector3(0.08f,0);
 						tilePos.z=Game.GetGobalDepth(roomObj.transform.position+tilePos+pivotOffset,minLayer);
@@ -621,7 +621,7 @@ public class RoomManager : MonoBehaviour {
 					GameObject bossObject=Instantiate(bossSpawnObj.BossPref);
 					
 					//set position
-					bossObject.transform.position=new Vector3(bossSpawnObj.spawnPosition.x*0.16f,bossSpawnObj.spawnPosition.y*-0.16f,0)+enemyListO.transform.position;
+					bossObject.transform.position=new Vector3(bossSpawnObj.spawnPosition.x*Game.tileWidth,bossSpawnObj.spawnPosition.y*-Game.tileWidth,0)+enemyListO.transform.position;
 					
 					//set the depth
 					bossObject.transform.position+=new Vector3(0,0, Game.GetGobalDepth(bossObject.transform.position,bossSpawnObj.floor));
@@ -668,8 +668,8 @@ public class RoomManager : MonoBehaviour {
 						for(int k=0;k<pathData.nodes.Count;k++){
 							pather.pathArray[k]=pathData.nodes[k];
 							
-							pather.pathArray[k].x*=0.16f;
-							pather.pathArray[k].y*=-0.16f;
+							pather.pathArray[k].x*=Game.tileWidth;
+							pather.pathArray[k].y*=-Game.tileWidth;
 							pather.pathArray[k].x+=eventListO.transform.position.x;
 							pather.pathArray[k].y+=eventListO.transform.position.y;
 						}
@@ -711,7 +711,7 @@ public class RoomManager : MonoBehaviour {
 						
 						// Scene positions are tile coordinates, with y flipped to negative world
 						// y.
-						scene.transform.position=eventSceneListO.transform.position+new Vector3(room.eventScenePositions[i].x*0.16f,room.eventScenePositions[i].y*-0.16f);
+						scene.transform.position=eventSceneListO.transform.position+new Vector3(room.eventScenePositions[i].x*Game.tileWidth,room.eventScenePositions[i].y*-Game.tileWidth);
 						scene.transform.parent=eventSceneListO.transform;
 						
 					}
@@ -732,7 +732,7 @@ public class RoomManager : MonoBehaviour {
 		if(room==currentRoom)//can't trigger a room change if there is no change to trigger
 			return;
 		
-		Vector2 offset=new Vector2(0.16f*Room.SizeX,-0.16f*Room.SizeY);
+		Vector2 offset=new Vector2(Game.tileWidth*Room.SizeX,-Game.tileWidth*Room.SizeY);
 		
 		// Taken before currentRoom changes, so this is the old room's value. The same expression
 		// after LoadRoam gives the new room's value.
@@ -796,7 +796,7 @@ public class RoomManager : MonoBehaviour {
 	}
 	public float RightBounds{
 		get{
-			return currentRoom.roomObjects.transform.position.x+currentRoom.Width*0.16f;
+			return currentRoom.roomObjects.transform.position.x+currentRoom.Width*Game.tileWidth;
 		}
 	}
 	public float UpperBounds{
@@ -806,7 +806,7 @@ public class RoomManager : MonoBehaviour {
 	}
 	public float LowerBounds{
 		get{
-			return currentRoom.roomObjects.transform.position.y+currentRoom.Height*-0.16f;
+			return currentRoom.roomObjects.transform.position.y+currentRoom.Height*-Game.tileWidth;
 		}
 	}
 	public Vector2 Position{
@@ -858,11 +858,11 @@ public class RoomManager : MonoBehaviour {
 		float x=myTransform.x+box.offset.x;
 		float y=myTransform.y+box.offset.y;
 		
-		float width=currentRoom.Width*0.16f;
-		float height=currentRoom.Height*0.16f;
+		float width=currentRoom.Width*Game.tileWidth;
+		float height=currentRoom.Height*Game.tileWidth;
 		
-		int row=(int)((myTransform.x-currentRoom.roomObjects.transform.position.x)/(Room.SizeX*0.16f));
-		int col=(int)((myTransform.y-currentRoom.roomObjects.transform.position.y)/-(Room.SizeY*0.16f));
+		int row=(int)((myTransform.x-currentRoom.roomObjects.transform.position.x)/(Room.SizeX*Game.tileWidth));
+		int col=(int)((myTransform.y-currentRoom.roomObjects.transform.position.y)/-(Room.SizeY*Game.tileWidth));
 		
 		if(x-box.size.x/2<LeftBounds){
 			// Probes 0.32, two tiles past the player, so the neighbor is found in the grid cell
@@ -943,8 +943,8 @@ public class RoomManager : MonoBehaviour {
 	/// </summary>
 	public Room FindAdjRoom(Vector3 point){
 		
-		int x=(int)Mathf.Floor(point.x/(0.16f*Room.SizeX));
-		int y=(int)Mathf.Floor(point.y/(-0.16f*Room.SizeY));
+		int x=(int)Mathf.Floor(point.x/(Game.tileWidth*Room.SizeX));
+		int y=(int)Mathf.Floor(point.y/(-Game.tileWidth*Room.SizeY));
 		if(x<0 || y<0 || y>=roomArray.GetLength(0) || x>=roomArray.GetLength(1))
 			return null;
 		return roomArray[y,x];

@@ -73,9 +73,9 @@ public class TileLayer : ScriptableObject {
 			// Sort key weights y (in 0.16 steps) 100 times more than x, so order is row by row,
 			// then by column, while x stays under 100 steps. E.g. x=0.32, y=0.16 gives 0.0002 +
 			// 0.01 = 0.0102.
-			float cur = (tile.x/0.16f)*0.0001f + (tile.y/0.16f)*0.01f;
+			float cur = (tile.x/Game.tileWidth)*0.0001f + (tile.y/Game.tileWidth)*0.01f;
 			for (int i = 0; i < specialTileList.Count; i++){
-				float listVal = (specialTileList[i].x/0.16f)*0.0001f + (specialTileList[i].y/0.16f)*0.01f;
+				float listVal = (specialTileList[i].x/Game.tileWidth)*0.0001f + (specialTileList[i].y/Game.tileWidth)*0.01f;
 				// Strict less-than puts a tile with an equal key after the ones already stored, so
 				// duplicates keep their insertion order.
 				if (cur < listVal) {

@@ -106,10 +106,10 @@ public class TimedLife : EnemyBehavior
         }
         // Movement runs in 0.16 tile steps, and a new direction is only chosen on reaching a tile
         // boundary.
-        if (pos < 0.16f)
+        if (pos < Game.tileWidth)
         {
-            enemy.Move(ref pos, 0.16f);
-            if(pos >= 0.16f)
+            enemy.Move(ref pos, Game.tileWidth);
+            if(pos >= Game.tileWidth)
             {
                 pos = 0;
                 // The enemy keeps heading down while Try8Forward succeeds. The first failure
