@@ -1539,7 +1539,7 @@ public class PlayerControl : MonoBehaviour
         if (delta != Vector3.zero)
         {
             if(!useCape)
-                curMagic = Mathf.Clamp(curMagic + 4 * Time.deltaTime, 0, maxMagic);
+                curMagic = Mathf.Clamp(curMagic + magicRegen * Time.deltaTime, 0, maxMagic);
         }
 
         // HandleWater and HandlePit also fire their animator triggers. safeLocation is saved only
